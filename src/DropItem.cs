@@ -1,0 +1,101 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A dropped weapon. Its name is split on '~' and the second part labels the pick-up button, so the
+/// name needs at least one '~'. All drops share the one GetItem button.
+/// </summary>
+public class DropItem : MonoBehaviour
+{
+    bool isFollow = false;
+    Button GetItem;
+    Transform PlayerPos;
+    string[] strArr;
+
+    public int mMainTotalMagazineCount = 0;
+    public int mSubTotalMagazineCount = 0;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        isFollow = false;
+        GetItem = TorusGameManager.instance.GetItem;
+        strArr = base.gameObject.name.Split('~');
+        GetItem.GetComponentInChildren<Text>().text = strArr[1];
+        PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
+
+        GetItem.gameObject.SetActive(false);
+        // The button is shared, so old listeners are removed and the most recently started drop
+        // owns the click.
+        GetItem.onClick.RemoveAllListeners();
+        GetItem.onClick.AddListener(() =>
+        {
+            ChangeGun();
+            GetItem.gameObject.SetActive(false);
+            Destroy(gameObject);
+        });
+
+        // Removes the drop after 10 s if nobody picks it up.
+        StartCoroutine(isDestroy());
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (isFollow)
+        {
+            // Keeps the button beside the own player, 0.5 right and 0.5 down.
+            GetItem.gameObject.transform.position = new Vector3(PlayerPos.position.x + 0.5f, PlayerPos.position.y - 0.5f, 0);
+        }
+        
+
+    }
+    /// <summary>
+    /// Hides the shared button whenever any drop is destroyed.
+    /// </summary>
+    private void OnDestroy()
+    {
+        isFollow = false;
+        GetItem.gameObject.SetActive(false);
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.tag.CompareTo("OwnPlayer") == 0)
+        {
+            // A dead own player gets no pick-up button.
+            if (!TorusGameManager.instance.GetOwnPlayer().isDead)
+            {
+                Debug.Log("Enter Hit DropWeapon : " + collision.gameObject.name);
+                isFollow = true;
+                GetItem.gameObject.SetActive(true);
+                
+            }
+        }
+    }
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.tag.CompareTo("OwnPlayer") == 0)
+        {
+            isFollow = false;
+            GetItem.gameObject.SetActive(false);
+        }
+    }
+
+
+    private void ChangeGun()
+    {
+        // Needs a BaseGun2 on this object; its uuid selects the gun, and the stored magazine
+        // counts are passed along.
+        TorusGameManager.instance.GetOwnPlayer().PickUpGunfromFloor(TorusGameManager.instance.GetOwnPlayer().GetCurrentBaseGun(this.gameObject.GetComponent<BaseGun2>().uuid), true, gameObject.name, mMainTotalMagazineCount, mSubTotalMagazineCount, false);
+    }
+    IEnumerator isDestroy()
+    {
+        yield return new WaitForSeconds(10.0f);
+
+        GetItem.gameObject.SetActive(false);
+        Destroy(gameObject);
+    }
+}

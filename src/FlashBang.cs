@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// Fades a white sprite in, mutes all audio once fully white, holds for Delay seconds, then fades
+/// out and restores volume.
+/// </summary>
+public class FlashBang : MonoBehaviour
+{
+    public SpriteRenderer mFlashbang;
+    bool isPlaying = false;
+
+    public float StartSpeed = 0;
+    public float EndSpeed;
+
+    public float Delay = 0;
+    float temp_delay;
+    float maximumValue;
+    float minimumValue;
+    public Camera mCamera;
+    // Use this for initialization
+    void Start ()
+    {
+        temp_delay = Delay;
+        // The names are swapped in meaning: maximumValue is the rising fade-in alpha from 0,
+        // minimumValue the falling fade-out alpha from 1.
+        maximumValue = 0f;
+        minimumValue = 1f;
+        mFlashbang.color = new Color(1, 1, 1, 0);
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	    if(isPlaying)
+        {
+            Color tempColor = mFlashbang.color;
+
+            // Alpha climbs at StartSpeed per second; with StartSpeed 0 it never passes 1 and the
+            // flash stays in fade-in.
+            if (maximumValue <= 1)
+            {
+                
+                maximumValue += Time.deltaTime * StartSpeed;
+                tempColor.a = maximumValue;
+
+                mFlashbang.color = tempColor;
+            }
+            else
+            {
+                // AudioListener.volume is global, so every sound in the game is muted until the
+                // fade-out finishes.
+                AudioListener.volume = 0;
+                temp_delay -= Time.deltaTime;
+
+                if (temp_delay <= 0)
+                {
+                    if (minimumValue >= 0)
+                    {
+                        minimumValue -= Time.deltaTime * EndSpeed;
+                        tempColor.a = minimumValue;
+
+                        mFlashbang.color = tempColor;
+                    }
+                    else
+                    {
+                        isPlaying = false;
+                        tempColor.a = 0f;
+                        mFlashbang.color = tempColor;
+                        temp_delay = Delay;
+
+                        maximumValue = 0f;
+                        minimumValue = 1f;
+
+                        AudioListener.volume = 1;
+                    }
+                }
+            }
+            // The overlay follows the camera in x and y at z 0 while playing.
+            gameObject.transform.position = new Vector3(mCamera.gameObject.transform.position.x, mCamera.gameObject.transform.position.y, 0f);
+        }
+	}
+
+    public void StartFlash()
+    {
+        // A second flash during one restarts at 0.9 alpha rather than 0, so the screen stays
+        // nearly white, and the hold time starts over.
+        if(isPlaying)
+        {
+            temp_delay = Delay;
+            maximumValue = 0.9f;
+            minimumValue = 1f;
+        }
+
+        isPlaying = true;
+    }
+}

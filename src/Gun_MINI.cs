@@ -1,0 +1,91 @@
+using UnityEngine;
+using System;
+
+public class Gun_MINI : BaseGun
+{
+	public Gun_MINI ()
+	{
+	}
+
+	override
+	protected void Update ()
+	{
+	}
+
+	/// <summary>
+	/// Fires one traced shot, or returns false without sound or effect when no rounds are left. A
+	/// round is used only after the line is drawn and the callback has run.
+	/// </summary>
+	override public  bool Shoot (string socketID, float angle, Transform startTransform, Action<Vector2, string> shootAction, int count)
+	{
+		if (CurrentBulletCount <= 0) {
+			return false;
+		}
+		if (!isSuppressor) 
+		{
+			SoundManager.instance.PlayOneShotFXSound(mAudio, mShootSound);
+		} 
+		else 
+		{   
+			SoundManager.instance.PlayOneShotFXSound(mAudio, mSupressorSound);
+		}
+
+		Vector2 nomalize = Vector2FromAngleRandom(angle);
+		RaycastHit2D raycastHit2D = Physics2D.Raycast (startTransform.position, nomalize, ShootLen, mRayhitMask);
+		// On a miss, the callback gets the absolute end point at full ShootLen and an empty socket
+		// id.
+		if (raycastHit2D.transform == null) {
+			Vector2 pos = startTransform.position;
+			pos += nomalize * ShootLen;
+			DrawShootLine (count, startTransform.position, pos);
+			shootAction (pos, string.Empty);		
+		} else {
+			Debug.Log ("Hit Target : " + raycastHit2D.transform.name);
+			string socketId = string.Empty;
+			Vector2 tempPos = raycastHit2D.point;
+			// The hitbox collider must be a child of the object holding PlayerManager.
+			if (raycastHit2D.transform.gameObject.layer == 9) { //총 hitbox 는 Gun_HitBox layer 를 사용하므로 
+				PlayerManager player = raycastHit2D.transform.parent.GetComponent<PlayerManager> ();
+				if (player != null) {
+					Vector2 shootPos = player.transform.position;
+					// Makes the hit point relative to the hitbox centre. For example, a hit at
+					// (5,3), player at (4,2) and offset (0,0.5) gives (1,0.5).
+					tempPos -= (shootPos + ((CircleCollider2D)player.mColliderHitbox).offset);
+					socketId = player.m_SocketID;
+				}
+			}
+			DrawShootLine (count, startTransform.position, raycastHit2D.point);
+			shootAction (tempPos, socketId);
+		}
+
+		// Runs after a miss or a hit, so every accepted shot uses one round.
+		CurrentBulletCount--;
+		return true;
+	}
+
+	override
+	public  bool ShootOtherPlayerLine (Vector2 startPos, Vector2 endPos, int count)
+	{
+		if (!isSuppressor) 
+		{
+			SoundManager.instance.PlayOneShotFXSound(mAudio, mShootSound);
+		} 
+		else 
+		{   
+			SoundManager.instance.PlayOneShotFXSound(mAudio, mSupressorSound);
+		}
+		DrawShootLine (count, startPos, endPos);
+		return true;
+	}
+
+	override public void Reloading ()
+	{
+		SoundManager.instance.PlayOneShotFXSound(mAudio,mReloadSound);
+	}
+
+	override
+	public  void Reloaded ()
+	{
+		base.Reloaded ();
+	}
+}

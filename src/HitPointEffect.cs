@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class HitPointEffect : MonoBehaviour
+{
+	public SpriteRenderer mRenderer;
+	/// <summary>
+	/// Needs at least two sprites: the first is shown at start, the second from half time on.
+	/// </summary>
+	public Sprite[] Effects;
+	public float mTotalElapsedTime;
+
+	private float mElapsedTime;
+	private float mAlpha;
+
+	void Start ()
+	{
+		mAlpha = 1;
+		mElapsedTime = mTotalElapsedTime;
+		mRenderer.sprite = Effects [0];
+	}
+
+	void FixedUpdate ()
+	{ 
+		mElapsedTime -= Time.fixedDeltaTime;
+		// Fades linearly. With a total of 0.5s, alpha is 0.5 after 0.25s, which is also when the
+		// sprite changes.
+		mAlpha = mElapsedTime / mTotalElapsedTime;
+		if (mAlpha < 0) {
+			mAlpha = 0;
+		}
+		mRenderer.color = new Color (1, 1, 1, mAlpha);
+		if (mElapsedTime <= mTotalElapsedTime / 2.0f) {
+			mRenderer.sprite = Effects [1];
+		}
+		// Destroys itself once time runs out, so each marker lives about mTotalElapsedTime
+		// seconds.
+		if (mElapsedTime <= 0) {
+			Destroy (gameObject);
+		}
+	}
+}

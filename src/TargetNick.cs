@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Name tag that follows a PlayerManager and shows its nickname.
+/// </summary>
+public class TargetNick : MonoBehaviour
+{
+    private PlayerManager m_Pos;
+    public Text mName;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Sits 0.35 units below the target at z 0. This line reads m_Pos before the null check
+        // below.
+        this.gameObject.transform.position = new Vector3(m_Pos.gameObject.transform.position.x, m_Pos.gameObject.transform.position.y - 0.35f, 0);
+
+        if (m_Pos != null)
+        {
+            // Visibility follows isShow only for players on other teams. A teammate's name keeps
+            // whatever visibility it already had.
+            if (TorusGameManager.instance.GetOwnPlayer().isMyTeamNum != m_Pos.isMyTeamNum)
+            {
+                mName.gameObject.SetActive(m_Pos.isShow);
+            }        
+        }
+    }
+
+    public PlayerManager GetTarget()
+    {
+        return m_Pos;
+    }    
+
+    public void SetTarget(PlayerManager _player)
+    {
+        // The nickname is keyed by the player's socket ID in LobbyManager.userdata.
+        mName.text = LobbyManager.instance.userdata[_player.m_SocketID].nickname;
+        m_Pos = _player;
+    }
+
+    public void RemoveTarget()
+    {
+        m_Pos = null;
+        mName.text = string.Empty;
+        this.gameObject.SetActive(false);
+    }
+}
