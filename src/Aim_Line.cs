@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Torus;
-using BestHTTP.SocketIO;
 
 public class Aim_Line : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torus.Tool;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
-using StompClient;
 
 /// <summary>
 /// Multi-step room creation panel: mode, then map, then goal, then title and password. Each step

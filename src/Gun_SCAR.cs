@@ -50,7 +50,7 @@ public class Gun_SCAR : BaseGun
 					Vector2 shootPos = player.transform.position;
 					// Makes the hit point relative to the hitbox centre. For example, a hit at
 					// (5,3), player at (4,2) and offset (0,0.5) gives (1,0.5).
-					tempPos -= (shootPos + ((CircleCollider2D)player.mColliderHitbox).offset);
+					tempPos -= (shootPos + player.mColliderHitbox.offset);
 					socketId = player.m_SocketID;
 				}
 			}

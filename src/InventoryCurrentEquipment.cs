@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using RenlaRio;
 
 /// <summary>
 /// Small card for the item currently in use: name, picture and a fill bar for remaining rental

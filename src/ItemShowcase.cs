@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RenlaRio;
 
 /// <summary>
 /// Base card for one shop or inventory item, filled from a JSON row that must carry a "uuid"

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Torus.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using BestHTTP.SocketIO;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;

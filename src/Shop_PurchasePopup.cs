@@ -60,7 +60,7 @@ public class Shop_PurchasePopup : MonoBehaviour
 			SoundManager.instance.PlayFXMakeSound( SoundManager.instance.Click);
 			if (ShopManager.instance.GetisPurchased(mShowcase.uuid) == true)
 			{
-				PurchaseInfoData data = ShopManager.instance.GetisPurchasedExpiredTime(mShowcase.uuid);
+				ItemDateTime data = ShopManager.instance.GetisPurchasedExpiredTime(mShowcase.uuid);
 				if (data.ExpiredTime == DateTime.MinValue)
 				{
 					//무제한은 살 수 없습니다.

@@ -80,7 +80,7 @@ public class SoundManager : MonoBehaviour
     /// Always plays the BGM field's clip; when music is already playing it is left running, not
     /// restarted.
     /// </summary>
-    public void PlayBGMSound(AudioClip _clip)
+    public void PlayBGMSound(AudioClip _clip = null)
     {
         mAudio.loop = true;
         mAudio.playOnAwake = false;

@@ -4,22 +4,12 @@ using UnityEngine;
 
 using UnityEngine.UI;
 using System;
-using Barebones.MasterServer;
-using Barebones.Networking;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Networking;
-using SocketIO;
-using BestHTTP;
-using LitJson;
-using Assets.SimpleAndroidNotifications;
 using UnityEngine.Events;
 using Spine.Unity;
 using static Spine.AnimationState;
-using Gpm.Ui;
-using BlendModes;
-using UnityEngine.Advertisements;
-using Stores;
 
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ArcherKing;
 
 public class VirtualButton_CoolBehaviour : VirtualButtonBehaviour {
     float mCurrnetCoolTime = 0;

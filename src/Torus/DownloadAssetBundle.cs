@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.UIElements;
 
 namespace Torus
 {
@@ -208,9 +207,8 @@ namespace Torus
 
                     if (totalprogress != null)
                     {
-                        // This is set before the bundle counts as done. For 4 bundles it reads 0,
-                        // .25, .5 and .75, then 1 after the loop.
-                        totalprogress[0] = i / (float) mAllBundleJsonArr.Count;
+                        // The share of bundles done so far, bundle i included.
+                        totalprogress[0] = (i + 1) / (float) mAllBundleJsonArr.Count;
                     }
                 }
 

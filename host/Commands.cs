@@ -1,0 +1,113 @@
+// The typed commands of the device stand-in: click, type, press, release, stick, key, wait, show, quit.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Commands
+{
+    readonly TextWriter mOut;
+    float mWaitUntil;
+    public bool Quit;
+
+    public Commands(TextWriter output) { mOut = output; }
+
+    /// <summary>False while a "wait" runs.</summary>
+    public bool Ready => Time.unscaledTime >= mWaitUntil;
+
+    public void Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        string[] words = line.Split(' ');
+        string path = words.Length > 1 ? words[1] : null;
+        try
+        {
+            switch (words[0])
+            {
+                case "click": Pointer.Click(Find(path)); break;
+                case "type": Pointer.Type(Find(path), line.Substring(line.IndexOf(path) + path.Length).TrimStart()); break;
+                case "press": Pointer.Down(Find(path), Center(Find(path))); break;
+                case "release": Pointer.Up(Find(path), Center(Find(path))); break;
+                case "stick": Stick(Find(path), words); break;
+                case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), path, true)); break;
+                case "wait": mWaitUntil = Time.unscaledTime + float.Parse(path, CultureInfo.InvariantCulture); break;
+                case "show": mOut.Write(Show(path)); break;
+                case "quit": Quit = true; break;
+                default: mOut.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+        catch (Exception e) { mOut.WriteLine(words[0] + ": " + e.Message); }
+    }
+
+    /// <summary>The object at a path such as LobbyScene/LobbyManager/createRoom, among the loaded roots.</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        foreach (GameObject root in Engine.RootObjects().Where(g => g.name == parts[0]))
+        {
+            Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            if (t != null) return t.gameObject;
+        }
+        throw new ArgumentException("no object " + path);
+    }
+
+    static Vector2 Center(GameObject go) => go.transform.position;
+
+    // stick PATH ANGLE LENGTH: drag from the stick's centre, angle in degrees clockwise from up,
+    // length 0..1 of the stick's radius; stick PATH up: let go.
+    static void Stick(GameObject go, string[] words)
+    {
+        Vector2 center = Center(go);
+        if (words[2] == "up") { Pointer.Up(go, Input.mousePosition); return; }
+        float angle = float.Parse(words[2], CultureInfo.InvariantCulture) * Mathf.Deg2Rad;
+        float length = float.Parse(words[3], CultureInfo.InvariantCulture);
+        float radius = go.GetComponent<RectTransform>() != null ? go.GetComponent<RectTransform>().sizeDelta.x / 2 : 100f;
+        Pointer.Down(go, center);
+        Pointer.Drag(go, center + new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * length * radius);
+    }
+
+    /// <summary>The active objects under a path (all roots without one), with what they show.</summary>
+    public static string Show(string path)
+    {
+        var sb = new StringBuilder();
+        var roots = path == null ? Engine.RootObjects().Where(g => g.activeInHierarchy).ToList() : new[] { Find(path) }.ToList();
+        foreach (GameObject root in roots) Show(root.transform, path == null ? "" : path.Substring(0, path.Length - root.name.Length), sb);
+        return sb.ToString();
+    }
+
+    static void Show(Transform t, string prefix, StringBuilder sb)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        string path = prefix + t.name;
+        string what = Describe(t.gameObject);
+        sb.AppendLine(what.Length > 0 ? path + "  " + what : path);
+        foreach (Transform child in t) Show(child, path + "/", sb);
+    }
+
+    static string Describe(GameObject go)
+    {
+        var parts = new System.Collections.Generic.List<string>();
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            switch (c)
+            {
+                case Text text when text.enabled: parts.Add("\"" + text.text?.Replace("\r", "").Replace("\n", "\\n") + "\""); break;
+                case InputField field: parts.Add("input \"" + field.text + "\""); break;
+                case Image image when image.enabled && image.sprite != null:
+                    parts.Add("sprite " + image.sprite.name + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+                    break;
+                case Image image when image.enabled && image.fillAmount < 1f: parts.Add("fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)); break;
+                case Toggle toggle: parts.Add(toggle.isOn ? "[on]" : "[off]"); break;
+                case Slider slider: parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
+                case WebViewObject web: parts.Add("web " + web.Url + (web.GetVisibility() ? "" : " (hidden)")); break;
+            }
+            if (c is Selectable s && !s.interactable) parts.Add("(not interactable)");
+        }
+        return string.Join(" ", parts);
+    }
+}
