@@ -51,4 +51,98 @@ public class SaveDataManager
     {
         return PlayerPrefs.GetFloat("FXVolume", 1f);
     }
+
+    /// <summary>
+    /// The uuid of the equipped item of each kind; empty until one is chosen.
+    /// </summary>
+    public string GetWeaponEquipment()
+    {
+        return PlayerPrefs.GetString("WeaponEquipment", "");
+    }
+
+    public void SetWeaponEquipment(string uuid)
+    {
+        PlayerPrefs.SetString("WeaponEquipment", uuid);
+    }
+
+    public string GetGrenadeEquipment()
+    {
+        return PlayerPrefs.GetString("GrenadeEquipment", "");
+    }
+
+    public void SetGrenadeEquipment(string uuid)
+    {
+        PlayerPrefs.SetString("GrenadeEquipment", uuid);
+    }
+
+    public string GetMeleeEquipment()
+    {
+        return PlayerPrefs.GetString("MeleeEquipment", "");
+    }
+
+    public void SetMeleeEquipment(string uuid)
+    {
+        PlayerPrefs.SetString("MeleeEquipment", uuid);
+    }
+
+    public string GetSkinEquipment()
+    {
+        return PlayerPrefs.GetString("SkinEquipment", "");
+    }
+
+    public void SetSkinEquipment(string uuid)
+    {
+        PlayerPrefs.SetString("SkinEquipment", uuid);
+    }
+
+    /// <summary>
+    /// Forgets the equipped items.
+    /// </summary>
+    public void ResetSaveData()
+    {
+        PlayerPrefs.DeleteKey("WeaponEquipment");
+        PlayerPrefs.DeleteKey("GrenadeEquipment");
+        PlayerPrefs.DeleteKey("MeleeEquipment");
+        PlayerPrefs.DeleteKey("SkinEquipment");
+    }
+
+    /// <summary>
+    /// The control layout the player saved, and the scene's own layout kept as the default; JSON,
+    /// empty until saved.
+    /// </summary>
+    public string GetDynamicUI()
+    {
+        return PlayerPrefs.GetString("DynamicUI", "");
+    }
+
+    public void SetDynamicUI(string json)
+    {
+        PlayerPrefs.SetString("DynamicUI", json);
+    }
+
+    public string GetFirstDynamicUI()
+    {
+        return PlayerPrefs.GetString("FirstDynamicUI", "");
+    }
+
+    public void SetFirstDynamicUI(string json)
+    {
+        PlayerPrefs.SetString("FirstDynamicUI", json);
+    }
+
+    /// <summary>
+    /// 0 fires when the aim stick reaches its rim; any other value fires while it is touched.
+    /// </summary>
+    public int GetAimStyle()
+    {
+        return PlayerPrefs.GetInt("AimStyle", 0);
+    }
+
+    /// <summary>
+    /// 1 shows the name tags under the players, 0 hides them.
+    /// </summary>
+    public int GetNicknameMark()
+    {
+        return PlayerPrefs.GetInt("NicknameMark", 1);
+    }
 }

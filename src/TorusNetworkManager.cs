@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using TorusNetworkLibrary;
 using UnityEngine;
@@ -29,6 +30,34 @@ public class TorusNetworkManager : MonoBehaviour
 
     public string mMySocketID;
 
+    /// <summary>
+    /// The room this client is in: the key asked for, whether it is the host and ready, the last
+    /// mode, map and goal picked, and the socket ids of the members.
+    /// </summary>
+    public string mMyRoomkey;
+
+    public bool mMyHost;
+
+    public bool isReady;
+
+    public int lobby_mode;
+
+    public int lobby_map;
+
+    public int lobby_target;
+
+    public HashSet<string> mRoomSocketIDDic = new HashSet<string>();
+
+    /// <summary>
+    /// 1 when the room's match is already running and can be joined.
+    /// </summary>
+    public int IsIntrudeble;
+
+    /// <summary>
+    /// What the player earned in the match, sent by SendBicreditData and SendGrantData.
+    /// </summary>
+    public GrantData mGrantData = new GrantData();
+
     private void Awake()
     {
         if (instance == null)
@@ -55,7 +84,8 @@ public class TorusNetworkManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks up the profile: 0 when it exists (mUserInfo is filled), 1 for a new player.
+    /// Looks up the profile: 0 when it exists (mUserInfo is filled and the balances shown), 1 for a
+    /// new player.
     /// </summary>
     public void GetUserInfoFunc(string guid, Action<int> result)
     {
@@ -93,6 +123,7 @@ public class TorusNetworkManager : MonoBehaviour
                 if (jobj["result_code"].Value<int>() == 20000)
                 {
                     mUserInfo.SetData(jobj["result"].Value<JObject>());
+                    ShopManager.instance.RefreshGoldNJewel();
                     result(0);
                 }
                 else
@@ -149,5 +180,69 @@ public class TorusNetworkManager : MonoBehaviour
     public void EmitJson(string eventName, string json)
     {
         socket.EmitJson(eventName, json);
+    }
+
+    public void LeaveRoom()
+    {
+        socket.Emit("room.leave");
+    }
+
+    /// <summary>
+    /// Tells the server this client's match is over.
+    /// </summary>
+    public void EndGame()
+    {
+        socket.Emit("ingame.end");
+    }
+
+    /// <summary>
+    /// Sends the two currencies earned, gold and cash, and clears them.
+    /// </summary>
+    public void SendBicreditData()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("gold", mGrantData._addgold);
+        form.AddField("cash", mGrantData._addcash);
+        mGrantData._addgold = 0;
+        mGrantData._addcash = 0;
+        StartCoroutine(Grant_Http("credit", form, null));
+    }
+
+    /// <summary>
+    /// Sends the rest of what the match earned (experience, kills, deaths, score, win or loss),
+    /// clears it, and calls done, if given, once the server has the profile updated.
+    /// </summary>
+    public void SendGrantData(Action done)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("exp", mGrantData._addexp);
+        form.AddField("kill", mGrantData._addkill);
+        form.AddField("death", mGrantData._adddeath);
+        form.AddField("score", mGrantData._addscore);
+        form.AddField("win", mGrantData._addwin);
+        form.AddField("lose", mGrantData._addlose);
+        mGrantData = new GrantData();
+        StartCoroutine(Grant_Http("grant", form, done));
+    }
+
+    IEnumerator Grant_Http(string path, WWWForm form, Action done)
+    {
+        string url = string.Format("{0}/user/{1}/{2}", SaveDataManager.getInstance().BaseUrl2, TorusGoogleManager.instance.GetUserGUID(), path);
+        using (UnityWebRequest webRequest = UnityWebRequest.Post(url, form))
+        {
+            yield return webRequest.SendWebRequest();
+
+            if (webRequest.isNetworkError || webRequest.isHttpError)
+            {
+                Debug.Log(webRequest.error);
+            }
+            else
+            {
+                mUserInfo.SetData(JObject.Parse(webRequest.downloadHandler.text)["result"].Value<JObject>());
+                ShopManager.instance.RefreshGoldNJewel();
+                if (done != null)
+                    done();
+            }
+        }
     }
 }

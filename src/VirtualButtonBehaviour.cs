@@ -6,6 +6,8 @@ using System;
 
 public partial class VirtualButtonBehaviour : MonoBehaviour
 {
+	public enum PRESSTYPE { SPRITE, COLORTINT, IMAGESWAP }
+
 	/// <summary>
 	/// Serialized so the inspector sets the initial state; Start applies it through
 	/// SetAvailable_Real.

@@ -40,7 +40,7 @@ public abstract class GameTest
     {
         Engine.Reset();
         Debug.unityLogger.logEnabled = true;
-        foreach (Type t in new[] { typeof(SaveDataManager), typeof(AssetsBundleManager) })
+        foreach (Type t in new[] { typeof(SaveDataManager), typeof(AssetsBundleManager), typeof(GunManager), typeof(GrenadeManager), typeof(MeleeManager), typeof(CharacterSkinManager) })
             t.GetField("mInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GameServer.MinimumVersion = GameServer.CurrentVersion = "1.0";
         GameServer.MaintenanceMessage = "";

@@ -60,6 +60,10 @@ public static class GameServer
 
     static object Ok(object result) => new { result_code = 20000, result };
 
+    static object Answer(Users.Profile profile) => profile == null ? new { result_code = 40400 } : Ok(profile);
+
+    static int Int(IFormCollection form, string key) => int.TryParse(form[key], out int v) ? v : 0;
+
     static void Map(WebApplication app, string bundleDir)
     {
         app.MapGet("/", () => "ok");
@@ -93,11 +97,7 @@ public static class GameServer
         app.MapGet("/time", () => new { result_code = 20000, currentTime = Now() });
 
         // Profile lookup: 40400 (HTTP 200) when the user has not registered a nickname yet.
-        app.MapGet("/user/{guid}", (string guid) =>
-        {
-            var profile = Users.GetProfile(guid);
-            return profile == null ? (object)new { result_code = 40400 } : Ok(profile);
-        });
+        app.MapGet("/user/{guid}", (string guid) => Answer(Users.GetProfile(guid)));
 
         // Nickname registration: 40900 when another user has that nickname.
         app.MapPost("/user/{guid}", async (string guid, HttpRequest req) =>
@@ -128,6 +128,22 @@ public static class GameServer
                 itemSuppliedAt = i.SuppliedAt.ToString(DateFormat, CultureInfo.InvariantCulture),
                 itemExpir = i.Expir?.ToString(DateFormat, CultureInfo.InvariantCulture)
             }).ToList()
+        });
+
+        // TorusNetworkManager.SendBicreditData and SendGrantData: what a match earned.
+        app.MapPost("/user/{guid}/credit", async (string guid, HttpRequest req) =>
+        {
+            var f = await req.ReadFormAsync();
+            return Answer(Users.Update(guid, p => { p.userCoin += Int(f, "gold"); p.userCash += Int(f, "cash"); }));
+        });
+        app.MapPost("/user/{guid}/grant", async (string guid, HttpRequest req) =>
+        {
+            var f = await req.ReadFormAsync();
+            return Answer(Users.Update(guid, p =>
+            {
+                p.userKill += Int(f, "kill"); p.userDeath += Int(f, "death"); p.userScore += Int(f, "score");
+                p.userWin += Int(f, "win"); p.userLose += Int(f, "lose");
+            }));
         });
 
         // LobbyManager.GetWeaponData_Http / ParseGunData: the catalogue from shop.json.

@@ -75,4 +75,16 @@ public static class Users
         lock (gate)
             return items.TryGetValue(guid, out var list) ? list.ToList() : new List<Item>();
     }
+
+    /// <summary>Changes a profile under the lock; null for an unknown user.</summary>
+    public static Profile Update(string guid, Action<Profile> change)
+    {
+        lock (gate)
+        {
+            if (!profiles.TryGetValue(guid, out var p))
+                return null;
+            change(p);
+            return p;
+        }
+    }
 }
