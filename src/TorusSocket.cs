@@ -83,10 +83,8 @@ namespace TorusNetworkLibrary
             if (socket == null)
                 return;
             byte[] bytes = Encoding.UTF8.GetBytes(new JObject { { "event", eventName }, { "data", json } }.ToString(Newtonsoft.Json.Formatting.None));
-            lock (mListeners)
-            {
-                mSending = mSending.ContinueWith(_ => socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None).Wait());
-            }
+            // One send at a time: each waits for the one before.
+            mSending = mSending.ContinueWith(_ => socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None).Wait());
         }
 
         /// <summary>
