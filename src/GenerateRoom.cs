@@ -5,12 +5,14 @@ using UnityEngine.UI;
 /// <summary>
 /// The lobby's room list: one row per room, copied from mRoomPrefab under mContent. A row names its
 /// parts by child name: Texts "Title", "Mode", "Map" and "Count" (current/max), and the icons
-/// "Lock" (password room) and "Playing" (match running).
+/// "Lock" (password room) and "Playing" (match running). Clicking a row opens the join dialog
+/// mJoinRoom for its room.
 /// </summary>
 public class GenerateRoom : MonoBehaviour
 {
     public GameObject mRoomPrefab;
     public Transform mContent;
+    public JoinRoom mJoinRoom;
 
     // Mode labels by RoomData.mode, as the waiting room's mode pages read.
     static readonly string[] MODE_NAMES = { "데스매치", "폭파미션" };
@@ -46,6 +48,11 @@ public class GenerateRoom : MonoBehaviour
             row.transform.Find("Lock").gameObject.SetActive(room.pwd);
             row.transform.Find("Playing").gameObject.SetActive(room.isplaying != 0);
 
+            row.GetComponent<Button>().onClick.AddListener(() =>
+            {
+                mJoinRoom.gameObject.SetActive(true);
+                mJoinRoom.SetRoomData(room);
+            });
             row.SetActive(true);
         }
     }

@@ -24,8 +24,7 @@ public class PopUpFunction : MonoBehaviour
 			this.mButtonConfirm_2.onClick.AddListener(delegate()
 			{
 				SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-				// This button closes the pop-up without running the stored action.
-				UnityEngine.Object.Destroy(base.gameObject);
+				this.ClickConfirm();
 			});
 		}
 		if (this.mButtonCancel != null)

@@ -33,6 +33,14 @@ public class Scroll : MonoBehaviour
     }
 
     /// <summary>
+    /// Moves _step pages on (back when negative), as the selector's arrow buttons do.
+    /// </summary>
+    public void MovePage(int _step)
+    {
+        SetPage(mCurrentPage + _step);
+    }
+
+    /// <summary>
     /// The label of the current page, or an empty string when there are no pages.
     /// </summary>
     public string GetCurrentText()

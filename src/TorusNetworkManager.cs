@@ -158,7 +158,8 @@ public class TorusNetworkManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the socket unless it is open already. Its first message gives this socket's id.
+    /// Opens the socket unless it is open already, naming the signed-in user. Its first message
+    /// gives this socket's id.
     /// </summary>
     public void ConnectSocket()
     {
@@ -174,7 +175,101 @@ public class TorusNetworkManager : MonoBehaviour
         {
             isConnected = false;
         });
-        socket.Connect(SaveDataManager.getInstance().BaseUrl2.Replace("http", "ws") + "/socket");
+        RoomListeners();
+        socket.Connect(SaveDataManager.getInstance().BaseUrl2.Replace("http", "ws") + "/socket?guid=" + TorusGoogleManager.instance.GetUserGUID());
+    }
+
+    /// <summary>
+    /// The server's room answers (their payloads are written beside the handlers of the server):
+    /// a page of the room list, the room this client is in after any change, a refusal, a chat
+    /// line and the host's mode and map.
+    /// </summary>
+    void RoomListeners()
+    {
+        socket.On("room.list", (str) =>
+        {
+            JObject jobj = JObject.Parse(str);
+            LobbyManager.instance.roomDataList = jobj["list"].ToObject<List<RoomData>>();
+            LobbyManager.instance.SetPrev(jobj["prev"].Value<bool>());
+            LobbyManager.instance.SetNext(jobj["next"].Value<bool>());
+            LobbyManager.instance.UpdateRoomList();
+            ShowLoadingIndicator(false);
+        });
+        socket.On("room.users", SetRoomUsers);
+        socket.On("room.error", (str) =>
+        {
+            ShowLoadingIndicator(false);
+            PopUpManager.instance.CreatePopUp(str);
+        });
+        socket.On("sendtext", (str) =>
+        {
+            JObject jobj = JObject.Parse(str);
+            LobbyManager.instance.GameRoom.AddChat(string.Format("{0} : {1}", jobj["name"], jobj["content"]));
+        });
+        socket.On("SendRoomInfo", (str) =>
+        {
+            JObject jobj = JObject.Parse(str);
+            LobbyManager.instance.GameRoom.SetRoomInfo(jobj["mode"].Value<int>(), jobj["map"].Value<int>());
+        });
+    }
+
+    /// <summary>
+    /// The room this client is in and its members, sent after every change: a member gone leaves
+    /// its slot, a new member or a team change seats everyone again, and ready and host marks are
+    /// set in place. The first one opens the waiting room, as its creator when this client is the
+    /// host. A list without this client is late news of a room it has left.
+    /// </summary>
+    void SetRoomUsers(string str)
+    {
+        JObject jobj = JObject.Parse(str);
+        JObject info = jobj["room"].Value<JObject>();
+        Dictionary<string, Userdata> users = jobj["users"].ToObject<Dictionary<string, Userdata>>();
+        if (!users.ContainsKey(mMySocketID))
+            return;
+
+        LobbyManager lobby = LobbyManager.instance;
+        Room room = lobby.GameRoom;
+        bool reseat = false;
+        foreach (string id in new List<string>(lobby.userdata.Keys))
+        {
+            if (!users.ContainsKey(id))
+                room.LeaveUser(id);
+        }
+        foreach (KeyValuePair<string, Userdata> user in users)
+        {
+            Userdata old;
+            reseat |= !lobby.userdata.TryGetValue(user.Key, out old) || old.team != user.Value.team;
+            lobby.userdata[user.Key] = user.Value;
+            room.SetReady(user.Key, user.Value.isReady);
+            room.SetHost(user.Key, user.Value.isHost);
+        }
+        if (reseat)
+            room.RefreshUser();
+        mRoomSocketIDDic = new HashSet<string>(users.Keys);
+
+        mMyHost = users[mMySocketID].isHost;
+        isReady = users[mMySocketID].isReady;
+        IsIntrudeble = info["isIntrudeble"].Value<int>();
+        lobby.isMyTeam = users[mMySocketID].team;
+        lobby.isLink = info["key"].Value<string>();
+        lobby.isMode = info["mode"].Value<int>();
+        lobby.isMap = info["map"].Value<string>();
+        lobby.isGoal = info["goal"].Value<int>();
+        lobby.isPlaying = info["isplaying"].Value<int>();
+
+        if (!room.gameObject.activeSelf)
+        {
+            if (mMyHost)
+                lobby.CreateGameRoom(info["title"].Value<string>());
+            else
+                lobby.JoinGameRoom(info["title"].Value<string>());
+        }
+        if (lobby.isPlaying == 1)
+            room.AlreadyStartGameRoom();
+        else
+            room.HostChecker(mMyHost);
+        room.ChangeReadySprite(isReady);
+        ShowLoadingIndicator(false);
     }
 
     public void EmitJson(string eventName, string json)
@@ -182,9 +277,29 @@ public class TorusNetworkManager : MonoBehaviour
         socket.EmitJson(eventName, json);
     }
 
+    /// <summary>
+    /// Leaves the room on the server and closes the waiting room at once.
+    /// </summary>
     public void LeaveRoom()
     {
         socket.Emit("room.leave");
+        LobbyManager.instance.LeaveGameRoom();
+        LobbyManager.instance.userdata.Clear();
+        mRoomSocketIDDic.Clear();
+        mMyHost = false;
+        isReady = false;
+    }
+
+    /// <summary>
+    /// Quick match: the server puts this client in a waiting room of the mode (0 team deathmatch,
+    /// 1 bomb mission), or makes one when there is none.
+    /// </summary>
+    public void GetQuickMatchListFunc(int mode)
+    {
+        JObject jobj = new JObject();
+        jobj.Add("mode", mode);
+        EmitJson("room.quick", jobj.ToString(Newtonsoft.Json.Formatting.None));
+        ShowLoadingIndicator(true);
     }
 
     /// <summary>

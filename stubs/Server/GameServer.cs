@@ -53,6 +53,7 @@ public static class GameServer
 
         var app = builder.Build();
         app.UseWebSockets();
+        Rooms.Register();
         Map(app, Path.Combine(dir, "bundles"));
         app.StartAsync().GetAwaiter().GetResult();
         return app;
@@ -157,7 +158,7 @@ public static class GameServer
                 return;
             }
             var ws = await ctx.WebSockets.AcceptWebSocketAsync();
-            await Sockets.Run(ws, app.Lifetime.ApplicationStopping);
+            await Sockets.Run(ws, ctx.Request.Query["guid"], app.Lifetime.ApplicationStopping);
         });
     }
 }

@@ -16,6 +16,7 @@ public static class Sockets
     public class Client
     {
         public string Id;
+        public string UserGuid; // the signed-in user, from the address's "guid"
         public WebSocket Socket;
         public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
     }
@@ -43,9 +44,9 @@ public static class Sockets
         }
     }
 
-    public static async Task Run(WebSocket ws, CancellationToken stopping)
+    public static async Task Run(WebSocket ws, string userGuid, CancellationToken stopping)
     {
-        var client = new Client { Socket = ws };
+        var client = new Client { Socket = ws, UserGuid = userGuid };
         do client.Id = Guid.NewGuid().ToString("N").Substring(0, 8);
         while (!Clients.TryAdd(client.Id, client));
 

@@ -2,7 +2,8 @@
 // the scroll position as normalized values (0 = bottom/left, 1 = top/right) and fires
 // onValueChanged when it changes. As in Unity, a content that fits inside the viewport along an
 // axis reads 0 on that axis. The content's extent is the larger of its own rect and its active
-// children stacked one after another (the stand-in lays a list out as a column or a row).
+// children stacked one after another (the stand-in lays a list out as a column or a row). A finger
+// dragging it moves the content with the finger along each axis where it does not fit.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -10,7 +11,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -42,6 +43,14 @@ namespace UnityEngine.UI
             change();
             Vector2 after = normalizedPosition;
             if (after.x != before.x || after.y != before.y) onValueChanged.Invoke(after);
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            RectTransform view = viewport != null ? viewport : transform as RectTransform;
+            Vector2 overflow = new Vector2(ContentExtent(0) - view.rect.size.x, ContentExtent(1) - view.rect.size.y);
+            if (!Fits(0)) horizontalNormalizedPosition -= eventData.delta.x / overflow.x;
+            if (!Fits(1)) verticalNormalizedPosition -= eventData.delta.y / overflow.y;
         }
 
         float Read(int axis) => Fits(axis) ? 0f : m_Position[axis];
