@@ -50,10 +50,21 @@ public class Commands
         string[] parts = path.Split(new[] { '/' }, 2);
         foreach (GameObject root in Engine.RootObjects().Where(g => g.name == parts[0]))
         {
-            Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            Transform t = parts.Length == 1 ? root.transform : Child(root.transform, parts[1]);
             if (t != null) return t.gameObject;
         }
         throw new ArgumentException("no object " + path);
+    }
+
+    // As Transform.Find, where a part "NAME#N" is the Nth child of that name (from 1), e.g. a list's row.
+    static Transform Child(Transform t, string path)
+    {
+        foreach (string part in path.Split('/'))
+        {
+            string[] name = part.Split('#');
+            t = t?.Cast<Transform>().Where(c => c.name == name[0]).Skip(name.Length > 1 ? int.Parse(name[1]) - 1 : 0).FirstOrDefault();
+        }
+        return t;
     }
 
     static Vector2 Center(GameObject go) => go.transform.position;
@@ -76,7 +87,7 @@ public class Commands
     {
         var sb = new StringBuilder();
         var roots = path == null ? Engine.RootObjects().Where(g => g.activeInHierarchy).ToList() : new[] { Find(path) }.ToList();
-        foreach (GameObject root in roots) Show(root.transform, path == null ? "" : path.Substring(0, path.Length - root.name.Length), sb);
+        foreach (GameObject root in roots) Show(root.transform, path == null ? "" : path.Substring(0, path.LastIndexOf('/') + 1), sb);
         return sb.ToString();
     }
 

@@ -602,6 +602,7 @@ public class Equipment2 : MonoBehaviour
   private void ResetData()
   {
     SaveDataManager.getInstance().ResetSaveData();
+    FirstEquipmentCheck();
     GenerateEquipmentList();
   }
 

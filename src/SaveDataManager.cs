@@ -53,11 +53,11 @@ public class SaveDataManager
     }
 
     /// <summary>
-    /// The uuid of the equipped item of each kind; empty until one is chosen.
+    /// The uuid of the equipped item of each kind; ShopManager's default item until one is chosen.
     /// </summary>
     public string GetWeaponEquipment()
     {
-        return PlayerPrefs.GetString("WeaponEquipment", "");
+        return PlayerPrefs.GetString("WeaponEquipment", ShopManager.instance.Default_Gun);
     }
 
     public void SetWeaponEquipment(string uuid)
@@ -67,7 +67,7 @@ public class SaveDataManager
 
     public string GetGrenadeEquipment()
     {
-        return PlayerPrefs.GetString("GrenadeEquipment", "");
+        return PlayerPrefs.GetString("GrenadeEquipment", ShopManager.instance.Default_Grenade);
     }
 
     public void SetGrenadeEquipment(string uuid)
@@ -77,7 +77,7 @@ public class SaveDataManager
 
     public string GetMeleeEquipment()
     {
-        return PlayerPrefs.GetString("MeleeEquipment", "");
+        return PlayerPrefs.GetString("MeleeEquipment", ShopManager.instance.Default_Melee);
     }
 
     public void SetMeleeEquipment(string uuid)
@@ -87,7 +87,7 @@ public class SaveDataManager
 
     public string GetSkinEquipment()
     {
-        return PlayerPrefs.GetString("SkinEquipment", "");
+        return PlayerPrefs.GetString("SkinEquipment", ShopManager.instance.Default_CharacterSkin);
     }
 
     public void SetSkinEquipment(string uuid)

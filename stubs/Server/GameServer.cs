@@ -13,7 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
-public static class GameServer
+public static partial class GameServer
 {
     public const string DateFormat = "MM/dd/yyyy HH:mm:ss";
 
@@ -148,6 +148,7 @@ public static class GameServer
 
         // LobbyManager.GetWeaponData_Http / ParseGunData: the catalogue from shop.json.
         app.MapGet("/shop/item", () => Ok(shopItems));
+        MapPurchases(app);
 
         app.Map("/socket", async (HttpContext ctx) =>
         {

@@ -70,6 +70,25 @@ public static class Users
         }
     }
 
+    /// <summary>Gives an item: for good with days 0, else for that many days more than it has left.</summary>
+    public static Item Supply(string guid, string itemId, int days)
+    {
+        lock (gate)
+        {
+            if (!items.TryGetValue(guid, out var list))
+                items[guid] = list = new List<Item>();
+            Item item = list.FirstOrDefault(i => i.ItemId == itemId);
+            if (item == null)
+                list.Add(item = new Item { ItemId = itemId, Expir = DateTime.Now });
+            if (item.Expir != null)
+            {
+                item.SuppliedAt = DateTime.Now;
+                item.Expir = days == 0 ? null : (item.Expir > DateTime.Now ? item.Expir.Value : DateTime.Now).AddDays(days);
+            }
+            return item;
+        }
+    }
+
     public static List<Item> GetItems(string guid)
     {
         lock (gate)

@@ -50,6 +50,9 @@ namespace UnityEngine
                 bool more;
                 try { more = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); Finish(); return; }
+                // Stopped by its own step, e.g. one that deactivated its object: the rest of that step
+                // has run, as in Unity, and nothing more.
+                if (m_Done) return;
                 if (!more)
                 {
                     m_Stack.Pop();
