@@ -1,8 +1,9 @@
 // The Main scene's inventory and shop: the InappPurchaseManager; Equipment2 (on the lobby's
 // Obj_Equip) with its Item row template and equip popup; the Shop (on Obj_Shop) with the same
 // template for its cards, the purchase popup with its five day toggles (1, 3, 7, 30 days, diamonds)
-// and the two product panel templates. The four slot cards, the buttons (Reset, Shop_Obj,
-// mFreeGold) and the lists' parents are Fill's placeholders.
+// and the two product panel templates. The waiting room's Room is given the same Equipment2 and
+// Shop. The four slot cards, the buttons (Reset, Shop_Obj, mFreeGold) and the lists' parents are
+// Fill's placeholders.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -43,6 +44,10 @@ public static class ShopPanels
             popup.mDaySelectCostTexts[i] = Scenes.Add<Text>(popup.mDaySelectToggles[i].gameObject, "cost");
         }
         popup.gameObject.SetActive(false);
+
+        // The waiting room opens the same two.
+        lobby.GameRoom.mEquipUIObj = equip;
+        lobby.GameRoom.mShopUIObj = shop;
 
         // Index 0 of the ribbons is the sale ribbon, 1 the first ribbon.
         shop.mGoldPanel = Scenes.Obj("InappProductPanel_Gold", null, typeof(InappProductPanel_Gold)).GetComponent<InappProductPanel_Gold>();

@@ -70,7 +70,8 @@ public static class Users
         }
     }
 
-    /// <summary>Gives an item: for good with days 0, else for that many days more than it has left.</summary>
+    /// <summary>Gives an item: for good with days 0, else for that many days beyond the time it has left (a new
+    /// one has none); one held for good stays so.</summary>
     public static Item Supply(string guid, string itemId, int days)
     {
         lock (gate)
