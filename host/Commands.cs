@@ -1,4 +1,4 @@
-// The typed commands of the device stand-in: click, type, press, release, stick, key, wait, show, quit.
+// The typed commands of the device stand-in: click, type, press, release, drag, slide, stick, key, wait, show, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +33,8 @@ public class Commands
                 case "type": Pointer.Type(Find(path), line.Substring(line.IndexOf(path) + path.Length).TrimStart()); break;
                 case "press": Pointer.Down(Find(path), Center(Find(path))); break;
                 case "release": Pointer.Up(Find(path), Center(Find(path))); break;
+                case "drag": Pointer.Drag(Find(path), new Vector2(Number(words[2]), Number(words[3]))); break;
+                case "slide": Pointer.Slide(Find(path), Number(words[2])); break;
                 case "stick": Stick(Find(path), words); break;
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), path, true)); break;
                 case "wait": mWaitUntil = Time.unscaledTime + float.Parse(path, CultureInfo.InvariantCulture); break;
@@ -44,19 +46,29 @@ public class Commands
         catch (Exception e) { mOut.WriteLine(words[0] + ": " + e.Message); }
     }
 
-    /// <summary>The object at a path such as LobbyScene/LobbyManager/createRoom, among the loaded roots.</summary>
+    /// <summary>The object at a path such as LobbyScene/LobbyManager/createRoom, among the loaded roots.
+    /// NAME[i] is the i-th (from 0) of the children that share a name, such as copies of one template.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
+        string[] parts = path.Split('/');
         foreach (GameObject root in Engine.RootObjects().Where(g => g.name == parts[0]))
         {
-            Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            Transform t = root.transform;
+            foreach (string part in parts.Skip(1))
+            {
+                int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                string name = open > 0 ? part.Substring(0, open) : part;
+                int index = open > 0 ? int.Parse(part.Substring(open + 1, part.Length - open - 2)) : 0;
+                t = t?.Cast<Transform>().Where(c => c.name == name).Skip(index).FirstOrDefault();
+            }
             if (t != null) return t.gameObject;
         }
         throw new ArgumentException("no object " + path);
     }
 
     static Vector2 Center(GameObject go) => go.transform.position;
+
+    static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
     // stick PATH ANGLE LENGTH: drag from the stick's centre, angle in degrees clockwise from up,
     // length 0..1 of the stick's radius; stick PATH up: let go.
@@ -75,6 +87,7 @@ public class Commands
     public static string Show(string path)
     {
         var sb = new StringBuilder();
+        if (path == null) sb.AppendLine(Social.localUser.authenticated ? "signed in as " + Social.localUser.id : "signed out");
         var roots = path == null ? Engine.RootObjects().Where(g => g.activeInHierarchy).ToList() : new[] { Find(path) }.ToList();
         foreach (GameObject root in roots) Show(root.transform, path == null ? "" : path.Substring(0, path.Length - root.name.Length), sb);
         return sb.ToString();
@@ -88,6 +101,8 @@ public class Commands
         sb.AppendLine(what.Length > 0 ? path + "  " + what : path);
         foreach (Transform child in t) Show(child, path + "/", sb);
     }
+
+    static string Number(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);
 
     static string Describe(GameObject go)
     {
@@ -105,8 +120,15 @@ public class Commands
                 case Toggle toggle: parts.Add(toggle.isOn ? "[on]" : "[off]"); break;
                 case Slider slider: parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case WebViewObject web: parts.Add("web " + web.Url + (web.GetVisibility() ? "" : " (hidden)")); break;
+                case AudioSource audio: parts.Add("audio volume " + Number(audio.volume)); break;
             }
             if (c is Selectable s && !s.interactable) parts.Add("(not interactable)");
+        }
+        if (go.transform is RectTransform rt)
+        {
+            if (rt.anchoredPosition != Vector2.zero) parts.Add("at " + Number(rt.anchoredPosition.x) + "," + Number(rt.anchoredPosition.y));
+            if (rt.sizeDelta != new Vector2(100, 100)) parts.Add("size " + Number(rt.sizeDelta.x) + "x" + Number(rt.sizeDelta.y));
+            if ((Vector2)rt.localScale != Vector2.one) parts.Add("scale " + Number(rt.localScale.x));
         }
         return string.Join(" ", parts);
     }

@@ -48,7 +48,10 @@ public static class MainScene
             lobby.Obj_Guild = Scenes.Obj("Obj_Guild", lobby.gameObject), lobby.Obj_Ranking = Scenes.Obj("Obj_Ranking", lobby.gameObject),
             lobby.Obj_Setting = Scenes.Obj("Obj_Setting", lobby.gameObject) })
             panel.SetActive(false);
+        SettingsPanel.Build(lobby);
+        VirtualControls.Build(scenes.GameScene);
 
         Scenes.Fill();
+        VirtualControls.UICamera();
     }
 }

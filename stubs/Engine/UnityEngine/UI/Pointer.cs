@@ -3,7 +3,7 @@
 // e.g. through Engine.Post). A press on an object sends, as a touch does: PointerEnter (to the
 // object and its parents), PointerDown (to the first object upwards that handles it); a drag sends
 // BeginDrag once, then Drag; a release sends PointerUp, PointerClick (when the finger is still
-// on the object), EndDrag (after a drag), PointerExit. Each event goes to the handler interfaces
+// on the object), EndDrag (after a drag), PointerExit; a slide moves a Slider's handle. Each event goes to the handler interfaces
 // of the active, enabled components of the object (an EventTrigger runs its matching entries).
 // There is no hit testing: the object is named, but it must be reachable (see Blocker).
 using System;
@@ -117,6 +117,18 @@ namespace UnityEngine.EventSystems
             if (!field.IsActive() || !field.IsInteractable()) return Refuse(go, "its InputField is not interactable");
             field.text = text;
             field.onEndEdit.Invoke(field.text);
+            return true;
+        }
+
+        /// <summary>Moves a Slider's handle to a value (onValueChanged fires when it changes).</summary>
+        public static bool Slide(GameObject go, float value)
+        {
+            string why = Blocker(go);
+            if (why != null) return Refuse(go, why);
+            Slider slider = go.GetComponent<Slider>();
+            if (slider == null) return Refuse(go, "it has no Slider");
+            if (!slider.IsActive() || !slider.IsInteractable()) return Refuse(go, "its Slider is not interactable");
+            slider.value = value;
             return true;
         }
 
