@@ -8,9 +8,9 @@ public static class SettingsPanel
     public static void Build(LobbyManager lobby)
     {
         Slider bgm = Scenes.Add<Slider>(lobby.Obj_Setting, "BGMVolume");
-        bgm.onValueChanged.AddListener(v => SoundManager.instance.SetBGMVolume(v));
         Slider fx = Scenes.Add<Slider>(lobby.Obj_Setting, "FXVolume");
         bgm.value = fx.value = 1f;
+        bgm.onValueChanged.AddListener(v => SoundManager.instance.SetBGMVolume(v));
         fx.onValueChanged.AddListener(v => SoundManager.instance.SetFXVolume(v));
         Scenes.Add<Button>(lobby.Obj_Setting, "SignOut").onClick.AddListener(() => TorusGoogleManager.instance.SignOut_Setting());
         lobby.mSetting_UICustom = Scenes.Add<Button>(lobby.Obj_Setting, "mSetting_UICustom");

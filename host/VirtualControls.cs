@@ -1,11 +1,12 @@
-// The touch controls of a match and their layout editor, built once: DynamicUIManager with its editor (mMainContent: the settings parent, the covers' left and right
-// parents, the two size sliders, Mirror/Reset/Save/Exit) and its cover template, and the controls
-// under mDynamicUIs, which the match's parent (GameScene/mParent_Ingame) holds at first. The engine
-// stand-in places a RectTransform by its anchored position alone, so the controls anchored to the
-// right edge (x counted from it, negative) sit under "RightBottom" at x 1280, the others under
-// "LeftBottom" at 0; the covers' parents likewise. And the UI camera (CameraManager.mUICamera):
-// the engine stand-in maps screen to world 1:1, so the UI is a canvas 1280 wide with its origin at
-// the bottom left, as UISettingCover and the joysticks expect.
+// The touch controls of a match and their layout editor, built once: DynamicUIManager with its
+// editor (mMainContent: the settings parent, the covers' left and right parents, the two size
+// sliders, Mirror/Reset/Save/Exit) and its cover template, and the controls under mDynamicUIs,
+// which the match's parent (GameScene/mParent_Ingame) holds at first. The engine stand-in places a
+// RectTransform by its anchored position alone, so the controls anchored to the right edge (x
+// counted from it, negative) sit under "RightBottom" at x 1280, the others under "LeftBottom" at
+// 0; the covers' parents likewise. And the UI camera (CameraManager.mUICamera): the engine
+// stand-in maps screen to world 1:1, so the UI is a canvas 1280 wide with its origin at the bottom
+// left, as UISettingCover and the joysticks expect.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

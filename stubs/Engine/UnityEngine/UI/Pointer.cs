@@ -3,9 +3,10 @@
 // e.g. through Engine.Post). A press on an object sends, as a touch does: PointerEnter (to the
 // object and its parents), PointerDown (to the first object upwards that handles it); a drag sends
 // BeginDrag once, then Drag; a release sends PointerUp, PointerClick (when the finger is still
-// on the object), EndDrag (after a drag), PointerExit; a slide moves a Slider's handle. Each event goes to the handler interfaces
+// on the object), EndDrag (after a drag), PointerExit. Each event goes to the handler interfaces
 // of the active, enabled components of the object (an EventTrigger runs its matching entries).
-// There is no hit testing: the object is named, but it must be reachable (see Blocker).
+// There is no hit testing: the object is named, but it must be reachable (see Blocker). A slide
+// moves a Slider's handle to a value.
 using System;
 using System.Collections.Generic;
 using System.Linq;
