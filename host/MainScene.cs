@@ -49,7 +49,10 @@ public static class MainScene
             lobby.Obj_Setting = Scenes.Obj("Obj_Setting", lobby.gameObject) })
             panel.SetActive(false);
         ShopPanels.Build(lobby);
+        SettingsPanel.Build(lobby);
+        VirtualControls.Build(scenes.GameScene);
 
         Scenes.Fill();
+        VirtualControls.UICamera();
     }
 }

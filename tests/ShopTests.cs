@@ -52,10 +52,10 @@ public class ShopTests : GameTest
         Assert.False(Shown("TorusNetworkManager/mLoadingIndicator"));
     }
 
-    /// <summary>Card N of the shop, the day toggle (0 to 3 for gold, 4 for diamonds), buy, confirm.</summary>
+    /// <summary>Card N (from 0) of the shop, the day toggle (0 to 3 for gold, 4 for diamonds), buy, confirm.</summary>
     static void Buy(int card, int day)
     {
-        Tap(S + "/Item_Parent/Item(Clone)#" + card);
+        Tap(S + "/Item_Parent/Item(Clone)[" + card + "]");
         Tap(S + "/mPurchasePopup/mDaySelectToggles" + day);
         Tap(S + "/mPurchasePopup/mPurchase");
         Tap("PopUpManager/PopUp(Clone)/Type1/mButtonConfirm_1");
@@ -74,7 +74,7 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "Default" }, Rows(E));
         Tap(E + "/mCurrentEquip_Gun/mButton");
 
-        Tap(E + "/Item_Parent/Item(Clone)#2");
+        Tap(E + "/Item_Parent/Item(Clone)[1]");
         Assert.Matches("^(1일 0|0일 23)시간 남음$", Find<Text>(E + "/mEquipPopup/mTimeRemain_Text").text);
         Tap(E + "/mEquipPopup/mEquip");
         Until(() => !Shown(E + "/mEquipPopup"), "the equip");
@@ -92,12 +92,12 @@ public class ShopTests : GameTest
     {
         OpenShop();
         Assert.Equal(new[] { "M16", "M24", "MP5", "P92", "Grenade", "Flash Grenade", "Knife", "Default", "Soldier" }, Rows(S));
-        Assert.False(Find(S + "/Item_Parent/Item(Clone)#2/status").activeSelf);
+        Assert.False(Find(S + "/Item_Parent/Item(Clone)[1]/status").activeSelf);
 
-        Buy(2, 0);
+        Buy(1, 0);
         Answered("구매 완료.");
         Assert.Equal("9,700", Gold);
-        Assert.True(Find(S + "/Item_Parent/Item(Clone)#2/status").activeSelf);
+        Assert.True(Find(S + "/Item_Parent/Item(Clone)[1]/status").activeSelf);
         Assert.Equal(1.0, ShopManager.instance.GetisPurchasedExpiredTime(M24).DayRemain(TorusNetworkManager.instance.mCurrentTime).TotalDays, 2);
 
         Tap("LobbyScene/LobbyManager/Equipment");
@@ -109,16 +109,16 @@ public class ShopTests : GameTest
     public void TooLittleGoldBuysNothingAndDiamondsBuyForGood()
     {
         OpenShop(gold: 200, diamonds: 100);
-        Buy(2, 0);
+        Buy(1, 0);
         Answered("잔액 부족.");
         Assert.Equal("200", Gold);
         Assert.False(ShopManager.instance.GetisPurchased(M24));
 
-        Buy(4, 4);
+        Buy(3, 4);
         Answered("구매 완료.");
         Assert.Equal("0", Diamonds);
         Assert.True(ShopManager.instance.GetisPurchasedExpiredTime("9DCA9042-B721-4061-8BD9-504C6080838E").isInfinity());
-        Assert.False(Find<Button>(S + "/Item_Parent/Item(Clone)#4").interactable);
+        Assert.False(Find<Button>(S + "/Item_Parent/Item(Clone)[3]").interactable);
     }
 
     [Fact]
