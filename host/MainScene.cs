@@ -48,8 +48,12 @@ public static class MainScene
             lobby.Obj_Guild = Scenes.Obj("Obj_Guild", lobby.gameObject), lobby.Obj_Ranking = Scenes.Obj("Obj_Ranking", lobby.gameObject),
             lobby.Obj_Setting = Scenes.Obj("Obj_Setting", lobby.gameObject) })
             panel.SetActive(false);
+        ShopPanels.Build(lobby);
+        SettingsPanel.Build(lobby);
+        VirtualControls.Build(scenes.GameScene);
         RoomPanels.Build(lobby);
 
         Scenes.Fill();
+        VirtualControls.UICamera();
     }
 }

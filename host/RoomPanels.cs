@@ -38,7 +38,7 @@ public static class RoomPanels
         lobby.eachRoom.mJoinRoom.gameObject.SetActive(false);
         lobby.Obj_Quick.AddComponent<QuickRoom>();
         CreatePanel(lobby.Obj_Create.AddComponent<CreateRoom2>());
-        WaitingRoom(lobby, lobby.GameRoom);
+        WaitingRoom(lobby.GameRoom);
     }
 
     static void CreatePanel(CreateRoom2 create)
@@ -71,7 +71,7 @@ public static class RoomPanels
             step.SetActive(false);
     }
 
-    static void WaitingRoom(LobbyManager lobby, Room room)
+    static void WaitingRoom(Room room)
     {
         GameObject r = room.gameObject;
         room.Mode = Selector(r, "Mode", MODES);
@@ -103,8 +103,6 @@ public static class RoomPanels
 
         room.Ready_Game = Scenes.Obj("Ready_Game", r, typeof(Image), typeof(Button)).GetComponent<Button>();
         room.mEquipChangeBtn = Scenes.Obj("mEquipChangeBtn", r, typeof(Image), typeof(Button)).GetComponent<Button>();
-        room.mEquipUIObj = lobby.Obj_Equip.GetComponent<Equipment2>();
-        room.mShopUIObj = lobby.Obj_Shop.GetComponent<Shop>() ?? lobby.Obj_Shop.AddComponent<Shop>();
     }
 
     /// <summary>Buttons prefix0, prefix1, ..., each with its label as a Text on child 0.</summary>
