@@ -16,13 +16,13 @@ public static class RoomPanels
 
     public static void Build(LobbyManager lobby)
     {
-        // The list: rows 100 high in a view 1000 high, so ten fit and a longer page scrolls.
+        // The list: rows 40 high in a view 400 high, so ten fit and a longer page scrolls.
         ScrollRect list = lobby.Obj_RoomList.GetComponent<ScrollRect>();
-        list.GetComponent<RectTransform>().sizeDelta = new Vector2(2000, 1000);
+        list.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 400);
         lobby.eachRoom = Scenes.Add<GenerateRoom>(lobby.Obj_RoomList, "eachRoom");
         lobby.eachRoom.mContent = list.content = lobby.eachRoom.GetComponent<RectTransform>();
         GameObject row = lobby.eachRoom.mRoomPrefab = Scenes.Obj("Row", lobby.eachRoom.gameObject, typeof(Button));
-        row.GetComponent<RectTransform>().sizeDelta = new Vector2(2000, 100);
+        row.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 40);
         foreach (string part in new[] { "Title", "Mode", "Map", "Count" })
             Scenes.Add<Text>(row, part);
         Scenes.Obj("Lock", row);

@@ -111,8 +111,8 @@ public class RoomTests : GameTest
     {
         GameObject list = Find(L + "Obj_RoomList");
         Pointer.Down(list, Vector2.zero);
-        Pointer.Drag(list, new Vector2(0, 1000));
-        Pointer.Up(list, new Vector2(0, 1000));
+        Pointer.Drag(list, new Vector2(0, 400));
+        Pointer.Up(list, new Vector2(0, 400));
     }
 
     static void CreateRoom(string title, string pwd)
