@@ -121,6 +121,8 @@ public class Commands
                 case Slider slider: parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case WebViewObject web: parts.Add("web " + web.Url + (web.GetVisibility() ? "" : " (hidden)")); break;
                 case AudioSource audio: parts.Add("audio volume " + Number(audio.volume)); break;
+                case PlayerManager player: parts.Add("gun " + player.mEquipGun?.mGunName); break;
+                case Aim_Line aim: parts.Add("aim to " + Number(aim.mEndPos.x) + "," + Number(aim.mEndPos.y)); break;
             }
             if (c is Selectable s && !s.interactable) parts.Add("(not interactable)");
         }
@@ -130,6 +132,9 @@ public class Commands
             if (rt.sizeDelta != new Vector2(100, 100)) parts.Add("size " + Number(rt.sizeDelta.x) + "x" + Number(rt.sizeDelta.y));
             if ((Vector2)rt.localScale != Vector2.one) parts.Add("scale " + Number(rt.localScale.x));
         }
+        // Turned clockwise, in degrees, as the game's angles are.
+        float turned = Mathf.Repeat(-go.transform.localEulerAngles.z, 360f);
+        if (Mathf.Abs(Mathf.DeltaAngle(0f, turned)) > 0.01f) parts.Add("turned " + Number(turned));
         return string.Join(" ", parts);
     }
 }

@@ -50,10 +50,10 @@ public static class MainScene
             panel.SetActive(false);
         ShopPanels.Build(lobby);
         SettingsPanel.Build(lobby);
-        VirtualControls.Build(scenes.GameScene);
+        DynamicUIManager controls = VirtualControls.Build(scenes.GameScene);
         RoomPanels.Build(lobby);
 
         Scenes.Fill();
-        VirtualControls.UICamera();
+        MatchScene.Build(scenes.GameScene, controls, VirtualControls.UICamera());
     }
 }

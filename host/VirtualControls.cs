@@ -60,11 +60,13 @@ public static class VirtualControls
     }
 
     /// <summary>The UI camera, built after Scenes.Fill: CameraManager's player to follow stays empty until a
-    /// match sets one (a placeholder player would be a live one), and so do the references only that uses.</summary>
-    public static void UICamera()
+    /// match sets one (a placeholder player would be a live one); the match gives it its zoom point.</summary>
+    public static CameraManager UICamera()
     {
         CameraManager cameras = Scenes.Obj("CameraManager", null, typeof(CameraManager)).GetComponent<CameraManager>();
         cameras.mUICamera = Scenes.Add<Camera>(cameras.gameObject, "mUICamera");
+        cameras.mAudioListener = Scenes.Obj("mAudioListener", cameras.gameObject, typeof(AudioListener)).transform;
+        return cameras;
     }
 
     /// <summary>A new object at an anchored position, anchored to the bottom corner on the side its x counts from.</summary>

@@ -93,11 +93,9 @@ public class IngameNickMark : MonoBehaviour
         {
             for (int i = 0; i < Targets_Other.Length; i++)
             {
-                // A free slot here is one whose tag is inactive. The tag is set inactive again
-                // after binding, so it stays inactive and counts as free on the next call.
                 if (!Targets_Other[i].gameObject.activeSelf)
                 {
-                    Targets_Other[i].gameObject.SetActive(false);
+                    Targets_Other[i].gameObject.SetActive(true);
                     Targets_Other[i].SetTarget(_player);
                     break;
                 }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Field-of-view mesh of the watched player: a fan of mRayCount rays cast all around the player,
 /// each stopped by the first wall on mWallMask or at MaxSightLength. The object sits on the player
-/// and the mesh is rebuilt every frame after the players have moved.
+/// and the mesh is rebuilt every frame after the players have moved; the players out of sight are
+/// hidden.
 /// </summary>
 public class SightMeshGen : MonoBehaviour
 {
@@ -47,6 +48,25 @@ public class SightMeshGen : MonoBehaviour
     void LateUpdate()
     {
         BuildMesh();
+        ShowPlayersInSight();
+    }
+
+    /// <summary>
+    /// A player of another team than the watched player's shows only while it stands in the sight:
+    /// within MaxSightLength, with no wall between; the others always show.
+    /// </summary>
+    void ShowPlayersInSight()
+    {
+        if (mTarget == null || TorusGameManager.instance.mPlayerManagerDic == null)
+            return;
+
+        Vector2 origin = mTarget.transform.position;
+        foreach (PlayerManager player in TorusGameManager.instance.mPlayerManagerDic.Values)
+        {
+            Vector2 toPlayer = (Vector2)player.transform.position - origin;
+            player.Show(player.isMyTeamNum == mTarget.isMyTeamNum
+                || (toPlayer.magnitude <= MaxSightLength && !Physics2D.Raycast(origin, toPlayer, toPlayer.magnitude, mWallMask)));
+        }
     }
 
     void BuildMesh()

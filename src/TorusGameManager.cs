@@ -1214,11 +1214,12 @@ public class TorusGameManager : MonoBehaviour {
     {
         if (mOwnPlayer.isMyTeamNum == _player.isMyTeamNum && MyTeamList != null && MyTeamList.Contains(_player))
         {
+            int index = MyTeamList.IndexOf(_player);
             MyTeamList.Remove(_player);
 
-            mGPSRayList.RemoveAt(0);
-            Destroy(mGPSArrowList[0].gameObject);
-            mGPSArrowList.RemoveAt(0);
+            mGPSRayList.RemoveAt(index);
+            Destroy(mGPSArrowList[index].gameObject);
+            mGPSArrowList.RemoveAt(index);
             mNickMark.RemoveUser(_player);
         }
     }

@@ -176,6 +176,7 @@ public class TorusNetworkManager : MonoBehaviour
             isConnected = false;
         });
         RoomListeners();
+        MatchListeners();
         socket.Connect(SaveDataManager.getInstance().BaseUrl2.Replace("http", "ws") + "/socket?guid=" + TorusGoogleManager.instance.GetUserGUID());
     }
 
@@ -233,7 +234,12 @@ public class TorusNetworkManager : MonoBehaviour
         foreach (string id in new List<string>(lobby.userdata.Keys))
         {
             if (!users.ContainsKey(id))
+            {
                 room.LeaveUser(id);
+                // A member gone from the room is gone from its match too.
+                if (TorusGameManager.instance != null)
+                    TorusGameManager.instance.LeavePlayer(id);
+            }
         }
         foreach (KeyValuePair<string, Userdata> user in users)
         {
@@ -270,6 +276,48 @@ public class TorusNetworkManager : MonoBehaviour
             room.HostChecker(mMyHost);
         room.ChangeReadySprite(isReady);
         ShowLoadingIndicator(false);
+    }
+
+    /// <summary>
+    /// The server's match answers (their payloads are written beside the handlers of the server):
+    /// the room's match starts, this client enters the running match, another player enters it.
+    /// </summary>
+    void MatchListeners()
+    {
+        socket.On("ingame.start", (str) => StartMatch(str, 0));
+        socket.On("ingame.enter", (str) => StartMatch(str, 1));
+        socket.On("ingame.join", (str) =>
+        {
+            TorusGameManager.instance.JoinStartedGame(JObject.Parse(str)["id"].Value<string>());
+        });
+    }
+
+    /// <summary>
+    /// Switches to the game with the match's players, the mode and this client's team, and starts
+    /// it once the match manager has started (a frame later). intrude is 1 for a match already
+    /// running.
+    /// </summary>
+    void StartMatch(string str, int intrude)
+    {
+        JObject jobj = JObject.Parse(str);
+        JObject players = jobj["players"].Value<JObject>();
+        mRoomSocketIDDic = new HashSet<string>();
+        foreach (JProperty player in players.Properties())
+            mRoomSocketIDDic.Add(player.Name);
+        IsIntrudeble = intrude;
+        ShowLoadingIndicator(false);
+
+        AllSceneManager.instance.StartToGame();
+        TorusGameManager.instance.isMode = jobj["mode"].Value<int>();
+        TorusGameManager.instance.isMyTeamNum = players[mMySocketID].Value<int>();
+        StartCoroutine(GameIsReady());
+    }
+
+    IEnumerator GameIsReady()
+    {
+        yield return null;
+        TorusGameManager.instance.Init();
+        TorusGameManager.instance.SetGameIsReady();
     }
 
     public void EmitJson(string eventName, string json)

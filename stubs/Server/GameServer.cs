@@ -54,6 +54,7 @@ public static partial class GameServer
         var app = builder.Build();
         app.UseWebSockets();
         Rooms.Register();
+        Match.Register();
         Map(app, Path.Combine(dir, "bundles"));
         app.StartAsync().GetAwaiter().GetResult();
         return app;

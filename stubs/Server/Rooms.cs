@@ -31,6 +31,7 @@ public static class Rooms
         public int Level;
         public int Team;
         public bool Ready;
+        public bool Playing; // in the room's running match (Match.cs)
     }
 
     public class Room

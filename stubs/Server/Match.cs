@@ -1,0 +1,93 @@
+// Stand-in for the game's servers: the match of a room, on the socket. The room's members in its
+// running match are its players (Rooms.Member.Playing). The events it answers (payloads are JSON text):
+//   ingame.start   {"mode","map","goal"} from the host: the room plays them, and all its members are
+//                  players; each gets ingame.start {"mode","players":{socketId:team}}
+//   ingame.enter   from a member while the room plays: it becomes a player and gets ingame.enter (as
+//                  ingame.start, itself among the players); the other players get ingame.join {"id"}
+//   X, an in-match event of a player (Relayed): sent on as ReceiveX (SwapWeapon as it is) to the other
+//                  players, and to the sender too for ToSender, with "id" the sender's socket id
+//   PlayerTransformTarget {"joinid",...}: sent on as ReceiveRefresh to the player joinid alone
+// A member who leaves the room leaves its match: the other members get room.users without it.
+using System;
+using System.Linq;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+public static class Match
+{
+    static readonly string[] Relayed = { "PlayerTransform", "ChangeGun", "ChangeMelee", "ChangeGrenade", "ChangeSkin",
+        "MeleeAttack", "ReadyGrenade", "ThrowGrenade", "PlantingBomb", "PlantedBomb", "DefusingBomb", "DefusedBomb",
+        "QuickVoice", "SwapWeapon", "RequestAllPos" };
+
+    // The sender plants or defuses its bomb only when the event comes back (it sends PlantedBomb until then).
+    static readonly string[] ToSender = { "PlantedBomb", "DefusedBomb" };
+
+    static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+    public static void Register()
+    {
+        Handle("ingame.start", (room, member, data) =>
+        {
+            if (member != room.Host || room.Playing)
+                return;
+            room.Playing = true;
+            room.Mode = (int)data["mode"];
+            room.Map = (string)data["map"];
+            room.Goal = (int)data["goal"];
+            room.Members.ForEach(m => m.Playing = true);
+            room.Members.ForEach(m => Send(m, "ingame.start", Players(room)));
+        });
+        Handle("ingame.enter", (room, member, data) =>
+        {
+            if (!room.Playing || member.Playing)
+                return;
+            member.Playing = true;
+            Send(member, "ingame.enter", Players(room));
+            Others(room, member).ForEach(m => Send(m, "ingame.join", new JsonObject { ["id"] = member.Client.Id }.ToJsonString(json)));
+        });
+        foreach (string ev in Relayed)
+            Handle(ev, (room, member, data) =>
+            {
+                if (!member.Playing)
+                    return;
+                JsonObject payload = data as JsonObject ?? new JsonObject();
+                payload["id"] = member.Client.Id;
+                string reply = ev == "SwapWeapon" ? ev : "Receive" + ev;
+                foreach (Rooms.Member m in ToSender.Contains(ev) ? room.Members.Where(m => m.Playing).ToList() : Others(room, member))
+                    Send(m, reply, payload.ToJsonString(json));
+            });
+        Handle("PlayerTransformTarget", (room, member, data) =>
+        {
+            Rooms.Member target = room.Members.Find(m => m.Playing && m.Client.Id == (string)data["joinid"]);
+            if (member.Playing && target != null)
+            {
+                data["id"] = member.Client.Id;
+                Send(target, "ReceiveRefresh", data.ToJsonString(json));
+            }
+        });
+    }
+
+    /// <summary>Runs a handler for a member of a room, under the rooms' lock; others are ignored.</summary>
+    static void Handle(string ev, Action<Rooms.Room, Rooms.Member, JsonNode> handler) =>
+        Sockets.Handlers[ev] = (client, data) =>
+        {
+            lock (Rooms.Gate)
+            {
+                Rooms.Room room = Rooms.Of(client);
+                if (room != null)
+                    handler(room, room.Members.Find(m => m.Client == client), string.IsNullOrEmpty(data) ? null : JsonNode.Parse(data));
+            }
+        };
+
+    static System.Collections.Generic.List<Rooms.Member> Others(Rooms.Room room, Rooms.Member member) =>
+        room.Members.Where(m => m.Playing && m != member).ToList();
+
+    static string Players(Rooms.Room room) => JsonSerializer.Serialize(new
+    {
+        mode = room.Mode,
+        players = room.Members.Where(m => m.Playing).ToDictionary(m => m.Client.Id, m => m.Team)
+    }, json);
+
+    static void Send(Rooms.Member member, string ev, string data) => Sockets.Send(member.Client, ev, data).Wait();
+}
