@@ -22,7 +22,7 @@ public class RoomTests : GameTest
     const string L = "LobbyScene/LobbyManager/";
 
     /// <summary>A second player on the server stand-in's socket.</summary>
-    sealed class Peer : IDisposable
+    internal sealed class Peer : IDisposable
     {
         readonly ClientWebSocket mSocket = new ClientWebSocket();
         readonly BlockingCollection<KeyValuePair<string, string>> mReceived = new BlockingCollection<KeyValuePair<string, string>>();
@@ -74,7 +74,7 @@ public class RoomTests : GameTest
         public void Dispose() => mSocket.Abort();
     }
 
-    static string Lobby()
+    internal static string Lobby()
     {
         string nickname = "me" + Guid.NewGuid().ToString("N").Substring(0, 8);
         Users.Register(Environment.GetEnvironmentVariable("GAME_USER_ID"), nickname);
@@ -115,7 +115,7 @@ public class RoomTests : GameTest
         Pointer.Up(list, new Vector2(0, 400));
     }
 
-    static void CreateRoom(string title, string pwd)
+    internal static void CreateRoom(string title, string pwd)
     {
         Click("createRoom");
         Click("Obj_Create/SelectMission/Button_Teamdeath");
