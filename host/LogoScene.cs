@@ -1,6 +1,6 @@
 // The "Logo" scene (build index 0): the Logo object with its "title" clip, whose end event calls
 // NextScene as the clip's animation event did, the download bars, the update popup, the managers
-// that live on into the Main scene, and an empty tutorial root.
+// that live on into the Main scene, and the tutorial root.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,8 +31,10 @@ public static class LogoScene
 
         logo.mTutorialScene = Scenes.Obj("TutorialScene");
         logo.mTutorialScene.SetActive(false);
+        TutorialRoot.Build(logo.mTutorialScene, logo, null);
 
         Scenes.Fill();
+        VirtualControls.UICamera();
     }
 
     static Image Bar(GameObject parent, string name, out Image fill, out Text text)

@@ -52,6 +52,7 @@ public static class MainScene
         SettingsPanel.Build(lobby);
         VirtualControls.Build(scenes.GameScene);
         RoomPanels.Build(lobby);
+        TutorialRoot.Build(scenes.TutorialScene, null, lobby.Obj_Setting);
 
         Scenes.Fill();
         VirtualControls.UICamera();

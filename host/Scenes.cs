@@ -88,11 +88,21 @@ public static class Scenes
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && value == null)
                         f.SetValue(mb, Activator.CreateInstance(t));
                     else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && (UnityEngine.Object)value == null)
-                        f.SetValue(mb, Placeholder(mb, f.Name, t, roots));
+                        f.SetValue(mb, t.IsInstanceOfType(mb) ? null : (IsGame(t) ? Holder(mb.transform.parent, t) : null) ?? Placeholder(mb, f.Name, t, roots));
                 }
             foreach (MonoBehaviour mb in all) added.AddRange(mb.GetComponentsInChildren<MonoBehaviour>(true).Where(m => !done.Contains(m)));
             all = added.Distinct().ToList();
         }
+    }
+
+    // A reference to the component's own kind (a gun's sub gun) stays empty, and one to a game class
+    // an object above holds points at that object (a child's back reference), so placeholders never
+    // nest without end.
+    static Component Holder(Transform t, Type type)
+    {
+        for (; t != null; t = t.parent)
+            if (t.gameObject.GetComponent(type) != null) return t.gameObject.GetComponent(type);
+        return null;
     }
 
     static UnityEngine.Object Placeholder(MonoBehaviour owner, string name, Type t, GameObject[] roots)

@@ -77,7 +77,7 @@ public static class VirtualControls
     }
 
     /// <summary>A joystick: its base (with the EventTrigger the stick listens on) and the stick on it.</summary>
-    static T Joystick<T>(GameObject parent, string name, float x, float y, int backSize, int stickSize) where T : VirtualJoystickBehaviour
+    public static T Joystick<T>(GameObject parent, string name, float x, float y, int backSize, int stickSize) where T : VirtualJoystickBehaviour
     {
         T joystick = Place(parent, name, x, y, typeof(T)).GetComponent<T>();
         joystick.mBackSize = backSize;
@@ -88,7 +88,7 @@ public static class VirtualControls
     }
 
     /// <summary>A button: its image, with the EventTrigger the button listens on.</summary>
-    static T Button<T>(GameObject parent, string name, float x, float y) where T : VirtualButtonBehaviour
+    public static T Button<T>(GameObject parent, string name, float x, float y) where T : VirtualButtonBehaviour
     {
         T button = Place(parent, name, x, y, typeof(T)).GetComponent<T>();
         button.mButton = Scenes.Obj("mButton", button.gameObject, typeof(Image), typeof(EventTrigger)).GetComponent<Image>();

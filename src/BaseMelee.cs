@@ -65,13 +65,12 @@ public class BaseMelee : MonoBehaviour
         isFlag = true;
         float elapsed = 0f;
 
-        PlayerManager owner = GetComponentInParent<PlayerManager>();
-        if (isOwn && owner != null)
+        if (isOwn)
         {
-            List<PlayerManager> hitPlayers = new List<PlayerManager>();
+            List<string> hitTargets = new List<string>();
             do
             {
-                Strike(owner, hitPlayers);
+                Strike(hitTargets);
                 yield return null;
                 elapsed += Time.deltaTime;
             }
@@ -85,20 +84,32 @@ public class BaseMelee : MonoBehaviour
         isFlag = false;
     }
 
-    void Strike(PlayerManager owner, List<PlayerManager> hitPlayers)
+    /// <summary>
+    /// Hits each target of the strike not yet in hitTargets (by id) and adds it there.
+    /// </summary>
+    protected virtual void Strike(List<string> hitTargets)
     {
-        float radius = mRange * 0.5f;
-        Vector2 center = (Vector2)transform.position + (Vector2)transform.up * radius;
+        PlayerManager owner = GetComponentInParent<PlayerManager>();
 
-        foreach (Collider2D hitbox in Physics2D.OverlapCircleAll(center, radius, 1 << 9))
+        foreach (Collider2D hitbox in StrikeHitboxes())
         {
             PlayerManager target = hitbox.GetComponentInParent<PlayerManager>();
-            if (target == null || target == owner || target.isDead || hitPlayers.Contains(target))
+            if (owner == null || target == null || target == owner || target.isDead || hitTargets.Contains(target.m_SocketID))
             {
                 continue;
             }
-            hitPlayers.Add(target);
+            hitTargets.Add(target.m_SocketID);
             owner.DamageAction(target.m_SocketID, mDamage);
         }
+    }
+
+    /// <summary>
+    /// The enemy hitboxes (layer 9) the strike touches.
+    /// </summary>
+    protected Collider2D[] StrikeHitboxes()
+    {
+        float radius = mRange * 0.5f;
+        Vector2 center = (Vector2)transform.position + (Vector2)transform.up * radius;
+        return Physics2D.OverlapCircleAll(center, radius, 1 << 9);
     }
 }

@@ -3,68 +3,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Explosive grenade. It moves like FlashGrenade but bounces by reflecting off the surface normal.
+/// Explosive grenade: it flies and bounces as BaseGrenade2 does, and when its fuse runs out it
+/// leaves its blast (mEffect, with BombRayCast). A physical contact also turns it by reflecting off
+/// the surface normal.
 /// </summary>
-public class Grenade : BaseGrenade
+public class Grenade : BaseGrenade2
 {
-    protected override void Update()
-    {
-        if (isReady)
-        {
-            ThrowGrenade(move);
-        }
-    }
-
-    public override void ThrowGrenade(Vector2 move)
-    {
-        if (!isBomb)
-        {
-            StartCoroutine(Explosion());
-            // Set right away so the explosion coroutine is started only once.
-            isBomb = true;
-        }
-
-        if (isThrow)
-        {
-
-            if (isHit)
-            {
-                if (power >= 0)
-                {
-                    power -= power / 15;
-                }
-                else
-                {
-                    isHit = false;
-                }
-            }
-
-            
-            Vector2 pos1 = move * power * Time.deltaTime;
-
-            Vector3 pos = transform.position;
-            pos.x += pos1.x;
-            pos.y += pos1.y;
-
-            transform.position = pos;
-        }
-        else
-        {
-            gameObject.transform.position = gameObject.transform.parent.position;
-        }
-    }
-
-    IEnumerator Explosion()
-    {
-
-        yield return new WaitForSeconds(delay);
-
-        Exploded();
-    }
-
     public override void Exploded()
     {
-        GameObject bomb = Instantiate(Effect, transform.position, Quaternion.Euler(Vector3.zero));
+        GameObject bomb = Instantiate(mEffect, transform.position, Quaternion.Euler(Vector3.zero));
         bomb.GetComponent<BombRayCast>().isOwn = isOwn;
         Destroy(this.gameObject);
     }
@@ -87,8 +34,7 @@ public class Grenade : BaseGrenade
             {
                 mHitPoint = hit.point;
                 mWallNormal = hit.normal;
-                // The new direction is a unit vector, so the speed comes from power alone.
-                move = Vector2.Reflect(mArrow, mWallNormal).normalized;
+                mMoveDirection = Vector2.Reflect(mArrow, mWallNormal).normalized;
             }
         }
     }

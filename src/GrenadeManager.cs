@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -73,11 +74,18 @@ public class GrenadeManager
             scriptable.name = name;
             scriptable.uuid = uuid;
             scriptable.grenadename = name;
+            // Until the server's list replaces them, the prefab holds the catalogue's own values.
+            if (item["stats"] != null)
+            {
+                JsonConvert.PopulateObject(item["stats"].ToString(), scriptable);
+            }
 
             mAllGrenade.Add(uuid);
             mGrenadeDic.Add(uuid, grenade);
             mScriptableDic.Add(uuid, scriptable);
         }
+
+        SynchronizationGrenadeData();
     }
 
     /// <summary>

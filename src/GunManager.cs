@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -55,6 +56,11 @@ public class GunManager
             scriptable.name = name;
             scriptable.uuid = uuid;
             scriptable.gunname = name;
+            // Until the server's list replaces them, the prefab holds the catalogue's own values.
+            if (item["stats"] != null)
+            {
+                JsonConvert.PopulateObject(item["stats"].ToString(), scriptable);
+            }
 
             mAllGun.Add(uuid);
             mGunDic.Add(uuid, gun);
@@ -70,6 +76,8 @@ public class GunManager
                 mGunDic[item["uuid"].Value<string>()].mSubGun = mGunDic[subGun];
             }
         }
+
+        SynchronizationGunData();
     }
 
     /// <summary>

@@ -84,12 +84,23 @@ public class BootTests : GameTest
     }
 
     [Fact]
-    public void AFirstRunShowsTheTutorialAndWaits()
+    public void AFirstRunHoldsBootInTheTutorialUntilItsEndAndTheNextBootSkipsIt()
     {
         SceneManager.LoadNow(0);
-        Until(() => Shown("TutorialScene"), "the tutorial root");
+        Until(() => Shown("TutorialScene/UI/mTuto_Panel"), "the tutorial");
         Assert.False(Find<Canvas>("Logo/Canvas").enabled);
         Engine.Run(3f);
         Assert.False(InMain());
+
+        // The dialogue's last line: its tap ends the tutorial.
+        TutorialManager.instance.Set5Phase_Text2(0);
+        Pointer.Click(Find("TutorialScene/UI/mTuto_Panel"));
+        Until(InMain, "the Main scene");
+        Assert.Equal(1, SaveDataManager.getInstance().GetFirstRunCheck());
+
+        SceneManager.LoadNow(0);
+        bool tutorial = false;
+        Until(() => (tutorial |= !InMain() && Shown("TutorialScene")) || InMain(), "the Main scene again");
+        Assert.False(tutorial);
     }
 }

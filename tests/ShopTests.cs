@@ -91,7 +91,7 @@ public class ShopTests : GameTest
     public void TheShopShowsTheCatalogueAndRentsAGunForADay()
     {
         OpenShop();
-        Assert.Equal(new[] { "M16", "M24", "MP5", "P92", "Grenade", "Flash Grenade", "Knife", "Default", "Soldier" }, Rows(S));
+        Assert.Equal(new[] { "M16", "M24", "MP5", "P92", "SCAR", "AWP", "DG", "BENELLI", "M249", "Grenade", "Flash Grenade", "Knife", "Default", "Soldier" }, Rows(S));
         Assert.False(Find(S + "/Item_Parent/Item(Clone)[1]/status").activeSelf);
 
         Buy(1, 0);

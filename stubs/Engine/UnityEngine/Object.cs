@@ -83,6 +83,7 @@ namespace UnityEngine
             if (parent != null) root.transform.SetParent(parent, false);
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
+            root.m_ActiveSelf = srcGo.m_ActiveSelf;
             root.WakeIfActive();
             return original is GameObject ? root : map[original];
         }
@@ -90,7 +91,8 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var go = new GameObject(src.name, src.transform is RectTransform);
-            go.m_ActiveSelf = src.m_ActiveSelf;
+            // Inactive until the copy is complete, so nothing in it wakes before its fields are copied.
+            go.m_ActiveSelf = false;
             go.layer = src.layer;
             go.tag = src.tag;
             map[src] = go;
@@ -103,7 +105,11 @@ namespace UnityEngine
                 map[c] = copy;
             }
             foreach (Transform child in src.transform.m_Children)
-                CloneTree(child.gameObject, map).transform.SetParent(go.transform, false);
+            {
+                GameObject copy = CloneTree(child.gameObject, map);
+                copy.transform.SetParent(go.transform, false);
+                copy.m_ActiveSelf = child.gameObject.m_ActiveSelf;
+            }
             return go;
         }
 
