@@ -14,8 +14,6 @@ public class TutorialTests : GameTest
 
     static TutorialManager Tutorial => TutorialManager.instance;
 
-    static string Line => Find<UnityEngine.UI.Text>(UI + "mTuto_Panel/mText").text;
-
     /// <summary>Taps the dialogue panel the given number of times, each once it shows.</summary>
     static void Tap(int times)
     {
