@@ -52,6 +52,7 @@ public static class MainScene
         SettingsPanel.Build(lobby);
         DynamicUIManager controls = VirtualControls.Build(scenes.GameScene);
         RoomPanels.Build(lobby);
+        TutorialRoot.Build(scenes.TutorialScene, null, lobby.Obj_Setting);
 
         Scenes.Fill();
         MatchScene.Build(scenes.GameScene, controls, VirtualControls.UICamera());
