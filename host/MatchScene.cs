@@ -46,8 +46,10 @@ public static class MatchScene
         tgm.mVirtual_BombDefuseBtn = (VirtualButton_BombBehaviour)ui.mBtn_BombDefuse;
         tgm.mVirtual_Observe = ui.mBtn_Observe;
         tgm.mVirtual_Radio = (VirtualJoystick_RadioBehaviour)ui.mBtn_Radio;
-        // The zoom fire button shows only while zoomed.
-        ui.mBtn_ZoomFire.SetAvailable(false);
+        // Off at first: the zoom fire button works while zoomed, the observe button while watching
+        // and the bomb buttons at the bomb sites.
+        foreach (VirtualButtonBehaviour off in new[] { ui.mBtn_ZoomFire, ui.mBtn_Observe, ui.mBtn_BombPlant, ui.mBtn_BombDefuse })
+            off.SetAvailable(false);
 
         GameObject hud = Scenes.Obj("HUD", gameScene);
         CustomFontText hp = Scenes.Add<CustomFontText>(hud, "mHpText");

@@ -91,7 +91,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void EnteringARunningBombMissionWatchesATeammate()
+    public void EnteringARunningBombMissionStartsAsAnObserver()
     {
         using var host = new RoomTests.Peer();
         using var other = new RoomTests.Peer();
