@@ -121,7 +121,7 @@ public class Commands
                 case Slider slider: parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case WebViewObject web: parts.Add("web " + web.Url + (web.GetVisibility() ? "" : " (hidden)")); break;
                 case AudioSource audio: parts.Add("audio volume " + Number(audio.volume)); break;
-                case PlayerManager player: parts.Add("gun " + player.mEquipGun?.mGunName); break;
+                case PlayerManager player: parts.Add("gun " + player.mEquipGun?.mGunName + " hp " + Number(player.HP)); break;
                 case Aim_Line aim: parts.Add("aim to " + Number(aim.mEndPos.x) + "," + Number(aim.mEndPos.y)); break;
             }
             if (c is Selectable s && !s.interactable) parts.Add("(not interactable)");

@@ -82,6 +82,13 @@ public static class MatchScene
         frame.size = View;
         frame.gameObject.layer = GPSLayer;
 
+        // The pick-up button is labelled with the gun's name; the announcer has the 1 to 4 kill streaks.
+        tgm.GetItem = Scenes.Add<Button>(tgm.gameObject, "GetItem");
+        Scenes.Add<Text>(tgm.GetItem.gameObject, "Text");
+        tgm.mKillAnim = Scenes.Add<KillAnimation>(tgm.gameObject, "mKillAnim");
+        tgm.mKillAnim.mKillSprites = new Sprite[4];
+        tgm.mKillAnim.mKillSounds = new AudioClip[4];
+
         Scenes.Fill(gameScene);
         foreach (GameObject shown in new[] { tgm.mGameResult, tgm.mGameRoundResult.gameObject, tgm.GetItem.gameObject, tgm.Status.gameObject, tgm.Progress, tgm.Setting_UI })
             shown.SetActive(false);

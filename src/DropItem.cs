@@ -23,7 +23,7 @@ public class DropItem : MonoBehaviour
         isFollow = false;
         GetItem = TorusGameManager.instance.GetItem;
         strArr = base.gameObject.name.Split('~');
-        GetItem.GetComponentInChildren<Text>().text = strArr[1];
+        GetItem.GetComponentInChildren<Text>(true).text = strArr[1];
         PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
 
         GetItem.gameObject.SetActive(false);

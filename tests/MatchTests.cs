@@ -14,13 +14,13 @@ public class MatchTests : GameTest
     const string Move = Controls + "LeftBottom/mMoveJoystick/mBack", Zoom = Controls + "RightBottom/mBtn_Zoom/mButton";
     const string M24 = "DB203957-2C90-42B2-8C60-0A1AA32A34EA", P92 = "9DCA9042-B721-4061-8BD9-504C6080838E";
 
-    static readonly Commands Typed = new Commands(TextWriter.Null);
+    internal static readonly Commands Typed = new Commands(TextWriter.Null);
 
-    static TorusGameManager Game => TorusGameManager.instance;
+    internal static TorusGameManager Game => TorusGameManager.instance;
 
     /// <summary>A room made here (team 1) with the peers joining it (teams 2, 1, 2...), started with its
     /// Start button; the nickname here.</summary>
-    static string StartMatch(params RoomTests.Peer[] peers)
+    internal static string StartMatch(params RoomTests.Peer[] peers)
     {
         string nickname = RoomTests.Lobby();
         RoomTests.CreateRoom("match " + nickname, "");
@@ -38,7 +38,7 @@ public class MatchTests : GameTest
     }
 
     /// <summary>The peer's next message of that event whose payload passes the test, while the game runs.</summary>
-    static JObject Next(RoomTests.Peer peer, string ev, Func<JObject, bool> test = null)
+    internal static JObject Next(RoomTests.Peer peer, string ev, Func<JObject, bool> test = null)
     {
         Task<JObject> next = Task.Run(() =>
         {
@@ -52,13 +52,13 @@ public class MatchTests : GameTest
         return next.Result;
     }
 
-    static void Run(float seconds, params string[] commands)
+    internal static void Run(float seconds, params string[] commands)
     {
         foreach (string command in commands) Typed.Run(command);
         Engine.Run(seconds);
     }
 
-    static Vector2 At(Component c) => c.transform.position;
+    internal static Vector2 At(Component c) => c.transform.position;
 
     [Fact]
     public void TheHostsStartPutsEachAtItsTeamsSpawnAndMembersEnterAndLeaveTheRunningMatch()

@@ -7,6 +7,9 @@
 //   X, an in-match event of a player (Relayed): sent on as ReceiveX (SwapWeapon as it is) to the other
 //                  players, and to the sender too for ToSender, with "id" the sender's socket id
 //   PlayerTransformTarget {"joinid",...}: sent on as ReceiveRefresh to the player joinid alone
+//   ingame.score   {"target":"red_team"|"blue_team"} from a player: a point to that team of the room's
+//                  tally (0 to 0 at each start); all players get ReceivePlayerTransform {"id":sender,
+//                  "redteam","blueteam"}, the tally, which the game reads as the team scores
 // A member who leaves the room leaves its match: the other members get room.users without it.
 using System;
 using System.Linq;
@@ -35,6 +38,7 @@ public static class Match
             room.Mode = (int)data["mode"];
             room.Map = (string)data["map"];
             room.Goal = (int)data["goal"];
+            room.RedScore = room.BlueScore = 0;
             room.Members.ForEach(m => m.Playing = true);
             room.Members.ForEach(m => Send(m, "ingame.start", Players(room)));
         });
@@ -57,6 +61,7 @@ public static class Match
                 foreach (Rooms.Member m in ToSender.Contains(ev) ? room.Members.Where(m => m.Playing).ToList() : Others(room, member))
                     Send(m, reply, payload.ToJsonString(json));
             });
+        Handle("ingame.score", Score);
         Handle("PlayerTransformTarget", (room, member, data) =>
         {
             Rooms.Member target = room.Members.Find(m => m.Playing && m.Client.Id == (string)data["joinid"]);
@@ -66,6 +71,19 @@ public static class Match
                 Send(target, "ReceiveRefresh", data.ToJsonString(json));
             }
         });
+    }
+
+    static void Score(Rooms.Room room, Rooms.Member member, JsonNode data)
+    {
+        string target = (string)data?["target"];
+        if (!member.Playing || (target != "red_team" && target != "blue_team"))
+            return;
+        if (target == "red_team")
+            room.RedScore++;
+        else
+            room.BlueScore++;
+        string scores = new JsonObject { ["id"] = member.Client.Id, ["redteam"] = room.RedScore, ["blueteam"] = room.BlueScore }.ToJsonString(json);
+        room.Members.Where(m => m.Playing).ToList().ForEach(m => Send(m, "ReceivePlayerTransform", scores));
     }
 
     /// <summary>Runs a handler for a member of a room, under the rooms' lock; others are ignored.</summary>

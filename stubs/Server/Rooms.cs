@@ -39,6 +39,7 @@ public static class Rooms
         public string Key, Title, Pwd, Map;
         public int Mode, Goal;
         public bool Playing;
+        public int RedScore, BlueScore; // the running match's team scores (Match.cs)
         public Member Host;
         public readonly List<Member> Members = new List<Member>();
     }
