@@ -83,7 +83,7 @@ public class BaseGun2 : MonoBehaviour
         // The tracers are made before the first shot, so their own Start has run by then.
         while (mShootLines.Count < mOneShootLineCount)
         {
-            mShootLines.Add(CreateShootLine(mShootLines.Count));
+            mShootLines.Add(CustomLineRenderer.Create(transform, mShootLines.Count));
         }
     }
 
@@ -285,23 +285,8 @@ public class BaseGun2 : MonoBehaviour
     {
         while (mShootLines.Count <= idx)
         {
-            mShootLines.Add(CreateShootLine(mShootLines.Count));
+            mShootLines.Add(CustomLineRenderer.Create(transform, mShootLines.Count));
         }
         mShootLines[idx].SetLine(startPos, endPos);
-    }
-
-    CustomLineRenderer CreateShootLine(int idx)
-    {
-        GameObject line = new GameObject("ShootLine" + idx);
-        line.SetActive(false);
-        line.transform.SetParent(transform, false);
-        CustomLineRenderer lineRenderer = line.AddComponent<CustomLineRenderer>();
-
-        GameObject sprite = new GameObject("sprite");
-        sprite.transform.SetParent(line.transform, false);
-        lineRenderer.mRenderer = sprite.AddComponent<SpriteRenderer>();
-
-        line.SetActive(true);
-        return lineRenderer;
     }
 }

@@ -10,6 +10,24 @@ public class CustomLineRenderer : MonoBehaviour
     public SpriteRenderer mRenderer;
     float mShowTime;
     float mMaxShowTime;
+    /// <summary>
+    /// A tracer, hidden until SetLine, made as child ShootLine idx of parent.
+    /// </summary>
+    public static CustomLineRenderer Create(Transform parent, int idx)
+    {
+        GameObject line = new GameObject("ShootLine" + idx);
+        line.SetActive(false);
+        line.transform.SetParent(parent, false);
+        CustomLineRenderer lineRenderer = line.AddComponent<CustomLineRenderer>();
+
+        GameObject sprite = new GameObject("sprite");
+        sprite.transform.SetParent(line.transform, false);
+        lineRenderer.mRenderer = sprite.AddComponent<SpriteRenderer>();
+
+        line.SetActive(true);
+        return lineRenderer;
+    }
+
     void Start()
     {
         mShowTime = 0;
