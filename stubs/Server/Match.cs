@@ -8,7 +8,7 @@
 //                  players, and to the sender too for ToSender, with "id" the sender's socket id
 //   PlayerTransformTarget {"joinid",...}: sent on as ReceiveRefresh to the player joinid alone
 //   ingame.score   {"target":"red_team"|"blue_team"} from a player: a point to that team of the room's
-//                  tally (0 to 0 at each start); all players get ReceivePlayerTransform {"id":sender,
+//                  tally (both 0 at each start); all players get ReceivePlayerTransform {"id":sender,
 //                  "redteam","blueteam"}, the tally, which the game reads as the team scores
 // A member who leaves the room leaves its match: the other members get room.users without it.
 using System;
