@@ -15,12 +15,13 @@ public class CombatTests : GameTest
 
     static string Text(string path) => Find<Text>(path).text;
 
-    /// <summary>A match with the peer in team 2 at its spawn, once the spawn protection is over; the peer's id.</summary>
+    /// <summary>A match with the peer in team 2, 4 to the right of this player (near enough that the
+    /// gun's spread cannot miss), once the spawn protection is over; the peer's id.</summary>
     static string Versus(RoomTests.Peer blue)
     {
         string blueId = blue.Next("connect");
         StartMatch(blue);
-        blue.Send("PlayerTransform", new { x = 4f, y = 0f, team = 2 });
+        blue.Send("PlayerTransform", new { x = 0f, y = 0f, team = 2 });
         Engine.Run(3f);
         return blueId;
     }
@@ -85,7 +86,6 @@ public class CombatTests : GameTest
         Until(() => !own.isDead, "the respawn");
         Assert.Equal(At(Game.mRandomPos[0]), At(own));
         Assert.Equal("100", Text("GameScene/HUD/mHpText/mText"));
-        Assert.False((bool)Next(blue, "ReceivePlayerTransform", j => j["revive"] != null)["revive"]);
 
         Run(0.5f, "stick " + Move + " 90 1");
         Run(0.1f, "stick " + Move + " up");
@@ -93,6 +93,8 @@ public class CombatTests : GameTest
         Assert.Equal("M16", Text(TGM + "GetItem/Text"));
         int rounds = own.mEquipGun.mCurrentTotalMagazineCount + own.mEquipGun.mCurrentMagazineCount;
         Run(0.1f, "click " + TGM + "GetItem");
+        // (The peer's messages are awaited last: the frames run on while they travel.)
+        Assert.False((bool)Next(blue, "ReceivePlayerTransform", j => j["revive"] != null)["revive"]);
         Assert.Equal(own.m_SocketID + "~M16", (string)Next(blue, "ReceiveChangeGun", j => j["pick"] != null)["pick"]);
         Assert.False(Shown(drop));
         Assert.Equal("0/" + rounds, Text(Reload + "mText"));
@@ -112,17 +114,20 @@ public class CombatTests : GameTest
         Assert.Equal((nickname.Substring(0, 6), blue.Nickname.Substring(0, 6)), (Text(Feed + "mTextAttacker"), Text(Feed + "mTextHitter")));
         Assert.Equal(GunManager.getInstance().GetGun(other.mEquipGun.uuid).mKillLogIcon, Find<Image>(Feed + "mImageWeaponType").sprite);
         Assert.Equal(Game.mKillAnim.mKillSprites[0], Find<Image>(TGM + "mKillAnim/mKillImage").sprite);
-        JObject scores = Next(blue, "ReceivePlayerTransform", j => j["redteam"] != null);
-        Assert.Equal((1, 0), ((int)scores["redteam"], (int)scores["blueteam"]));
-        Until(() => Text(TGM + "mScoreCtrl/RedTeamScore/mText") == "1", "the red score");
-        Assert.Equal("0", Text(TGM + "mScoreCtrl/BlueTeamScore/mText"));
 
         // The other's pick-up takes its dropped gun away here too.
         Engine.Run(1.2f);
         string drop = TGM + "DropItems/" + blueId + "~M16";
         Assert.True(Shown(drop));
+        float sent = Time.time;
         blue.Send("ChangeGun", new { gun = other.mEquipGun.uuid, pick = blueId + "~M16" });
         Until(() => !Shown(drop), "the drop gone");
+        Assert.True(Time.time - sent < 5f, "gone before its time");
+
+        JObject scores = Next(blue, "ReceivePlayerTransform", j => j["redteam"] != null);
+        Assert.Equal((1, 0), ((int)scores["redteam"], (int)scores["blueteam"]));
+        Until(() => Text(TGM + "mScoreCtrl/RedTeamScore/mText") == "1", "the red score");
+        Assert.Equal("0", Text(TGM + "mScoreCtrl/BlueTeamScore/mText"));
 
         // The host's timer counts down and reaches the other client.
         float time = (float)Next(blue, "ReceivePlayerTransform", j => j["time"] != null)["time"];
