@@ -104,6 +104,9 @@ public class Commands
 
     static string Number(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);
 
+    /// <summary>A colour other than white, as " color R,G,B,A" (0..1).</summary>
+    static string Tint(Color c) => c == Color.white ? "" : " color " + Number(c.r) + "," + Number(c.g) + "," + Number(c.b) + "," + Number(c.a);
+
     static string Describe(GameObject go)
     {
         var parts = new System.Collections.Generic.List<string>();
@@ -111,7 +114,8 @@ public class Commands
         {
             switch (c)
             {
-                case Text text when text.enabled: parts.Add("\"" + text.text?.Replace("\r", "").Replace("\n", "\\n") + "\""); break;
+                case Text text when text.enabled: parts.Add("\"" + text.text?.Replace("\r", "").Replace("\n", "\\n") + "\"" + Tint(text.color)); break;
+                case SpriteRenderer sprite when sprite.color != Color.white: parts.Add(Tint(sprite.color).TrimStart()); break;
                 case InputField field: parts.Add("input \"" + field.text + "\""); break;
                 case Image image when image.enabled && image.sprite != null:
                     parts.Add("sprite " + image.sprite.name + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
@@ -120,7 +124,7 @@ public class Commands
                 case Toggle toggle: parts.Add(toggle.isOn ? "[on]" : "[off]"); break;
                 case Slider slider: parts.Add("slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case WebViewObject web: parts.Add("web " + web.Url + (web.GetVisibility() ? "" : " (hidden)")); break;
-                case AudioSource audio: parts.Add("audio volume " + Number(audio.volume)); break;
+                case AudioSource audio: parts.Add("audio volume " + Number(audio.volume) + (audio.OneShots.Count > 0 ? " played " + audio.OneShots[^1]?.name : "")); break;
                 case PlayerManager player: parts.Add("gun " + player.mEquipGun?.mGunName + " hp " + Number(player.HP)); break;
                 case Aim_Line aim: parts.Add("aim to " + Number(aim.mEndPos.x) + "," + Number(aim.mEndPos.y)); break;
             }

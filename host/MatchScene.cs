@@ -93,6 +93,7 @@ public static class MatchScene
         foreach (GameObject shown in new[] { tgm.mGameResult, tgm.mGameRoundResult.gameObject, tgm.GetItem.gameObject, tgm.Status.gameObject, tgm.Progress, tgm.Setting_UI })
             shown.SetActive(false);
         Player(tgm.mPlayerPrefab, tgm, ui, hp, armor);
+        MissionScene.Build(tgm, ui, cameras);
     }
 
     /// <summary>The player template, TorusGameManager's copies of which are the players: the top and

@@ -280,7 +280,8 @@ public class TorusNetworkManager : MonoBehaviour
 
     /// <summary>
     /// The server's match answers (their payloads are written beside the handlers of the server):
-    /// the room's match starts, this client enters the running match, another player enters it.
+    /// the room's match starts, this client enters the running match, another player enters it, a
+    /// round of the bomb mission ends.
     /// </summary>
     void MatchListeners()
     {
@@ -290,6 +291,24 @@ public class TorusNetworkManager : MonoBehaviour
         {
             TorusGameManager.instance.JoinStartedGame(JObject.Parse(str)["id"].Value<string>());
         });
+        socket.On("ingame.round", (str) => StartCoroutine(NextRound(JObject.Parse(str)["winner"].Value<int>())));
+    }
+
+    /// <summary>
+    /// A round of the bomb mission is won by the team winner (1 or 2): its banner shows while the
+    /// match stands still, then the next round begins (the own player back at its spawn and alive,
+    /// the map cleared) and the others are told (RestartGame).
+    /// </summary>
+    IEnumerator NextRound(int winner)
+    {
+        AllSceneManager.instance.isGameResulting = true;
+        TorusGameManager.instance.ShowRoindResult(winner);
+        yield return new WaitForSeconds(5f);
+        TorusGameManager.instance.mGameRoundResult.gameObject.SetActive(false);
+        TorusGameManager.instance.GetOwnPlayer().ResetGame();
+        JObject jobj = new JObject();
+        jobj.Add("id", mMySocketID);
+        EmitJson("RestartGame", jobj.ToString(Newtonsoft.Json.Formatting.None));
     }
 
     /// <summary>

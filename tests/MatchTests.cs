@@ -20,11 +20,21 @@ public class MatchTests : GameTest
 
     /// <summary>A room made here (team 1) with the peers joining it (teams 2, 1, 2...), started with its
     /// Start button; the nickname here.</summary>
-    internal static string StartMatch(params RoomTests.Peer[] peers)
+    internal static string StartMatch(params RoomTests.Peer[] peers) => StartMatch(0, false, peers);
+
+    /// <summary>The same for a mode (1 the bomb mission), this player in team 2 when blue (the peers
+    /// then in teams 1, 2, 1...).</summary>
+    internal static string StartMatch(int mode, bool blue, params RoomTests.Peer[] peers)
     {
         string nickname = RoomTests.Lobby();
-        RoomTests.CreateRoom("match " + nickname, "");
+        RoomTests.CreateRoom("match " + nickname, "", mode);
         Until(() => Shown(L + "GameRoom"), "the waiting room");
+        if (blue)
+        {
+            Engine.Step(1f / 60f);
+            Typed.Run("click " + L + "GameRoom/Blue_Team0");
+            Until(() => LobbyManager.instance.isMyTeam == 2, "team 2");
+        }
         foreach (RoomTests.Peer peer in peers)
         {
             int members = LobbyManager.instance.userdata.Count + 1;

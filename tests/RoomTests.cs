@@ -115,12 +115,12 @@ public class RoomTests : GameTest
         Pointer.Up(list, new Vector2(0, 400));
     }
 
-    internal static void CreateRoom(string title, string pwd)
+    internal static void CreateRoom(string title, string pwd, int mode = 0)
     {
         Click("createRoom");
-        Click("Obj_Create/SelectMission/Button_Teamdeath");
-        Click("Obj_Create/SelectMap/TeamDeathScroll/Map2");
-        Click("Obj_Create/SelectTarget/GoalTeaDeath/Goal1");
+        Click(mode == 1 ? "Obj_Create/SelectMission/Button_Bomb" : "Obj_Create/SelectMission/Button_Teamdeath");
+        Click(mode == 1 ? "Obj_Create/SelectMap/BombScroll/Map1" : "Obj_Create/SelectMap/TeamDeathScroll/Map2");
+        Click(mode == 1 ? "Obj_Create/SelectTarget/GoalRound/Goal0" : "Obj_Create/SelectTarget/GoalTeaDeath/Goal1");
         Type("Obj_Create/InputUI/Title", title);
         Type("Obj_Create/InputUI/Pwd", pwd);
         Click("Obj_Create/InputUI/Complete");

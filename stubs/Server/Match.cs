@@ -9,7 +9,8 @@
 //   PlayerTransformTarget {"joinid",...}: sent on as ReceiveRefresh to the player joinid alone
 //   ingame.score   {"target":"red_team"|"blue_team"} from a player: a point to that team of the room's
 //                  tally (both 0 at each start); all players get ReceivePlayerTransform {"id":sender,
-//                  "redteam","blueteam"}, the tally, which the game reads as the team scores
+//                  "redteam","blueteam"}, the tally, which the game reads as the team scores; in a
+//                  bomb mission the point also ends a round (Rounds.cs)
 // A member who leaves the room leaves its match: the other members get room.users without it.
 using System;
 using System.Linq;
@@ -21,7 +22,7 @@ public static class Match
 {
     static readonly string[] Relayed = { "PlayerTransform", "ChangeGun", "ChangeMelee", "ChangeGrenade", "ChangeSkin",
         "MeleeAttack", "ReadyGrenade", "ThrowGrenade", "PlantingBomb", "PlantedBomb", "DefusingBomb", "DefusedBomb",
-        "QuickVoice", "SwapWeapon", "RequestAllPos" };
+        "QuickVoice", "SwapWeapon", "RequestAllPos", "RestartGame" };
 
     // The sender plants or defuses its bomb only when the event comes back (it sends PlantedBomb until then).
     static readonly string[] ToSender = { "PlantedBomb", "DefusedBomb" };
@@ -84,6 +85,7 @@ public static class Match
             room.BlueScore++;
         string scores = new JsonObject { ["id"] = member.Client.Id, ["redteam"] = room.RedScore, ["blueteam"] = room.BlueScore }.ToJsonString(json);
         room.Members.Where(m => m.Playing).ToList().ForEach(m => Send(m, "ReceivePlayerTransform", scores));
+        Rounds.End(room, target);
     }
 
     /// <summary>Runs a handler for a member of a room, under the rooms' lock; others are ignored.</summary>
