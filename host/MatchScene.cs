@@ -89,6 +89,7 @@ public static class MatchScene
         tgm.mKillAnim.mKillSprites = new Sprite[4];
         tgm.mKillAnim.mKillSounds = new AudioClip[4];
 
+        ResultPage.Build(tgm);
         Scenes.Fill(gameScene);
         foreach (GameObject shown in new[] { tgm.mGameResult, tgm.mGameRoundResult.gameObject, tgm.GetItem.gameObject, tgm.Status.gameObject, tgm.Progress, tgm.Setting_UI })
             shown.SetActive(false);

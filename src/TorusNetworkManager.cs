@@ -280,7 +280,8 @@ public class TorusNetworkManager : MonoBehaviour
 
     /// <summary>
     /// The server's match answers (their payloads are written beside the handlers of the server):
-    /// the room's match starts, this client enters the running match, another player enters it.
+    /// the room's match starts, this client enters the running match, another player enters it,
+    /// the match is over, and this client has left it.
     /// </summary>
     void MatchListeners()
     {
@@ -290,6 +291,34 @@ public class TorusNetworkManager : MonoBehaviour
         {
             TorusGameManager.instance.JoinStartedGame(JObject.Parse(str)["id"].Value<string>());
         });
+        socket.On("ingame.result", (str) => MatchResult(JObject.Parse(str)["winner"].Value<int>()));
+        socket.On("ingame.end", (str) => ReturnFromMatch());
+    }
+
+    /// <summary>
+    /// The winning team (0 for a draw): the kill feed is cleared, and this client's team wins, loses
+    /// or draws, which sends what it earned and shows the result page.
+    /// </summary>
+    void MatchResult(int winner)
+    {
+        KillLogPoolManager.instance.EndGame();
+        if (winner == 0)
+            TorusGameManager.instance.PlayDraw();
+        else if (winner == TorusGameManager.instance.isMyTeamNum)
+            TorusGameManager.instance.PlayWin();
+        else
+            TorusGameManager.instance.PlayLose();
+    }
+
+    /// <summary>
+    /// Out of the match and its room (EndGame): the players are removed and the lobby shows again.
+    /// </summary>
+    void ReturnFromMatch()
+    {
+        foreach (string id in new List<string>(TorusGameManager.instance.mPlayerManagerDic.Keys))
+            TorusGameManager.instance.LeavePlayer(id);
+        LeaveRoom();
+        AllSceneManager.instance.ReturnToLobby();
     }
 
     /// <summary>
@@ -307,6 +336,7 @@ public class TorusNetworkManager : MonoBehaviour
         IsIntrudeble = intrude;
         ShowLoadingIndicator(false);
 
+        AllSceneManager.instance.isGameResulting = false;
         AllSceneManager.instance.StartToGame();
         TorusGameManager.instance.isMode = jobj["mode"].Value<int>();
         TorusGameManager.instance.isMyTeamNum = players[mMySocketID].Value<int>();
@@ -351,7 +381,8 @@ public class TorusNetworkManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tells the server this client's match is over.
+    /// Tells the server this client's match is over; it answers ingame.end once, when this client
+    /// has left the room.
     /// </summary>
     public void EndGame()
     {

@@ -10,6 +10,11 @@
 //   ingame.score   {"target":"red_team"|"blue_team"} from a player: a point to that team of the room's
 //                  tally (both 0 at each start); all players get ReceivePlayerTransform {"id":sender,
 //                  "redteam","blueteam"}, the tally, which the game reads as the team scores
+//   The match ends (MatchEnd.cs) when a team's tally reaches the room's goal (kills in deathmatch,
+//   rounds in the bomb mission) or on ingame.score {"target":"time_over","conclude":true} from the
+//   host: every player gets ingame.result {"winner":1|2, 0 a draw: the higher tally wins} and the room
+//   waits again, no one in it playing (room.users)
+//   ingame.end     from a member after its result page: it leaves the room and gets ingame.end back
 // A member who leaves the room leaves its match: the other members get room.users without it.
 using System;
 using System.Linq;
@@ -17,7 +22,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
-public static class Match
+public static partial class Match
 {
     static readonly string[] Relayed = { "PlayerTransform", "ChangeGun", "ChangeMelee", "ChangeGrenade", "ChangeSkin",
         "MeleeAttack", "ReadyGrenade", "ThrowGrenade", "PlantingBomb", "PlantedBomb", "DefusingBomb", "DefusedBomb",
@@ -61,7 +66,8 @@ public static class Match
                 foreach (Rooms.Member m in ToSender.Contains(ev) ? room.Members.Where(m => m.Playing).ToList() : Others(room, member))
                     Send(m, reply, payload.ToJsonString(json));
             });
-        Handle("ingame.score", Score);
+        Handle("ingame.score", (room, member, data) => { Score(room, member, data); End(room, member, data); });
+        Handle("ingame.end", (room, member, data) => { Rooms.Leave(member.Client); Send(member, "ingame.end", ""); });
         Handle("PlayerTransformTarget", (room, member, data) =>
         {
             Rooms.Member target = room.Members.Find(m => m.Playing && m.Client.Id == (string)data["joinid"]);

@@ -168,7 +168,7 @@ public static class Rooms
         Send(client, "SendRoomInfo", new { mode = room.Mode, map = Array.IndexOf(Maps[room.Mode], room.Map) });
     }
 
-    static void Leave(Sockets.Client client)
+    public static void Leave(Sockets.Client client)
     {
         Room room = Of(client);
         if (room == null)
