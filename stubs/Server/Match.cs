@@ -11,9 +11,9 @@
 //                  tally (both 0 at each start); all players get ReceivePlayerTransform {"id":sender,
 //                  "redteam","blueteam"}, the tally, which the game reads as the team scores
 //   The match ends (MatchEnd.cs) when a team's tally reaches the room's goal (kills in deathmatch,
-//   rounds in the bomb mission) or on ingame.score {"target":"time_over","conclude":true} from the
-//   host: every player gets ingame.result {"winner":1|2, 0 a draw: the higher tally wins} and the room
-//   waits again, no one in it playing (room.users)
+//   rounds in the bomb mission) or on ingame.score {"target":"time_over","conclude":true} (the host's
+//   at its timer's end): every player gets ingame.result {"winner":1|2, 0 a draw: the higher tally
+//   wins} and the room waits again, no one in it playing (room.users)
 //   ingame.end     from a member after its result page: it leaves the room and gets ingame.end back
 // A member who leaves the room leaves its match: the other members get room.users without it.
 using System;
