@@ -9,8 +9,10 @@
 //   PlayerTransformTarget {"joinid",...}: sent on as ReceiveRefresh to the player joinid alone
 //   ingame.score   {"target":"red_team"|"blue_team"} from a player: a point to that team of the room's
 //                  tally (both 0 at each start); all players get ReceivePlayerTransform {"id":sender,
-//                  "redteam","blueteam"}, the tally, which the game reads as the team scores; in a
-//                  bomb mission the point also ends a round (Rounds.cs) unless it ends the match
+//                  "redteam","blueteam"}, the tally, which the game reads as the team scores
+//   ingame.round   {"winner":1|2} to every player after a bomb mission's point that does not end the
+//                  match (Rounds.cs): the round is that team's; the game shows the round's banner,
+//                  then starts the next round and sends RestartGame (relayed, ReceiveRestartGame)
 //   The match ends (MatchEnd.cs) when a team's tally reaches the room's goal (kills in deathmatch,
 //   rounds in the bomb mission) or on ingame.score {"target":"time_over","conclude":true} (the host's
 //   at its timer's end): every player gets ingame.result {"winner":1|2, 0 a draw: the higher tally
@@ -67,7 +69,7 @@ public static partial class Match
                 foreach (Rooms.Member m in ToSender.Contains(ev) ? room.Members.Where(m => m.Playing).ToList() : Others(room, member))
                     Send(m, reply, payload.ToJsonString(json));
             });
-        Handle("ingame.score", (room, member, data) => { Score(room, member, data); End(room, member, data); Rounds.End(room, member, data); });
+        Handle("ingame.score", (room, member, data) => { Score(room, member, data); End(room, member, data); Round(room, member, data); });
         Handle("ingame.end", (room, member, data) => { Rooms.Leave(member.Client); Send(member, "ingame.end", ""); });
         Handle("PlayerTransformTarget", (room, member, data) =>
         {
