@@ -21,7 +21,7 @@ public class CombatTests : GameTest
     {
         string blueId = blue.Next("connect");
         StartMatch(blue);
-        blue.Send("PlayerTransform", new { x = 0f, y = 0f, team = 2 });
+        Place(blue, blueId, 0f, 0f, 2);
         Engine.Run(3f);
         return blueId;
     }

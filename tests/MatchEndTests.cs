@@ -25,9 +25,10 @@ public class MatchEndTests : GameTest
     public void AKillReachingTheGoalWinsTheResultPageListsBothExitReturnsToTheLobbyAndTheNextMatchStartsClean()
     {
         using var blue = new RoomTests.Peer();
+        string blueId = blue.Next("connect");
         string nickname = StartMatch(blue);
         Goal(1);
-        blue.Send("PlayerTransform", new { x = 0f, y = 0f, team = 2 });
+        Place(blue, blueId, 0f, 0f, 2);
         Engine.Run(3f);
         Typed.Run("stick GameScene/mParent_Ingame/mDynamicUIs/RightBottom/mCrosshairJoystick/mBack 90 1");
         Until(() => Shown(Result), "the result page");

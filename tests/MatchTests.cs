@@ -70,6 +70,13 @@ public class MatchTests : GameTest
 
     internal static Vector2 At(Component c) => c.transform.position;
 
+    /// <summary>Sends the peer's position and team, and runs the game until its player stands there.</summary>
+    internal static void Place(RoomTests.Peer peer, string id, float x, float y, int team)
+    {
+        peer.Send("PlayerTransform", new { x, y, team });
+        Until(() => At(Game.GetPlayer(id)) == new Vector2(x, y), "the other player in place");
+    }
+
     [Fact]
     public void TheHostsStartPutsEachAtItsTeamsSpawnAndMembersEnterAndLeaveTheRunningMatch()
     {
@@ -83,8 +90,8 @@ public class MatchTests : GameTest
         // The other client is told this player's spawn, and this one the other's.
         JObject mine = Next(blue, "ReceivePlayerTransform", j => j["x"] != null);
         Assert.Equal((me, -4f, 0f, 1), ((string)mine["id"], (float)mine["x"], (float)mine["y"], (int)mine["team"]));
-        blue.Send("PlayerTransform", new { x = 4f, y = 0f, team = 2 });
-        Until(() => At(Game.GetPlayer(blueId)) == At(Game.mRandomPos[1]), "the other player at its spawn");
+        Place(blue, blueId, 4f, 0f, 2);
+        Assert.Equal(At(Game.mRandomPos[1]), At(Game.GetPlayer(blueId)));
 
         using var late = new RoomTests.Peer();
         string lateId = late.Next("connect");
@@ -107,6 +114,7 @@ public class MatchTests : GameTest
         using var other = new RoomTests.Peer();
         string key = host.Create("bomb", null, 1, "시장");
         other.Send("room.join", new { link = key });
+        other.Next("SendRoomInfo");
         host.Send("ingame.start", new { mode = 1, map = "시장", goal = 3 });
         RoomTests.Lobby();
         Typed.Run("click " + L + "refreshRoom");

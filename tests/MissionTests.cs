@@ -36,7 +36,7 @@ public class MissionTests : GameTest
         using var blue = new RoomTests.Peer();
         string blueId = blue.Next("connect");
         StartMatch(blue);
-        blue.Send("PlayerTransform", new { x = -4f, y = 1f, team = 2 });
+        Place(blue, blueId, -4f, 1f, 2);
         Engine.Run(3f);
         Run(1f, "press " + Right + "mBtn_Melee/mButton", "release " + Right + "mBtn_Melee/mButton");
         Assert.Equal(50f, Game.GetPlayer(blueId).HP);
@@ -58,9 +58,9 @@ public class MissionTests : GameTest
         using var far = new RoomTests.Peer();
         string enemyId = enemy.Next("connect"), mateId = mate.Next("connect"), farId = far.Next("connect");
         StartMatch(enemy, mate, far);
-        enemy.Send("PlayerTransform", new { x = 0f, y = 0f, team = 2 });
-        mate.Send("PlayerTransform", new { x = 0f, y = 1f, team = 1 });
-        far.Send("PlayerTransform", new { x = 4f, y = 0f, team = 2 });
+        Place(enemy, enemyId, 0f, 0f, 2);
+        Place(mate, mateId, 0f, 1f, 1);
+        Place(far, farId, 4f, 0f, 2);
         Engine.Run(3f);
 
         Throw(90, 1);
@@ -81,7 +81,7 @@ public class MissionTests : GameTest
         string blueId = blue.Next("connect");
         SaveDataManager.getInstance().SetGrenadeEquipment(Flash);
         StartMatch(blue);
-        blue.Send("PlayerTransform", new { x = 0f, y = 0f, team = 2 });
+        Place(blue, blueId, 0f, 0f, 2);
         Engine.Run(3f);
         Throw(90, 1);
         Engine.Run(2f);
@@ -133,8 +133,8 @@ public class MissionTests : GameTest
         using var mate = new RoomTests.Peer();
         string blueId = blue.Next("connect"), mateId = mate.Next("connect");
         StartMatch(1, false, blue, mate);
-        blue.Send("PlayerTransform", new { x = 4f, y = 0f, team = 2 });
-        mate.Send("PlayerTransform", new { x = -4f, y = -3f, team = 1 });
+        Place(blue, blueId, 4f, 0f, 2);
+        Place(mate, mateId, -4f, -3f, 1);
         Run(1.33f, "stick " + Move + " 0 1");
         Run(0.1f, "stick " + Move + " up");
         Run(5.5f, "press " + Right + "mBtn_BombPlant/mButton");
