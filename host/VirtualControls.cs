@@ -55,6 +55,8 @@ public static class VirtualControls
         ui.mBtn_Zoom = Button<VirtualButtonBehaviour>(right, "mBtn_Zoom", -320, 470);
         ui.mBtn_BombPlant = Button<VirtualButton_BombBehaviour>(right, "mBtn_BombPlant", -620, 200);
         ui.mBtn_BombDefuse = Button<VirtualButton_BombBehaviour>(right, "mBtn_BombDefuse", -620, 200);
+        // The bomb buttons show whether they can be used by the sprite swap their class sets.
+        ui.mBtn_BombPlant.mPressType = ui.mBtn_BombDefuse.mPressType = VirtualButtonBehaviour.PRESSTYPE.IMAGESWAP;
         ui.mBtn_Observe = Button<VirtualButtonBehaviour>(right, "mBtn_Observe", -640, 80);
         return ui;
     }

@@ -13,7 +13,7 @@ public class BombRayCast : MonoBehaviour
     public bool isOwn;
 
     public float mRange = 2.5f;
-    public float mDamage = 100f;
+    public float mDamage = 1000f; // 1000 or more: the receivers take the hit as a grenade's
     public LayerMask mMask;
 
     void Start()

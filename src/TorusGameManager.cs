@@ -189,6 +189,10 @@ public class TorusGameManager : MonoBehaviour {
         isOwnPlayerRevive = false;
         isJoinStartedGame = false;
         isGameStart = false;
+        // The last match's plant is undone, as PlayerManager.ResetGame undoes it between rounds.
+        mVirtual_BombPlantBtn.SetThirdAvailable(true);
+        RemoveBomb();
+        SetPlantTimerOff();
         mPlayerManagerDic = new Dictionary<string, PlayerManager>();
         mVirtual_ReloadBtn.SetButtonEnterAction(Reload);
         mVirtual_Observe.SetButtonUpAction(Observe);

@@ -49,13 +49,7 @@ public class MatchEndTests : GameTest
         Assert.Equal("10,005", Text("ShopManager/mText_Gold"));
 
         // A second match: only its own players, and the other team's goal makes it a loss.
-        RoomTests.CreateRoom("again", "");
-        Until(() => Shown(L + "GameRoom"), "the waiting room");
-        blue.Send("room.join", new { link = LobbyManager.instance.isLink });
-        Until(() => LobbyManager.instance.userdata.Count == 2, "the member");
-        Engine.Step(1f / 60f);
-        Typed.Run("click " + L + "GameRoom/Start_Game");
-        Until(() => Game.GetisGameStart() && Game.GetOwnPlayer().mEquipGun != null, "the second match");
+        StartAgain("again", 0, false, blue);
         Engine.Run(2.5f);
         Assert.Equal(2, Find("GameScene/PlayerList").transform.childCount);
         Assert.True(Game.RoundToTimer < 900f, "the host's timer runs");

@@ -27,7 +27,14 @@ public class MatchTests : GameTest
     internal static string StartMatch(int mode, bool blue, params RoomTests.Peer[] peers)
     {
         string nickname = RoomTests.Lobby();
-        RoomTests.CreateRoom("match " + nickname, "", mode);
+        StartAgain("match " + nickname, mode, blue, peers);
+        return nickname;
+    }
+
+    /// <summary>The same from the lobby as it stands, in a new room of that title.</summary>
+    internal static void StartAgain(string title, int mode, bool blue, params RoomTests.Peer[] peers)
+    {
+        RoomTests.CreateRoom(title, "", mode);
         Until(() => Shown(L + "GameRoom"), "the waiting room");
         if (blue)
         {
@@ -44,7 +51,6 @@ public class MatchTests : GameTest
         Engine.Step(1f / 60f);
         Typed.Run("click " + L + "GameRoom/Start_Game");
         Until(() => Game != null && Game.GetisGameStart() && Game.GetOwnPlayer().mEquipGun != null, "the match");
-        return nickname;
     }
 
     /// <summary>The peer's next message of that event whose payload passes the test, while the game runs.</summary>

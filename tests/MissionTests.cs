@@ -12,6 +12,7 @@ public class MissionTests : GameTest
 {
     const string Controls = "GameScene/mParent_Ingame/mDynamicUIs/", Right = Controls + "RightBottom/", Move = Controls + "LeftBottom/mMoveJoystick/mBack";
     const string TGM = "GameScene/TorusGameManager/", Timer = TGM + "mScoreCtrl/RoundToTime/mText", Banner = TGM + "mGameRoundResult";
+    const string Plant = Right + "mBtn_BombPlant/mButton", Score = TGM + "mScoreCtrl/";
     const string Flash = "67A44C2A-01FD-4A94-91C1-A2761558542A";
 
     static string Me => TorusNetworkManager.instance.mMySocketID;
@@ -28,6 +29,13 @@ public class MissionTests : GameTest
         Assert.False(Shown(Right + "mCrosshairJoystick"));
         Run(0.1f, "stick " + Right + "mGrenadeJoystick/mBack " + angle + " " + pull);
         Run(0.5f, "stick " + Right + "mGrenadeJoystick/mBack up");
+    }
+
+    /// <summary>Walks from team 1's spawn onto the bomb site.</summary>
+    static void ToTheSite()
+    {
+        Run(1.33f, "stick " + Move + " 0 1");
+        Run(0.1f, "stick " + Move + " up");
     }
 
     [Fact]
@@ -71,7 +79,7 @@ public class MissionTests : GameTest
         Assert.Equal((0f, 100f, 100f), (Game.GetPlayer(enemyId).HP, Game.GetPlayer(mateId).HP, Game.GetPlayer(farId).HP));
         Assert.Equal(4f, (float)Next(enemy, "ReceiveThrowGrenade")["range"], 2);
         JObject blast = Next(enemy, "ReceivePlayerTransform", j => j["hittarget"] != null);
-        Assert.Equal(enemyId, (string)JArray.Parse((string)blast["hittarget"])[0]);
+        Assert.Equal((enemyId, 1000f), ((string)JArray.Parse((string)blast["hittarget"])[0], (float)blast["damage"]));
     }
 
     [Fact]
@@ -135,10 +143,9 @@ public class MissionTests : GameTest
         StartMatch(1, false, blue, mate);
         Place(blue, blueId, 4f, 0f, 2);
         Place(mate, mateId, -4f, -3f, 1);
-        Run(1.33f, "stick " + Move + " 0 1");
-        Run(0.1f, "stick " + Move + " up");
-        Run(5.5f, "press " + Right + "mBtn_BombPlant/mButton");
-        Assert.Equal(1, Bombs);
+        ToTheSite();
+        Run(5.5f, "press " + Plant);
+        Until(() => Bombs == 1, "the bomb");
         Assert.Equal(Color.red, Find<Text>(Timer).color);
 
         blue.Send("PlayerTransform", Hit(Me, 100));
@@ -150,6 +157,51 @@ public class MissionTests : GameTest
         Until(() => Shown(Banner), "the round's banner");
         Assert.Equal("win_A", Find<Image>(Banner + "/mWinner").sprite.name);
         Assert.NotNull(Next(blue, "ReceivePlantedBomb"));
+    }
+
+    [Fact]
+    public void ANewMatchAfterAPlantedRoundStartsUnplantedItsRoundsTimeOutAndThePlantButtonLightsOnTheSite()
+    {
+        using var blue = new RoomTests.Peer();
+        StartMatch(1, false, blue);
+        blue.Send("PlantedBomb", new { posX = -4f, posY = 4f, status = true });
+        Until(() => Bombs == 1, "the bomb");
+        lock (Rooms.Gate) Rooms.All.Find(r => r.Key == LobbyManager.instance.isLink).Goal = 1;
+        blue.Send("ingame.score", new { target = "red_team" });
+        Until(() => Shown(TGM + "mGameResult"), "the result page");
+        Typed.Run("click " + TGM + "mGameResult/Exit");
+        Until(() => Shown("LobbyScene/LobbyManager/Obj_RoomList") && !TorusNetworkManager.instance.mLoadingIndicator.activeSelf, "the lobby");
+
+        StartAgain("again", 1, false, blue);
+        Engine.Run(1f);
+        Assert.Equal((Color.white, 0), (Find<Text>(Timer).color, Bombs));
+        Game.RoundToTimer = 0.1f;
+        Until(() => Shown(Banner), "the time-out's banner");
+        Assert.Equal("win_B", Find<Image>(Banner + "/mWinner").sprite.name);
+        Engine.Run(5.5f);
+
+        Assert.Equal("mSprite_Disable", Find<Image>(Plant).sprite.name);
+        ToTheSite();
+        Assert.Equal("mSprite_Idle", Find<Image>(Plant).sprite.name);
+        Run(5.5f, "press " + Plant);
+        Until(() => Bombs == 1, "the bomb");
+        Assert.Equal("mSprite_Disable", Find<Image>(Plant).sprite.name);
+    }
+
+    [Fact]
+    public void ARoundGivesOnePointAndScoresCountAgainOnceTheHostRestarts()
+    {
+        using var blue = new RoomTests.Peer();
+        StartMatch(1, false, blue);
+        blue.Send("ingame.score", new { target = "red_team" });
+        blue.Send("ingame.score", new { target = "red_team" });
+        Until(() => Shown(Banner), "the round's banner");
+        Next(blue, "ReceiveRestartGame");
+        Engine.Run(0.1f);
+        Assert.Equal("1", Find<Text>(Score + "RedTeamScore/mText").text);
+        blue.Send("ingame.score", new { target = "blue_team" });
+        Until(() => Find<Text>(Score + "BlueTeamScore/mText").text == "1", "the next round's point");
+        Assert.Equal("1", Find<Text>(Score + "RedTeamScore/mText").text);
     }
 
     [Fact]

@@ -12,7 +12,8 @@
 //                  "redteam","blueteam"}, the tally, which the game reads as the team scores
 //   ingame.round   {"winner":1|2} to every player after a bomb mission's point that does not end the
 //                  match (Rounds.cs): the round is that team's; the game shows the round's banner,
-//                  then starts the next round and sends RestartGame (relayed, ReceiveRestartGame)
+//                  then starts the next round and sends RestartGame (relayed, ReceiveRestartGame); a
+//                  round gives one point: scores until the host's RestartGame are not counted
 //   The match ends (MatchEnd.cs) when a team's tally reaches the room's goal (kills in deathmatch,
 //   rounds in the bomb mission) or on ingame.score {"target":"time_over","conclude":true} (the host's
 //   at its timer's end): every player gets ingame.result {"winner":1|2, 0 a draw: the higher tally
@@ -47,6 +48,7 @@ public static partial class Match
             room.Map = (string)data["map"];
             room.Goal = (int)data["goal"];
             room.RedScore = room.BlueScore = 0;
+            room.RoundOver = false;
             room.Members.ForEach(m => m.Playing = true);
             room.Members.ForEach(m => Send(m, "ingame.start", Players(room)));
         });
@@ -63,13 +65,20 @@ public static partial class Match
             {
                 if (!member.Playing)
                     return;
+                if (ev == "RestartGame" && member == room.Host)
+                    room.RoundOver = false;
                 JsonObject payload = data as JsonObject ?? new JsonObject();
                 payload["id"] = member.Client.Id;
                 string reply = ev == "SwapWeapon" ? ev : "Receive" + ev;
                 foreach (Rooms.Member m in ToSender.Contains(ev) ? room.Members.Where(m => m.Playing).ToList() : Others(room, member))
                     Send(m, reply, payload.ToJsonString(json));
             });
-        Handle("ingame.score", (room, member, data) => { Score(room, member, data); End(room, member, data); Round(room, member, data); });
+        Handle("ingame.score", (room, member, data) =>
+        {
+            if (room.RoundOver)
+                return;
+            Score(room, member, data); End(room, member, data); Round(room, member, data);
+        });
         Handle("ingame.end", (room, member, data) => { Rooms.Leave(member.Client); Send(member, "ingame.end", ""); });
         Handle("PlayerTransformTarget", (room, member, data) =>
         {

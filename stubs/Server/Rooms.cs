@@ -40,6 +40,7 @@ public static class Rooms
         public int Mode, Goal;
         public bool Playing;
         public int RedScore, BlueScore; // the running match's team scores (Match.cs)
+        public bool RoundOver; // a bomb mission's round is won, until the host's RestartGame (Rounds.cs)
         public Member Host;
         public readonly List<Member> Members = new List<Member>();
     }
