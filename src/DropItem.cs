@@ -23,19 +23,9 @@ public class DropItem : MonoBehaviour
         isFollow = false;
         GetItem = TorusGameManager.instance.GetItem;
         strArr = base.gameObject.name.Split('~');
-        GetItem.GetComponentInChildren<Text>(true).text = strArr[1];
         PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
 
         GetItem.gameObject.SetActive(false);
-        // The button is shared, so old listeners are removed and the most recently started drop
-        // owns the click.
-        GetItem.onClick.RemoveAllListeners();
-        GetItem.onClick.AddListener(() =>
-        {
-            ChangeGun();
-            GetItem.gameObject.SetActive(false);
-            Destroy(gameObject);
-        });
 
         // Removes the drop after 10 s if nobody picks it up.
         StartCoroutine(isDestroy());
@@ -53,12 +43,13 @@ public class DropItem : MonoBehaviour
 
     }
     /// <summary>
-    /// Hides the shared button whenever any drop is destroyed.
+    /// Hides the shared button when it is this drop's, the one the own player stands on.
     /// </summary>
     private void OnDestroy()
     {
+        if (isFollow)
+            GetItem.gameObject.SetActive(false);
         isFollow = false;
-        GetItem.gameObject.SetActive(false);
     }
 
     void OnTriggerEnter2D(Collider2D collision)
@@ -71,6 +62,16 @@ public class DropItem : MonoBehaviour
                 Debug.Log("Enter Hit DropWeapon : " + collision.gameObject.name);
                 isFollow = true;
                 GetItem.gameObject.SetActive(true);
+                // The button is shared, so old listeners are removed and the drop stepped onto
+                // owns the label and the click.
+                GetItem.GetComponentInChildren<Text>(true).text = strArr[1];
+                GetItem.onClick.RemoveAllListeners();
+                GetItem.onClick.AddListener(() =>
+                {
+                    ChangeGun();
+                    GetItem.gameObject.SetActive(false);
+                    Destroy(gameObject);
+                });
                 
             }
         }
@@ -95,7 +96,8 @@ public class DropItem : MonoBehaviour
     {
         yield return new WaitForSeconds(10.0f);
 
-        GetItem.gameObject.SetActive(false);
+        if (isFollow)
+            GetItem.gameObject.SetActive(false);
         Destroy(gameObject);
     }
 }

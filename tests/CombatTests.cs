@@ -26,8 +26,12 @@ public class CombatTests : GameTest
         return blueId;
     }
 
-    /// <summary>Fires along the aim stick for a while, then lets go.</summary>
-    static void Fire(float angle, float seconds) => Run(0.1f, "stick " + Aim + " " + angle + " 1", "wait " + seconds, "stick " + Aim + " up");
+    /// <summary>Walks right for half a second.</summary>
+    static void Step()
+    {
+        Run(0.5f, "stick " + Move + " 90 1");
+        Run(0.1f, "stick " + Move + " up");
+    }
 
     [Fact]
     public void AShotHitsTheOtherPlayerOnBothClientsAWallStopsItAndReloadRefillsFromTheReserve()
@@ -70,8 +74,7 @@ public class CombatTests : GameTest
         using var blue = new RoomTests.Peer();
         Versus(blue);
         PlayerManager own = Game.GetOwnPlayer();
-        Run(0.5f, "stick " + Move + " 90 1");
-        Run(0.1f, "stick " + Move + " up");
+        Step();
         Vector2 died = At(own);
 
         blue.Send("PlayerTransform", new { hitx = "[0]", hity = "[0]", hittarget = "[\"" + own.m_SocketID + "\"]", damage = "100", pierce = "0" });
@@ -87,8 +90,7 @@ public class CombatTests : GameTest
         Assert.Equal(At(Game.mRandomPos[0]), At(own));
         Assert.Equal("100", Text("GameScene/HUD/mHpText/mText"));
 
-        Run(0.5f, "stick " + Move + " 90 1");
-        Run(0.1f, "stick " + Move + " up");
+        Step();
         Assert.True(Shown(TGM + "GetItem"));
         Assert.Equal("M16", Text(TGM + "GetItem/Text"));
         int rounds = own.mEquipGun.mCurrentTotalMagazineCount + own.mEquipGun.mCurrentMagazineCount;
@@ -98,6 +100,42 @@ public class CombatTests : GameTest
         Assert.Equal(own.m_SocketID + "~M16", (string)Next(blue, "ReceiveChangeGun", j => j["pick"] != null)["pick"]);
         Assert.False(Shown(drop));
         Assert.Equal("0/" + rounds, Text(Reload + "mText"));
+    }
+
+    [Fact]
+    public void WithTwoDropsTheButtonNamesAndTakesTheOneUnderfootAndTheOtherRunningOutLeavesItShown()
+    {
+        using var blue = new RoomTests.Peer();
+        string blueId = Versus(blue);
+        PlayerManager own = Game.GetOwnPlayer(), other = Game.GetPlayer(blueId);
+        string mine = TGM + "DropItems/" + own.m_SocketID + "~M16", theirs = TGM + "DropItems/" + blueId + "~M24";
+        void Killed()
+        {
+            blue.Send("PlayerTransform", new { hitx = "[0]", hity = "[0]", hittarget = "[\"" + own.m_SocketID + "\"]", damage = "100", pierce = "0" });
+            Until(() => own.isDead, "the death");
+            Until(() => !own.isDead, "the respawn");
+        }
+        blue.Send("ChangeGun", new { gun = M24 });
+        Step();
+        Killed();
+
+        // The other's drop is the newer; this player steps back onto its own.
+        Typed.Run("stick " + Aim + " 90 1");
+        Until(() => other.isDead, "the kill");
+        Run(1.2f, "stick " + Aim + " up");
+        Step();
+        Assert.Equal("M16", Text(TGM + "GetItem/Text"));
+        Run(0.1f, "click " + TGM + "GetItem");
+        Assert.Equal(own.m_SocketID + "~M16", (string)Next(blue, "ReceiveChangeGun", j => j["pick"] != null)["pick"]);
+        Assert.False(Shown(mine));
+        Assert.True(Shown(theirs));
+
+        // Dead again on that spot, then back on the new drop while the other's runs out.
+        Killed();
+        Step();
+        Assert.True(Shown(TGM + "GetItem"));
+        Until(() => !Shown(theirs), "the other's drop running out");
+        Assert.True(Shown(TGM + "GetItem"));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class MatchTests : GameTest
 {
     const string L = "LobbyScene/LobbyManager/", Controls = "GameScene/mParent_Ingame/mDynamicUIs/";
     const string Move = Controls + "LeftBottom/mMoveJoystick/mBack", Zoom = Controls + "RightBottom/mBtn_Zoom/mButton";
-    const string M24 = "DB203957-2C90-42B2-8C60-0A1AA32A34EA", P92 = "9DCA9042-B721-4061-8BD9-504C6080838E";
+    internal const string M24 = "DB203957-2C90-42B2-8C60-0A1AA32A34EA", P92 = "9DCA9042-B721-4061-8BD9-504C6080838E";
 
     internal static readonly Commands Typed = new Commands(TextWriter.Null);
 
