@@ -25,8 +25,6 @@ public class DropItem : MonoBehaviour
         strArr = base.gameObject.name.Split('~');
         PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
 
-        GetItem.gameObject.SetActive(false);
-
         // Removes the drop after 10 s if nobody picks it up.
         StartCoroutine(isDestroy());
     }

@@ -119,11 +119,14 @@ public class CombatTests : GameTest
         Step();
         Killed();
 
-        // The other's drop is the newer; this player steps back onto its own.
+        // Back on its own drop, this player kills the other: the newer drop leaves the button as it is.
+        Step();
         Typed.Run("stick " + Aim + " 90 1");
         Until(() => other.isDead, "the kill");
         Run(1.2f, "stick " + Aim + " up");
-        Step();
+        Until(() => Shown(theirs), "the other's drop");
+        Engine.Run(0.1f);
+        Assert.True(Shown(TGM + "GetItem"));
         Assert.Equal("M16", Text(TGM + "GetItem/Text"));
         Run(0.1f, "click " + TGM + "GetItem");
         Assert.Equal(own.m_SocketID + "~M16", (string)Next(blue, "ReceiveChangeGun", j => j["pick"] != null)["pick"]);
