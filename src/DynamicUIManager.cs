@@ -235,6 +235,7 @@ public class DynamicUIManager : MonoBehaviour
 
         mCrosshairJoystick.GetRectTransform().anchoredPosition = new Vector2(-1280 - mCrosshairJoystick.GetRectTransform().anchoredPosition.x, mCrosshairJoystick.GetRectTransform().anchoredPosition.y);
         mGrenadeJoystick.GetRectTransform().anchoredPosition = new Vector2(-1280 - mGrenadeJoystick.GetRectTransform().anchoredPosition.x, mGrenadeJoystick.GetRectTransform().anchoredPosition.y);
+        mBtn_ZoomFire.GetRectTransform().anchoredPosition = new Vector2(-1280 - mBtn_ZoomFire.GetRectTransform().anchoredPosition.x, mBtn_ZoomFire.GetRectTransform().anchoredPosition.y);
 
         mBtn_Radio.GetRectTransform().anchoredPosition = new Vector2(1280 - mBtn_Radio.GetRectTransform().anchoredPosition.x, mBtn_Radio.GetRectTransform().anchoredPosition.y);
 

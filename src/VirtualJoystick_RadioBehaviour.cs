@@ -55,15 +55,16 @@ public class VirtualJoystick_RadioBehaviour : VirtualJoystickBehaviour
 		mStick.rectTransform.sizeDelta = new Vector2(stickSize, stickSize);
 
 		mStickBasePos = transform.position;
-		mStickStartPos = mStick.rectTransform.anchoredPosition;
+		mStickStartPos = Vector3.zero;
 		mStickDragPos = mStickStartPos;
 		mStickExitPos = mStickStartPos;
 		mStickTriggerState = 0;
+		mStick.rectTransform.anchoredPosition = mStickStartPos;
 		mStickBasePos = this.transform.position;
 
 		// Anchored x above 640 is treated as the right-side layout. Slot x positions are negated
 		// so the sub-buttons open toward the screen centre.
-		if (mRectTransform.anchoredPosition.x > 640)
+		if (GetRectTransform().anchoredPosition.x > 640)
 		{
 			for (int i = 0; i < mRadioOriginPos.Length; i++)
 				mRadioSub[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(-mRadioOriginPos[i].x, mRadioOriginPos[i].y);
@@ -82,7 +83,7 @@ public class VirtualJoystick_RadioBehaviour : VirtualJoystickBehaviour
 	/// </summary>
 	public int GetStickResult()
 	{
-		if (mRectTransform.anchoredPosition.x > 640)
+		if (GetRectTransform().anchoredPosition.x > 640)
 		{
 			//우측 UI는 Reverse 값을 불러온다.
 			for (int i = 0; i < mRadioReverseAngle.Length; i++)
