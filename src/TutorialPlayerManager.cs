@@ -1143,6 +1143,7 @@ public class TutorialPlayerManager : MonoBehaviour
                 }
             }
         }
+        ChangeGunFirePos();
 
 
         // 조이스틱 불 끄고
@@ -1395,6 +1396,11 @@ public class TutorialPlayerManager : MonoBehaviour
                 mEquipGun.ReloadStop();
 
                 // 수류탄을 생성
+                if (mEquipGrenade != null && mEquipGrenade.transform.parent == transform)
+                {
+                    // The grenade InitData made is still held unthrown: it goes first.
+                    Destroy(mEquipGrenade.gameObject);
+                }
                 mEquipGrenade = Instantiate(mBaseGrenade, transform.position, Quaternion.Euler(Vector3.zero), transform);
                 // The new grenade stays hidden until the grenade stick is first touched. At that
                 // point it appears and the pin sound plays.
@@ -1560,6 +1566,7 @@ public class TutorialPlayerManager : MonoBehaviour
             mEquipGun = mMainGun;
         }
 
+        ChangeGunFirePos();
         ZoomAvailable();
         
     }
@@ -1610,6 +1617,7 @@ public class TutorialPlayerManager : MonoBehaviour
             mEquipGun = mMainGun;
         }
 
+        ChangeGunFirePos();
         ZoomAvailable();
 
         // 스토리 텍스트
@@ -1662,6 +1670,7 @@ public class TutorialPlayerManager : MonoBehaviour
             mEquipGun = mMainGun;
         }
 
+        ChangeGunFirePos();
         ZoomAvailable();
 
         // 탄창 조절
@@ -1718,6 +1727,7 @@ public class TutorialPlayerManager : MonoBehaviour
             mEquipGun = mMainGun;
         }
 
+        ChangeGunFirePos();
         ZoomAvailable();
 
         // 스토리 텍스트

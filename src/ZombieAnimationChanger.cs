@@ -33,7 +33,7 @@ public class ZombieAnimationChanger : MonoBehaviour
         {
             // The check is by name, so these literals must match the animation names in the
             // skeleton data. Attack and death play once; the other clips loop.
-            if( mySkeletonAnim.AnimationName.CompareTo("zombie_attack") != 0 )
+            if( mySkeletonAnim.AnimationName != "zombie_attack" )
                 mySkeletonAnim.AnimationState.SetAnimation(0, zombie_attack, false);
         }
     }
@@ -47,7 +47,7 @@ public class ZombieAnimationChanger : MonoBehaviour
 
         if (mySkeletonAnim != null)
         {
-            if (mySkeletonAnim.AnimationName.CompareTo("zombie_Breath") != 0 )
+            if (mySkeletonAnim.AnimationName != "zombie_Breath" )
                 mySkeletonAnim.AnimationState.SetAnimation(0, zombie_Breath, true);
         }
     }
@@ -61,7 +61,7 @@ public class ZombieAnimationChanger : MonoBehaviour
 
         if (mySkeletonAnim != null)
         {
-            if (mySkeletonAnim.AnimationName.CompareTo("zombie_walking") != 0 )
+            if (mySkeletonAnim.AnimationName != "zombie_walking" )
                 mySkeletonAnim.AnimationState.SetAnimation(0, zombie_walking, true);
         }
     }
@@ -75,7 +75,7 @@ public class ZombieAnimationChanger : MonoBehaviour
 
         if (mySkeletonAnim != null)
         {
-            if (mySkeletonAnim.AnimationName.CompareTo("zombie_run") != 0 )
+            if (mySkeletonAnim.AnimationName != "zombie_run" )
                 mySkeletonAnim.AnimationState.SetAnimation(0, zombie_run, true);
         }
     }
@@ -89,7 +89,7 @@ public class ZombieAnimationChanger : MonoBehaviour
 
         if (mySkeletonAnim != null)
         {
-            if (mySkeletonAnim.AnimationName.CompareTo("zombie_dead") != 0 )
+            if (mySkeletonAnim.AnimationName != "zombie_dead" )
                 mySkeletonAnim.AnimationState.SetAnimation(0, zombie_dead, false);
         }
     }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Spine.Unity;
 using Xunit;
 
 public class TutorialTests : GameTest
@@ -108,5 +109,17 @@ public class TutorialTests : GameTest
         Until(() => Dead("13"), "zombie 13 dead");
         Tap(1);
         Assert.True(Shown("LobbyScene") && !Shown("TutorialScene"));
+    }
+
+    [Fact]
+    public void AZombieWhoseSkeletonStartsWithNoClipWalksAndDies()
+    {
+        SceneManager.LoadNow(0);
+        Find<TutorialManager>("TutorialScene/TutorialManager").mZombie_D.anim_zombie.GetComponent<SkeletonAnimation>().AnimationName = null;
+        Tap(4);
+        SkeletonAnimation zombie = Tutorial.GetZombie("0").anim_zombie.GetComponent<SkeletonAnimation>();
+        Until(() => zombie.AnimationName == "zombie_walking", "zombie 0 walking");
+        Shoot("m_cross/mBack", "0");
+        Assert.Equal("zombie_dead", zombie.AnimationName);
     }
 }
