@@ -304,9 +304,8 @@ public class Equipment2 : MonoBehaviour
         {
           GameObject itemObject =
             UnityEngine.Object.Instantiate(Item, Vector3.zero, Quaternion.Euler(Vector3.zero)); // vector.zero
-          // SetParent without a second argument keeps the world transform, so the row's final
-          // placement depends on Item_Parent.
-          itemObject.transform.SetParent(Item_Parent);
+          // Kept local: the row sits at Item_Parent's origin with its template's scale.
+          itemObject.transform.SetParent(Item_Parent, false);
           ItemShowcase_Equipment_Gun gunShowcase = itemObject.AddComponent<ItemShowcase_Equipment_Gun>();
 
           BaseGun2 gun = GunManager.getInstance().GetGun(allGun[index]);
@@ -358,7 +357,7 @@ public class Equipment2 : MonoBehaviour
         {
           GameObject itemObject =
             UnityEngine.Object.Instantiate(Item, Vector3.zero, Quaternion.Euler(Vector3.zero)); // vector.zero
-          itemObject.transform.SetParent(Item_Parent);
+          itemObject.transform.SetParent(Item_Parent, false);
           ItemShowcase_Equipment_Grenade grenadeShowcase = itemObject.AddComponent<ItemShowcase_Equipment_Grenade>();
 
           BaseGrenade2 grenade = GrenadeManager.getInstance().GetGrenade(allGrenade[index]);
@@ -399,7 +398,7 @@ public class Equipment2 : MonoBehaviour
         {
           GameObject itemObject =
             UnityEngine.Object.Instantiate(Item, Vector3.zero, Quaternion.Euler(Vector3.zero)); // vector.zero
-          itemObject.transform.SetParent(Item_Parent);
+          itemObject.transform.SetParent(Item_Parent, false);
           ItemShowcase_Equipment_Melee meleeShowcase = itemObject.AddComponent<ItemShowcase_Equipment_Melee>();
 
           BaseMelee melee = MeleeManager.getInstance().GetMelee(allMelee[index]);
@@ -440,7 +439,7 @@ public class Equipment2 : MonoBehaviour
         {
           GameObject itemObject =
             UnityEngine.Object.Instantiate(Item, Vector3.zero, Quaternion.Euler(Vector3.zero)); // vector.zero
-          itemObject.transform.SetParent(Item_Parent);
+          itemObject.transform.SetParent(Item_Parent, false);
           ItemShowcase_Equipment_CharacterSkin characterskinShowcase =
             itemObject.AddComponent<ItemShowcase_Equipment_CharacterSkin>();
 

@@ -158,8 +158,17 @@ public class Logo : MonoBehaviour
             //클라이언트 버전 체크
             StartCoroutine(GetClientVersion(0, (result)=>
             {
-                if (result == 0)
+                if (result == 0 || result == 2)
                 {
+                    if (result == 2)
+                    {
+                        //권유 업데이트: 팝업을 띄우고 진행은 계속한다
+                        mPopup.SetPopUp("업데이트가 있습니다.", () =>
+                        {
+                            Btn_GotoMarket();
+                        });
+                        mPopup.gameObject.SetActive(true);
+                    }
                     mState = 3;
                     int realFirstRun = SaveDataManager.getInstance().GetFirstRunCheck();
                     if (realFirstRun == 0)
@@ -183,14 +192,6 @@ public class Logo : MonoBehaviour
                     NextScene();
                 }
                 else if(result == 1)
-                {
-                    mPopup.SetPopUp("필수업데이트가 있습니다.", () =>
-                    {
-                        Btn_GotoMarket();
-                    });
-                    mPopup.gameObject.SetActive(true);
-                }
-                else if(result == 2)
                 {
                     mPopup.SetPopUp("필수업데이트가 있습니다.", () =>
                     {
@@ -327,9 +328,9 @@ public class Logo : MonoBehaviour
                         string currentVersion = versionStore["current_version"].Value<string>();
 
                         string appVersion = Application.version;
-                        float intMinVersion = float.Parse(minVersion, CultureInfo.InvariantCulture);
-                        float intCurrVersion = float.Parse(currentVersion, CultureInfo.InvariantCulture);
-                        float intAppVersion = float.Parse(appVersion, CultureInfo.InvariantCulture);
+                        Version intMinVersion = Version.Parse(minVersion);
+                        Version intCurrVersion = Version.Parse(currentVersion);
+                        Version intAppVersion = Version.Parse(appVersion);
 
                         if (intAppVersion < intMinVersion)
                         {

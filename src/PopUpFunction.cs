@@ -67,7 +67,6 @@ public class PopUpFunction : MonoBehaviour
 	// Token: 0x06000246 RID: 582 RVA: 0x00009E18 File Offset: 0x00008018
 	public void SetPopUp(string _content, bool _canceless, Action _func)
 	{
-		// With _canceless false nothing is shown or stored, and the pop-up stays blank.
 		if (_canceless)
 		{
 			if (this.Type2 != null)
@@ -76,6 +75,10 @@ public class PopUpFunction : MonoBehaviour
 			}
 			this.mContent.text = _content;
 			this.mButtonFuncListener = _func;
+		}
+		else
+		{
+			this.SetPopUp(_content, _func);
 		}
 	}
 

@@ -25,14 +25,10 @@ public class PopUpManager : MonoBehaviour
 	// Token: 0x06000748 RID: 1864 RVA: 0x00015704 File Offset: 0x00013904
 	public void CreatePopUp(string _content, bool _canceless, Action _func)
 	{
-		// Mirrors PopUpFunction: with _canceless false no pop-up is created at all.
-		if (_canceless)
-		{
-			// Each pop-up is a new child of this manager and destroys itself when closed.
-			PopUpFunction popUpFunction = UnityEngine.Object.Instantiate<PopUpFunction>(this.mPopUp_Prefab, base.gameObject.transform);
-			popUpFunction.gameObject.SetActive(true);
-			popUpFunction.SetPopUp(_content, _canceless, _func);
-		}
+		// Each pop-up is a new child of this manager and destroys itself when closed.
+		PopUpFunction popUpFunction = UnityEngine.Object.Instantiate<PopUpFunction>(this.mPopUp_Prefab, base.gameObject.transform);
+		popUpFunction.gameObject.SetActive(true);
+		popUpFunction.SetPopUp(_content, _canceless, _func);
 	}
 
 	// Token: 0x06000749 RID: 1865 RVA: 0x00015744 File Offset: 0x00013944

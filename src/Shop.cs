@@ -104,7 +104,7 @@ public class Shop : MonoBehaviour
     private T AddCard<T>(Sprite image, JObject data, string description, Vector2 size) where T : ItemShowcase_Shop
     {
         GameObject itemObject = Instantiate(Item, Vector3.zero, Quaternion.Euler(Vector3.zero));
-        itemObject.transform.SetParent(Item_Parent);
+        itemObject.transform.SetParent(Item_Parent, false);
         T showcase = itemObject.AddComponent<T>();
         showcase.SetImage(image);
         showcase.SetData(data);

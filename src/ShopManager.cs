@@ -184,9 +184,9 @@ public class ShopManager : MonoBehaviour
                         string currentTimeStr = sonObject["currentTime"].Value<string>();
                         Debug.Log( "currentTime : " + currentTimeStr );
 
-                        // Server times must match this exact pattern; a null provider means the
-                        // current culture is used. Any other shape throws.
-                        TorusNetworkManager.instance.mCurrentTime = System.DateTime.ParseExact(currentTimeStr,"MM/dd/yyyy HH:mm:ss",null);
+                        // Server times must match this exact pattern, whatever the device culture.
+                        // Any other shape throws.
+                        TorusNetworkManager.instance.mCurrentTime = System.DateTime.ParseExact(currentTimeStr,"MM/dd/yyyy HH:mm:ss",System.Globalization.CultureInfo.InvariantCulture);
 
 
                         JArray item = sonObject["result"].Value<JArray>();
@@ -196,7 +196,7 @@ public class ShopManager : MonoBehaviour
 
 
                             string suppliedAt = item[i]["itemSuppliedAt"].Value<string>();
-                            System.DateTime purchaseTime = System.DateTime.ParseExact(suppliedAt,"MM/dd/yyyy HH:mm:ss",null);
+                            System.DateTime purchaseTime = System.DateTime.ParseExact(suppliedAt,"MM/dd/yyyy HH:mm:ss",System.Globalization.CultureInfo.InvariantCulture);
 
                             // A null expiry marks an item that never expires.
                             if( item[i]["itemExpir"].Type == JTokenType.Null )
@@ -206,7 +206,7 @@ public class ShopManager : MonoBehaviour
                             else
                             {
                                 string itemExpir = item[i]["itemExpir"].Value<string>();            
-                                System.DateTime expireTime = System.DateTime.ParseExact(itemExpir,"MM/dd/yyyy HH:mm:ss",null);
+                                System.DateTime expireTime = System.DateTime.ParseExact(itemExpir,"MM/dd/yyyy HH:mm:ss",System.Globalization.CultureInfo.InvariantCulture);
 
                                 DoPurchaseItem( itemId , expireTime ,purchaseTime);
                             }

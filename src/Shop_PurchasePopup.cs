@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Globalization;
 using UnityEngine.Networking;
 
 public class Shop_PurchasePopup : MonoBehaviour
@@ -173,6 +174,7 @@ public class Shop_PurchasePopup : MonoBehaviour
 	{
 		if (checkcount >= 5)
 		{
+			TorusNetworkManager.instance.ShowLoadingIndicator(false);
 			PopUpManager.instance.CreatePopUp("상품지급에 실패했습니다.\r\n재시도 하시겠습니까?", () =>
 			{
 				StartCoroutine(PurchaseItem_Http());
@@ -236,6 +238,7 @@ public class Shop_PurchasePopup : MonoBehaviour
 			{
 				Debug.Log(www.error);
 				yield return StartCoroutine(PurchaseItem_Http(checkcount + 1));
+				yield break;
 			}
 			else
 			{
@@ -245,14 +248,14 @@ public class Shop_PurchasePopup : MonoBehaviour
 				{
 					Debug.Log("Form upload complete!");
 
-					TorusNetworkManager.instance.mCurrentTime = DateTime.ParseExact(jsondata["currentTime"].Value<string>(), "MM/dd/yyyy HH:mm:ss", null);//서버시간 갱신
+					TorusNetworkManager.instance.mCurrentTime = DateTime.ParseExact(jsondata["currentTime"].Value<string>(), "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);//서버시간 갱신
 
 					JObject resultdata = jsondata["result"].Value<JObject>();
 					string itemId = resultdata["itemId"].Value<string>();
 					TorusNetworkManager.instance.mUserInfo.userCash = resultdata["userDiamond"].Value<int>();
 					TorusNetworkManager.instance.mUserInfo.userCoin = resultdata["userGold"].Value<int>();
 					string serverStartTime = resultdata["itemSuppliedAt"].Value<string>();
-					DateTime serverStartDate = DateTime.ParseExact(serverStartTime, "MM/dd/yyyy HH:mm:ss", null);
+					DateTime serverStartDate = DateTime.ParseExact(serverStartTime, "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 					if (resultdata["itemExpir"].Type == JTokenType.Null)
 					{
 						ShopManager.instance.DoPurchaseItem(mShowcase.uuid, DateTime.MinValue, serverStartDate);
@@ -264,7 +267,7 @@ public class Shop_PurchasePopup : MonoBehaviour
 					{
 
 						string serverEndTime = resultdata["itemExpir"].Value<string>();
-						DateTime serverEndDate = DateTime.ParseExact(serverEndTime, "MM/dd/yyyy HH:mm:ss", null);
+						DateTime serverEndDate = DateTime.ParseExact(serverEndTime, "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 
 
 						ShopManager.instance.DoPurchaseItem(mShowcase.uuid, serverEndDate, serverStartDate);

@@ -152,7 +152,7 @@ public class TorusNetworkManager : MonoBehaviour
             else
             {
                 string currentTimeStr = JObject.Parse(webRequest.downloadHandler.text)["currentTime"].Value<string>();
-                mCurrentTime = DateTime.ParseExact(currentTimeStr, "MM/dd/yyyy HH:mm:ss", null);
+                mCurrentTime = DateTime.ParseExact(currentTimeStr, "MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

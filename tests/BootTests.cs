@@ -68,6 +68,21 @@ public class BootTests : GameTest
     }
 
     [Fact]
+    public void AnOptionalUpdateWithAThreePartVersionIsOfferedAndBootGoesOn()
+    {
+        FirstRunDone();
+        GameServer.CurrentVersion = "1.0.1";
+        SceneManager.LoadNow(0);
+        bool offered = false;
+        Until(() =>
+        {
+            offered |= !InMain() && Shown("Logo/Canvas/mPopup") && Find<Text>("Logo/Canvas/mPopup/mContent").text == "업데이트가 있습니다.";
+            return InMain();
+        }, "the Main scene");
+        Assert.True(offered);
+    }
+
+    [Fact]
     public void MaintenanceHoldsBootUntilItEnds()
     {
         FirstRunDone();

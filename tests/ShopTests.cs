@@ -1,6 +1,7 @@
 // Inventory, shop, diamond and cash products, free-gold ad (jobs 24 to 27): the lobby's Equipment tab
 // and the shop as the host builds them, against the server stand-in.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -103,6 +104,48 @@ public class ShopTests : GameTest
         Tap("LobbyScene/LobbyManager/Equipment");
         Tap("LobbyScene/LobbyManager/Equipment");
         Assert.Equal(new[] { "M16", "M24" }, Rows(E));
+    }
+
+    [Fact]
+    public void RowsKeepTheirScaleUnderAScaledCanvas()
+    {
+        OpenInventory();
+        Find("LobbyScene").transform.localScale = new Vector3(0.5f, 0.5f, 1f);
+        Tap(E + "/mCurrentEquip_Gun/mButton");
+        Assert.True(Find(E + "/Item_Parent/Item(Clone)").transform.localScale == Vector3.one);
+        Tap(E + "/Shop_Obj");
+        Assert.True(Find(S + "/Item_Parent/Item(Clone)[0]").transform.localScale == Vector3.one);
+    }
+
+    [Fact]
+    public void ARetryAfterFiveFailedSuppliesBuysTheChosenDays()
+    {
+        OpenShop();
+        string url = SaveDataManager.getInstance().BaseUrl2;
+        Buy(1, 1);
+        SaveDataManager.getInstance().BaseUrl2 = "http://127.0.0.1:1";
+        Until(() => Popup() == "상품지급에 실패했습니다.\r\n재시도 하시겠습니까?", "the retry popup");
+        Assert.False(Shown("TorusNetworkManager/mLoadingIndicator"));
+        SaveDataManager.getInstance().BaseUrl2 = url;
+        Engine.Step(1f / 60f);
+        Tap("PopUpManager/PopUp(Clone)/Type1/mButtonConfirm_1");
+        Answered("구매 완료.");
+        Assert.Equal(3.0, ShopManager.instance.GetisPurchasedExpiredTime(M24).DayRemain(TorusNetworkManager.instance.mCurrentTime).TotalDays, 2);
+    }
+
+    [Fact]
+    public void ARentIsRecordedOnADeviceWithAnotherCalendar()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+        try
+        {
+            OpenShop();
+            Buy(1, 0);
+            Answered("구매 완료.");
+            Assert.True(ShopManager.instance.GetisPurchased(M24));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

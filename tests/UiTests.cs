@@ -35,6 +35,17 @@ public class UiTests : GameTest
     }
 
     [Fact]
+    public void APopupWithCancelShowsItsTextAndConfirmRunsTheAction()
+    {
+        int confirmed = 0;
+        PopUpManager.instance.CreatePopUp("재시도 하시겠습니까?", false, () => confirmed++);
+        Engine.Step(1f / 60f);
+        Assert.Equal("재시도 하시겠습니까?", Find<Text>("PopUpManager/PopUp(Clone)/mContent").text);
+        Assert.True(Pointer.Click(Find("PopUpManager/PopUp(Clone)/Type1/mButtonConfirm_1")));
+        Assert.Equal(1, confirmed);
+    }
+
+    [Fact]
     public void LoadingCoverHidesItselfAfterTwoSeconds()
     {
         LoadingManager.instance.mShowLoadingImage(true);
