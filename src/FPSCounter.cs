@@ -27,7 +27,7 @@ public class FPSCounter : MonoBehaviour
             // Real time keeps the measurement independent of Time.timeScale.
             float lastTime = Time.realtimeSinceStartup;
 
-            yield return new WaitForSeconds(frequency);
+            yield return new WaitForSecondsRealtime(frequency);
             float timeSpan = Time.realtimeSinceStartup - lastTime;
             int frameCount = Time.frameCount - lastFrameCount;
             // Frames over real elapsed time, e.g. 31 frames in 0.52 s gives 60 FPS.

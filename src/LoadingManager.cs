@@ -38,7 +38,8 @@ public class LoadingManager : MonoBehaviour
 		mImage.sprite = mSprImage[UnityEngine.Random.Range(0,2)];
 		mText.text = mTips[UnityEngine.Random.Range(0, mTips.Length)];
 
-		// Each call starts its own timer, so an earlier call can hide the image early.
+		// Each call restarts the timer, so the image stays two seconds after the last call.
+		StopAllCoroutines();
 		StartCoroutine(HideDelay());
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Hosts the news page in a WebViewObject created on its own GameObject; closing destroys both that
-/// component and this overlay's GameObject.
+/// GameObject and this overlay's.
 /// </summary>
 public class WebViewScript : MonoBehaviour
 {
@@ -27,7 +27,7 @@ public class WebViewScript : MonoBehaviour
         // Input.GetKey is true on every frame the key is held, so the null check and return stop
         // the teardown from running twice.
         if (webViewObject != null && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
             webViewObject = null;
             Destroy(gameObject);
             return;
@@ -38,7 +38,7 @@ public class WebViewScript : MonoBehaviour
     public void StartWebView() {
         // Tears down any earlier view so repeated calls never stack two web views.
         if (webViewObject != null) {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
             webViewObject = null;  
         }
         
@@ -65,7 +65,7 @@ public class WebViewScript : MonoBehaviour
 
 
 
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
             webViewObject = null;
             Destroy(gameObject);
         });

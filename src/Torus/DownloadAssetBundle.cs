@@ -160,7 +160,7 @@ namespace Torus
             // With no manifest list, this reports success with nothing downloaded.
             if (mAllBundleJsonArr != null)
             {
-                int resultCode = 1;
+                int resultCode = 0;
                 for (int i = 0; i < mAllBundleJsonArr.Count; i++)
                 {
                     if (AssetsBundleManager.getInstance().isHasBundle(mAllBundleJsonArr[i].str) == false)
