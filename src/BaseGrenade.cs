@@ -69,11 +69,11 @@ public class BaseGrenade : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds zRotation per second to the X Euler angle, not to Z.
+    /// Adds zRotation per second to the Z Euler angle.
     /// </summary>
     public virtual void Rotate()
     {
         value += zRotation * Time.deltaTime;
-        transform.eulerAngles = new Vector3(value, 0, 0);
+        transform.eulerAngles = new Vector3(0, 0, value);
     }
 }

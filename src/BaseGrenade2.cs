@@ -172,14 +172,13 @@ public class BaseGrenade2 : MonoBehaviour
         Vector2 newStartPot = startpos + (_move.normalized * 0.3f) ;
       
 
-        // If nothing is hit within 100 units, hit.point is zero and the leg runs toward the world
-        // origin.
+        // If nothing is hit within 100 units, the leg ends at the ray's end and goes on straight.
         RaycastHit2D hit = Physics2D.Raycast(newStartPot, _move.normalized, 100f, mMask);
         Debug.Log("start : " + startpos);
         Debug.Log("mdve : " + _move);
 
         mCurrentMoveLen = 0;
-        mHitPoint = hit.point;
+        mHitPoint = hit.transform != null ? hit.point : newStartPot + _move.normalized * 100f;
         mWallNormal = hit.normal;
         mReverseDirection = Vector2.Reflect(_move.normalized, mWallNormal).normalized;
 

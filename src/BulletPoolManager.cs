@@ -40,6 +40,11 @@ public class BulletPoolManager : MonoBehaviour
      */
     public void ReleaseBulletPool()
     {
+        for (int i = transform.childCount - 1; i >= 0; i--)
+        {
+            Destroy(transform.GetChild(i).gameObject);
+        }
+
         if (mBulletPoolDic != null)
         {
             mBulletPoolDic.Clear();
@@ -52,7 +57,7 @@ public class BulletPoolManager : MonoBehaviour
     }
     /// <summary>
     /// Run this once per player after ReleaseBulletPool. A duplicate id makes Dictionary.Add throw.
-    /// Release clears only the dictionaries, so earlier bullet objects remain as children.
+    /// Release destroys the earlier holders with their bullets and clears the dictionaries.
     /// </summary>
     public void InitBulletPool(string id, System.Action<string> ownHitAction = null)
     {

@@ -62,8 +62,11 @@ public class FlashGrenade : BaseGrenade
 
     public override void Exploded()
     {
-        // Clears the own player's grenade flag, whoever threw this grenade.
-        TorusGameManager.instance.GetOwnPlayer().isGrenade = false;
+        // Clears the own player's grenade flag when the own player threw this grenade.
+        if (isOwn)
+        {
+            TorusGameManager.instance.GetOwnPlayer().isGrenade = false;
+        }
 
         GameObject bomb = Instantiate(Effect, transform.position, Quaternion.Euler(Vector3.zero));
         bomb.GetComponent<FlashRayCast>().isOwn = isOwn;

@@ -23,9 +23,9 @@ public class Grenade : BaseGrenade2
             Vector2 contactpos = point.point;
             Vector2 currentLocation = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
             Debug.Log("angle : " + GetCollisionAngle(collision.transform, contactpos));
-            // The ray is cast from the contact back toward the grenade's centre with mMask. The
+            // The ray is cast from the grenade's centre toward the contact with mMask. The
             // direction is reflected only if that short ray hits something.
-            Vector2 pos = currentLocation - contactpos;
+            Vector2 pos = contactpos - currentLocation;
             Vector2 mArrow = pos.normalized;
             float dist = Vector2.Distance(currentLocation, contactpos);
             RaycastHit2D hit = Physics2D.Raycast(currentLocation, mArrow, dist, mMask);

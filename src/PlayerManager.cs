@@ -1435,7 +1435,10 @@ public class PlayerManager : MonoBehaviour
             {
                 mEmitJson.Add("hittarget", mShootJson["hittarget"].ToString());
 
-                mEmitJson.Add("damage", mDamageJson["damage"].Value<string>());
+                if (mDamageJson["damage"] != null)
+                {
+                    mEmitJson.Add("damage", mDamageJson["damage"].Value<string>());
+                }
                 if (mDamageJson["pierce"] != null)
                 {
                     mEmitJson.Add("pierce", mDamageJson["pierce"].Value<string>());
@@ -1897,12 +1900,12 @@ public class PlayerManager : MonoBehaviour
                         if (data["damage"].Value<float>() >= 1000f)
                         {
                             temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.uuid;
-                            temp.type = mEquipGrenade.mWeaponType;
+                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.mWeaponType;
                         }
                         else
                         {
                             temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.uuid;
-                            temp.type = mEquipGun.mWeaponType;
+                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.mWeaponType;
                         }
                         KillLogPoolManager.instance.SetSkillInfo(temp);
                         temp = null;
@@ -1959,7 +1962,7 @@ public class PlayerManager : MonoBehaviour
                             temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[socket].isMyTeamNum;
                             temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[gameObject.name].isMyTeamNum;
                             temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.uuid;
-                            temp.type = mEquipMelee.mWeaponType;
+                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.mWeaponType;
 
                             KillLogPoolManager.instance.SetSkillInfo(temp);
                             temp = null;
@@ -2013,7 +2016,7 @@ public class PlayerManager : MonoBehaviour
                             TorusGameManager.instance.GetOwnPlayer().SendEmitScore(TorusGameManager.instance.GetOwnPlayer().isMyTeamNum);
                         }
                         TorusGameManager.instance.GetOwnPlayer().KillRateSound();
-                        MyTotalDamage += (int)damage;
+                        TorusGameManager.instance.GetOwnPlayer().MyTotalDamage += (int)damage;
                         TorusGameManager.instance.GetOwnPlayer().MyKillScore += 1;
                         TorusGameManager.instance.GetOwnPlayer().Calculator();
                         TorusGameManager.instance.GetOwnPlayer().SetEmitFlag(PLAYEREMITFLAG.EMIT_KILL);
@@ -2031,7 +2034,7 @@ public class PlayerManager : MonoBehaviour
                         return;
                     }
 
-                    MyTotalDamage += (int)damage;
+                    TorusGameManager.instance.GetOwnPlayer().MyTotalDamage += (int)damage;
                 }
             }
         }
@@ -2958,6 +2961,7 @@ public class PlayerManager : MonoBehaviour
         if(mSubGun != null)
         {
             Destroy(mSubGun.gameObject);
+            mSubGun = null;
         }
 
         mMainGun = Instantiate(basegun, transform);
@@ -3082,9 +3086,9 @@ public class PlayerManager : MonoBehaviour
 
     IEnumerator PlayerHitEffect()
     {
-        HitEffect.SetColor("_TintColor", new Color(255, 170, 170));
+        HitEffect.SetColor("_TintColor", new Color(1f, 170f / 255f, 170f / 255f));
         yield return new WaitForSeconds(0.1f);
-        HitEffect.SetColor("_TintColor", new Color(255, 255, 255));
+        HitEffect.SetColor("_TintColor", new Color(1f, 1f, 1f));
     }
 
     bool ViewAndCrossRadius(float move, float aim)

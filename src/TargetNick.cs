@@ -18,12 +18,11 @@ public class TargetNick : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Sits 0.35 units below the target at z 0. This line reads m_Pos before the null check
-        // below.
-        this.gameObject.transform.position = new Vector3(m_Pos.gameObject.transform.position.x, m_Pos.gameObject.transform.position.y - 0.35f, 0);
-
         if (m_Pos != null)
         {
+            // Sits 0.35 units below the target at z 0.
+            this.gameObject.transform.position = new Vector3(m_Pos.gameObject.transform.position.x, m_Pos.gameObject.transform.position.y - 0.35f, 0);
+
             // Visibility follows isShow only for players on other teams. A teammate's name keeps
             // whatever visibility it already had.
             if (TorusGameManager.instance.GetOwnPlayer().isMyTeamNum != m_Pos.isMyTeamNum)

@@ -801,6 +801,8 @@ public class TorusGameManager : MonoBehaviour {
         TorusNetworkManager.instance.socket.Off("ReceiveRequestAllPos");
         TorusNetworkManager.instance.socket.Off("ReceiveChangeGun");
         TorusNetworkManager.instance.socket.Off("ReceiveChangeGrenade");
+        TorusNetworkManager.instance.socket.Off("ReceiveChangeMelee");
+        TorusNetworkManager.instance.socket.Off("ReceiveChangeSkin");
         TorusNetworkManager.instance.socket.Off("ReceiveReadyGrenade");
         TorusNetworkManager.instance.socket.Off("ReceiveThrowGrenade");
         TorusNetworkManager.instance.socket.Off("ReceiveRestartGame");

@@ -47,6 +47,7 @@ public class CombatTests : GameTest
         JObject shot = Next(blue, "ReceivePlayerTransform", j => j["hittarget"] != null);
         Assert.Equal(blueId, (string)JArray.Parse((string)shot["hittarget"])[0]);
         Assert.Equal(100f - gun.mAtk, other.HP);
+        Assert.Equal((int)gun.mAtk, own.MyTotalDamage);
         Assert.Equal(gun.mOneMagazineCapacity - 1, gun.mCurrentMagazineCount);
         Assert.Equal(gun.mCurrentMagazineCount + "/" + reserve, Text(Reload + "mText"));
 
@@ -66,6 +67,21 @@ public class CombatTests : GameTest
         Assert.InRange(Find<Image>(Reload + "mCoolDown").fillAmount, 0.01f, 0.99f);
         Engine.Run(gun.mFirstReloadTime);
         Assert.Equal(gun.mOneMagazineCapacity + "/" + (reserve - 2), Text(Reload + "mText"));
+    }
+
+    [Fact]
+    public void AShotAtAPlayerLeavingInThatFrameStillReachesTheOthers()
+    {
+        using var blue = new RoomTests.Peer();
+        string blueId = Versus(blue);
+        // The other leaves (the network manager's LeavePlayer) in the frame this player's shot hits it.
+        Typed.Run("stick " + Aim + " 90 1");
+        Game.LeavePlayer(blueId);
+        Engine.Step(1f / 60f);
+        Run(0.1f, "stick " + Aim + " up");
+        JObject shot = Next(blue, "ReceivePlayerTransform", j => j["hittarget"] != null);
+        Assert.Equal(blueId, (string)JArray.Parse((string)shot["hittarget"])[0]);
+        Assert.Null(shot["damage"]);
     }
 
     [Fact]
