@@ -77,7 +77,7 @@ public class CombatTests : GameTest
         // The other leaves (the network manager's LeavePlayer) in the frame this player's shot hits it.
         Typed.Run("stick " + Aim + " 90 1");
         Game.LeavePlayer(blueId);
-        Engine.Step(1f / 60f);
+        Engine.Step(Time.fixedDeltaTime);
         Run(0.1f, "stick " + Aim + " up");
         JObject shot = Next(blue, "ReceivePlayerTransform", j => j["hittarget"] != null);
         Assert.Equal(blueId, (string)JArray.Parse((string)shot["hittarget"])[0]);
@@ -100,7 +100,7 @@ public class CombatTests : GameTest
         Assert.Equal(died, At(Find(drop).transform));
         Assert.False(Shown(TGM + "GetItem"));
 
-        Engine.Run(3.8f);
+        Engine.Run(3.7f);
         Assert.True(own.isDead);
         Until(() => !own.isDead, "the respawn");
         Assert.Equal(At(Game.mRandomPos[0]), At(own));

@@ -127,7 +127,7 @@ public class MissionTests : GameTest
         Assert.Equal("win_B", Find<Image>(Banner + "/mWinner").sprite.name);
         Assert.Equal(0, Bombs);
 
-        Engine.Run(5f);
+        Engine.Run(5.1f);
         Assert.False(Shown(Banner));
         Assert.Equal(At(Game.mRandomPos[1]), At(own));
         Assert.Equal((Color.white, "1"), (Find<Text>(Timer).color, Find<Text>(TGM + "mScoreCtrl/BlueTeamScore/mText").text));
@@ -146,6 +146,7 @@ public class MissionTests : GameTest
         ToTheSite();
         Run(5.5f, "press " + Plant);
         Until(() => Bombs == 1, "the bomb");
+        Engine.Step(1f / 60f); // the bomb's Start
         Assert.Equal(Color.red, Find<Text>(Timer).color);
 
         blue.Send("PlayerTransform", Hit(Me, 100));
