@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Inventory screen. It shows the equipped gun, grenade, melee weapon and skin in four slots, and
-/// lists the owned items of the category held in mItemtyp. Equipping an item writes straight to
+/// lists the owned items of the category held in mItemType. Equipping an item writes straight to
 /// SaveDataManager.
 /// </summary>
 public class Equipment2 : MonoBehaviour
@@ -19,7 +19,7 @@ public class Equipment2 : MonoBehaviour
   /// Keeps the enum's default value until a slot button is pressed. Any value other than the four
   /// handled categories builds an empty list.
   /// </summary>
-  private WEAPONTYPE mItemtyp;
+  private WEAPONTYPE mItemType;
   public GameObject Shop;
   public Transform Item_Parent;
   public GameObject Item;
@@ -102,33 +102,33 @@ public class Equipment2 : MonoBehaviour
       }
     });
 
-    // Each equipped slot doubles as a category tab. It switches mItemtyp and rebuilds the list for
+    // Each equipped slot doubles as a category tab. It switches mItemType and rebuilds the list for
     // that category.
     mCurrentEquip_Character.AddButtonListener(() =>
     {
       SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-      mItemtyp = WEAPONTYPE.CHARACTER;
+      mItemType = WEAPONTYPE.CHARACTER;
       GenerateEquipmentList();
     });
 
     mCurrentEquip_Gun.AddButtonListener(() =>
     {
       SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-      mItemtyp = WEAPONTYPE.GUN;
+      mItemType = WEAPONTYPE.GUN;
       GenerateEquipmentList();
     });
 
     mCurrentEquip_Grenade.AddButtonListener(() =>
     {
       SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-      mItemtyp = WEAPONTYPE.GRENADE;
+      mItemType = WEAPONTYPE.GRENADE;
       GenerateEquipmentList();
     });
 
     mCurrentEquip_Melee.AddButtonListener(() =>
     {
       SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-      mItemtyp = WEAPONTYPE.MELEE;
+      mItemType = WEAPONTYPE.MELEE;
       GenerateEquipmentList();
     });
   }
@@ -295,7 +295,7 @@ public class Equipment2 : MonoBehaviour
   /// </summary>
   private void EquipmentList()
   {
-    if (mItemtyp == WEAPONTYPE.GUN)
+    if (mItemType == WEAPONTYPE.GUN)
     {
       List<string> allGun = GunManager.getInstance().GetAllGun();
       for (int index = 0; index < allGun.Count; ++index)
@@ -348,7 +348,7 @@ public class Equipment2 : MonoBehaviour
         }
       }
     }
-    else if (mItemtyp == WEAPONTYPE.GRENADE)
+    else if (mItemType == WEAPONTYPE.GRENADE)
     {
       List<string> allGrenade = GrenadeManager.getInstance().GetAllGrenade();
       for (int index = 0; index < allGrenade.Count; ++index)
@@ -389,7 +389,7 @@ public class Equipment2 : MonoBehaviour
         }
       }
     }
-    else if (mItemtyp == WEAPONTYPE.MELEE)
+    else if (mItemType == WEAPONTYPE.MELEE)
     {
       List<string> allMelee = MeleeManager.getInstance().GetAllMelee();
       for (int index = 0; index < allMelee.Count; ++index)
@@ -430,7 +430,7 @@ public class Equipment2 : MonoBehaviour
         }
       }
     }
-    else if (mItemtyp == WEAPONTYPE.CHARACTER)
+    else if (mItemType == WEAPONTYPE.CHARACTER)
     {
       List<string> AllCharacterSkin = CharacterSkinManager.getInstance().GetAllCharacterSkin();
       for (int index = 0; index < AllCharacterSkin.Count; ++index)
