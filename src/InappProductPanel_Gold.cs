@@ -124,11 +124,11 @@ public class InappProductPanel_Gold : MonoBehaviour
     /// </summary>
     System.Collections.IEnumerator SetImage(InappProductResourceScriptable pathdata)
     {
-        ResourceRequest t_RR = Resources.LoadAsync<Sprite>(pathdata.resource1);
-        while (!t_RR.isDone)
+        ResourceRequest request = Resources.LoadAsync<Sprite>(pathdata.resource1);
+        while (!request.isDone)
         {
             yield return 0;
         }
-        mImage.sprite = t_RR.asset as Sprite;
+        mImage.sprite = request.asset as Sprite;
     }
 }

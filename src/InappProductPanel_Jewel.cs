@@ -137,12 +137,12 @@ public class InappProductPanel_Jewel : MonoBehaviour
     }
     IEnumerator SetImage(InappProductResourceScriptable pathdata)
     {
-        ResourceRequest t_RR = Resources.LoadAsync<Sprite>(pathdata.resource1);
-        while (!t_RR.isDone)
+        ResourceRequest request = Resources.LoadAsync<Sprite>(pathdata.resource1);
+        while (!request.isDone)
         {
             yield return 0;
         }
-        mImage.sprite = t_RR.asset as Sprite;
+        mImage.sprite = request.asset as Sprite;
     }
     IEnumerator CheckGooglePurchaseInitialized(System.Action result)
     {
