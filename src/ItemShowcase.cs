@@ -272,7 +272,7 @@ public class ItemShowcase_Shop_CharacterSkin : ItemShowcase_Shop
         imagePos.pivot = new Vector2(0, 1);
         imagePos.sizeDelta = new Vector2(440.0f,125.0f);
         imagePos.anchoredPosition = new Vector2(0.0f, 0.0f);
-        (this.mItemImage.transform as RectTransform).SetSiblingIndex(0);
+        this.mItemImage.transform.SetSiblingIndex(0);
 
         this.mName.text = data["skinname"].Value<string>();
 
@@ -385,7 +385,7 @@ public class ItemShowcase_Equipment_CharacterSkin : ItemShowcase_Equipment
         imagePos.pivot = new Vector2(0, 1);
         imagePos.sizeDelta = new Vector2(440.0f, 125.0f);
         imagePos.anchoredPosition = new Vector2(0.0f, 0.0f);
-        (this.mItemImage.transform as RectTransform).SetSiblingIndex(0);
+        this.mItemImage.transform.SetSiblingIndex(0);
         this.mName.text = data["skinname"].Value<string>();
 
         this.mSpec_ATK.fillAmount = 0.0f;
