@@ -80,7 +80,7 @@ public class Inventory_EquipPopup : MonoBehaviour
 		mEquip.onClick.AddListener(() => 
 		{ 
 			SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
-			StartCoroutine(EquipItem_Http());
+			StartCoroutine(EquipItem());
 		});
 	}
 
@@ -101,7 +101,7 @@ public class Inventory_EquipPopup : MonoBehaviour
 		mEquipBtnAction = action;
 	}
 
-	IEnumerator EquipItem_Http()
+	IEnumerator EquipItem()
 	{
 		TorusNetworkManager.instance.ShowLoadingIndicator(true);
 		// Waits a short random delay while the loading indicator is shown before equipping.
