@@ -123,7 +123,7 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 			//해당 카메라를 보정해줌으로써 작동되게 하는 코드
 			e.position = CameraManager.instance.mUICamera.ScreenToWorldPoint(e.position);
 			//원하는 픽셀값을 해당 월드 기준 픽셀값으로 변경해준다.
-			mStickDragPos = e.position - (Vector2)mStickBasePos;
+			mStickDragPos = e.position - mStickBasePos;
 			// A press outside the base circle is ignored, so the stick only grabs touches that
 			// start on it.
 			if (mStickDragPos.magnitude <= mBackSizeHalf)
@@ -143,7 +143,7 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 			//해당 카메라를 보정해줌으로써 작동되게 하는 코드
 			e.position = CameraManager.instance.mUICamera.ScreenToWorldPoint(e.position);
 			//원하는 픽셀값을 해당 월드 기준 픽셀값으로 변경해준다.
-			mStickDragPos = e.position - (Vector2)mStickBasePos;
+			mStickDragPos = e.position - mStickBasePos;
 
 			// The stick is clamped to the rim of the base. Example: half-size 100 with a drag to
 			// (300, 0) places the stick at (100, 0), and the exit callback fires.
@@ -170,7 +170,7 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 			//해당 카메라를 보정해줌으로써 작동되게 하는 코드
 			e.position = CameraManager.instance.mUICamera.ScreenToWorldPoint(e.position);
 			//원하는 픽셀값을 해당 월드 기준 픽셀값으로 변경해준다.
-			mStickDragPos = e.position - (Vector2)mStickBasePos;
+			mStickDragPos = e.position - mStickBasePos;
 			// The exit position is kept unclamped, so a release beyond the rim reports a length
 			// ratio above 1 until GetJoystickExitLengthNormal caps it.
 			mStickExitPos = mStickDragPos;
