@@ -137,7 +137,7 @@ public class VirtualJoystick_RadioBehaviour : VirtualJoystickBehaviour
 			//해당 카메라를 보정해줌으로써 작동되게 하는 코드
 			e.position = CameraManager.instance.mUICamera.ScreenToWorldPoint(e.position);
 			//원하는 픽셀값을 해당 월드 기준 픽셀값으로 변경해준다.
-			mStickDragPos = e.position - (Vector2)mStickBasePos;
+			mStickDragPos = e.position - mStickBasePos;
 			if (mStickDragPos.magnitude <= mBackSizeHalf)
 			{//해당 조건 할당을 이유는 조이스틱이 1회 작동 후 다른 경우 작동 방지를 목표
 				mStickTriggerState = 1;
@@ -157,7 +157,7 @@ public class VirtualJoystick_RadioBehaviour : VirtualJoystickBehaviour
 			//해당 카메라를 보정해줌으로써 작동되게 하는 코드
 			e.position = CameraManager.instance.mUICamera.ScreenToWorldPoint(e.position);
 			//원하는 픽셀값을 해당 월드 기준 픽셀값으로 변경해준다.
-			mStickDragPos = e.position - (Vector2)mStickBasePos;
+			mStickDragPos = e.position - mStickBasePos;
 			mStickExitPos = mStickDragPos;
 			mStickDragPos = Vector2.zero;
 			if (mStickExitPos.magnitude > mBackSizeHalf)
