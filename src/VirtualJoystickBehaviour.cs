@@ -213,14 +213,14 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 	{
 		// Converts to 0–360 degrees clockwise from up. Example: right gives SignedAngle -90, which
 		// becomes 90; left gives +90, which becomes 270.
-		float dot = Vector2.SignedAngle(Vector2.up, mStickDragPos.normalized);
-		if (dot <= 0)
+		float signedAngle = Vector2.SignedAngle(Vector2.up, mStickDragPos.normalized);
+		if (signedAngle <= 0)
 		{
-			mJoystickAngle = (-dot);
+			mJoystickAngle = (-signedAngle);
 		}
 		else
 		{
-			mJoystickAngle = (360 - dot);
+			mJoystickAngle = (360 - signedAngle);
 		}
 		return mJoystickAngle;
 	}
@@ -247,14 +247,14 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 	}
 	public float GetJoystickExitAngle()
 	{
-		float dot = Vector2.SignedAngle(Vector2.up, mStickExitPos.normalized);
-		if (dot <= 0)
+		float signedAngle = Vector2.SignedAngle(Vector2.up, mStickExitPos.normalized);
+		if (signedAngle <= 0)
 		{
-			mJoystickAngle = (-dot);
+			mJoystickAngle = (-signedAngle);
 		}
 		else
 		{
-			mJoystickAngle = (360 - dot);
+			mJoystickAngle = (360 - signedAngle);
 		}
 		return mJoystickAngle;
 	}
