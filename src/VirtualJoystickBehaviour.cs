@@ -92,11 +92,11 @@ public class VirtualJoystickBehaviour : MonoBehaviour
 		pointEnter.callback.AddListener((e) => StickEnter(e as PointerEventData));
 		trigger_Enter.triggers.Add(pointEnter);
 
-		EventTrigger trigger_Exit = mBack.GetComponent<EventTrigger>();
-		EventTrigger.Entry pointExit = new EventTrigger.Entry();
-		pointExit.eventID = EventTriggerType.Drag;
-		pointExit.callback.AddListener((e) => StickDrag(e as PointerEventData));
-		trigger_Exit.triggers.Add(pointExit);
+		EventTrigger trigger_Drag = mBack.GetComponent<EventTrigger>();
+		EventTrigger.Entry pointDrag = new EventTrigger.Entry();
+		pointDrag.eventID = EventTriggerType.Drag;
+		pointDrag.callback.AddListener((e) => StickDrag(e as PointerEventData));
+		trigger_Drag.triggers.Add(pointDrag);
 
 		EventTrigger trigger_Up = mBack.GetComponent<EventTrigger>();
 		EventTrigger.Entry pointUp = new EventTrigger.Entry();
