@@ -14,7 +14,7 @@ public partial class VirtualButtonBehaviour : MonoBehaviour
 	/// </summary>
 	[SerializeField]
 	protected bool isActive = true;
-	private bool isPrevRaycastHit;
+	private bool isPrevRaycastTarget;
 	private Action mAction_Enter;
 	private Action mAction_In;
 	private Action mAction_Up;
@@ -71,7 +71,7 @@ public partial class VirtualButtonBehaviour : MonoBehaviour
 	{
 		if (mSprite_Idle == null)
 			mSprite_Idle = mButton.sprite;
-		isPrevRaycastHit = mButton.raycastTarget;
+		isPrevRaycastTarget = mButton.raycastTarget;
 	}
 
 	// Start is called before the first frame update
@@ -233,10 +233,10 @@ public partial class VirtualButtonBehaviour : MonoBehaviour
 	{
 		// Keeps raycastTarget in sync with the active state, so a disabled button stops receiving
 		// pointer events. It is written only when the state changes.
-		if (isPrevRaycastHit != CheckButtonActivate())
+		if (isPrevRaycastTarget != CheckButtonActivate())
 		{
 			mButton.raycastTarget = CheckButtonActivate();
-			isPrevRaycastHit = mButton.raycastTarget;
+			isPrevRaycastTarget = mButton.raycastTarget;
 		}
 
 		// Runs on every fixed step. It does nothing unless the button is pressed and active.
