@@ -250,9 +250,9 @@ public class DynamicUIManager : MonoBehaviour
 
         // Covers follow their targets only after UpdateData, so they are refreshed once every
         // target has moved.
-        foreach (string cover in mCoverDic.Keys)
+        foreach (string key in mCoverDic.Keys)
         {
-            mCoverDic[cover].UpdateData();
+            mCoverDic[key].UpdateData();
         }
     }
     /// <summary>
