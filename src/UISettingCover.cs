@@ -69,18 +69,18 @@ public class UISettingCover : MonoBehaviour
         trigger.triggers.Add(entry_PointerEnter);
 
         // Drag
-        EventTrigger trigger1 = GetComponent<EventTrigger>();
+        EventTrigger trigger_Drag = GetComponent<EventTrigger>();
         EventTrigger.Entry entry_PointerDrag = new EventTrigger.Entry();
         entry_PointerDrag.eventID = EventTriggerType.Drag;
         entry_PointerDrag.callback.AddListener((e) => CoverDrag(e as PointerEventData));
-        trigger1.triggers.Add(entry_PointerDrag);
+        trigger_Drag.triggers.Add(entry_PointerDrag);
 
         // Up
-        EventTrigger trigger2 = GetComponent<EventTrigger>();
+        EventTrigger trigger_Up = GetComponent<EventTrigger>();
         EventTrigger.Entry entry_PointerUp = new EventTrigger.Entry();
         entry_PointerUp.eventID = EventTriggerType.PointerUp;
         entry_PointerUp.callback.AddListener((e) => CoverUp(e as PointerEventData));
-        trigger2.triggers.Add(entry_PointerUp);
+        trigger_Up.triggers.Add(entry_PointerUp);
 
         mThisImage.rectTransform.anchorMin = mTargetRt.anchorMin;
         mThisImage.rectTransform.anchorMax = mTargetRt.anchorMax;
