@@ -166,20 +166,16 @@ public class UISettingCover : MonoBehaviour
                 // starts only after that.
                 if(mClickElapsedTime >= 0.15f)
                 {
-                    Vector2 checkpos = PressPosRecalc(e.position);
-
                     // Overwrites the shared event data, so later listeners see the corrected
                     // position.
-                    e.position = checkpos;
+                    e.position = PressPosRecalc(e.position);
                     mThisImage.rectTransform.anchoredPosition = e.position;
                     mTargetRt.anchoredPosition = e.position;
                 }
             }
             else
             {
-                Vector2 checkpos = PressPosRecalc(e.position);
-
-                e.position = checkpos;
+                e.position = PressPosRecalc(e.position);
                 mThisImage.rectTransform.anchoredPosition = e.position;
                 mTargetRt.anchoredPosition = e.position;
             }
