@@ -147,29 +147,29 @@ public class TutorialManager : MonoBehaviour
                 // so a fresh set can be made.
                 if (!mZombieManagerDic.ContainsKey(i.ToString()))
                 {
-                    TutorialPlayerManager temp;
+                    TutorialPlayerManager zombie;
                     // Slot 12 is the only one built from mZombie_B. It is the single phase-two
                     // target, the large corpse soldier meant for the sniper rifle; every other
                     // slot uses mZombie_D.
                     if (i == 12)
                     {
-                        temp = Instantiate(mZombie_B, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero));
+                        zombie = Instantiate(mZombie_B, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero));
                     }
                     else
                     {
-                        temp = (Instantiate(mZombie_D, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero)));
+                        zombie = (Instantiate(mZombie_D, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero)));
                     }
-                    temp.name = i.ToString();
-                    temp.mMyName = i.ToString();
-                    temp.transform.parent = mPlayerList;
-                    temp.tag = "OtherPlayer";
+                    zombie.name = i.ToString();
+                    zombie.mMyName = i.ToString();
+                    zombie.transform.parent = mPlayerList;
+                    zombie.tag = "OtherPlayer";
                     // Each zombie starts hidden. It is shown only when its phase's Attack_Start
                     // method activates it.
-                    temp.gameObject.SetActive(false);
+                    zombie.gameObject.SetActive(false);
                     // Keys are the slot index as a string ("0" to "N-1"). The phase methods look
                     // zombies up by these fixed strings, so reordering mZombiePosParent changes
                     // which zombie belongs to which phase.
-                    mZombieManagerDic.Add(i.ToString(), temp);
+                    mZombieManagerDic.Add(i.ToString(), zombie);
                 }
             }
         }
