@@ -1113,7 +1113,7 @@ public class TutorialPlayerManager : MonoBehaviour
     }
 
     // 신비의 기사용 줌-----------------------------------------------------------
-    public void ZoomOn(bool isBool)
+    public void ZoomOn(bool isOn)
     {
         if (!isOwn)
         {
@@ -1122,7 +1122,7 @@ public class TutorialPlayerManager : MonoBehaviour
 
         // Zooming in equips the sniper main gun. Zooming out goes back to the sub gun if there is
         // one.
-        isZoom = isBool;
+        isZoom = isOn;
 
         if (isZoom)
         {
@@ -1147,14 +1147,14 @@ public class TutorialPlayerManager : MonoBehaviour
 
 
         // 조이스틱 불 끄고
-        m_cross.gameObject.SetActive(!isBool);
+        m_cross.gameObject.SetActive(!isOn);
 
         // 버튼들도 껏다 켜준다.
-        TutorialManager.instance.mVirtual_GrenadeBtn.SetAvailable(!isBool);
-        TutorialManager.instance.mVirtual_MeleeBtn.SetAvailable(!isBool);
-        TutorialManager.instance.mVirtual_ZoomFireBtn.SetAvailable(isBool);
+        TutorialManager.instance.mVirtual_GrenadeBtn.SetAvailable(!isOn);
+        TutorialManager.instance.mVirtual_MeleeBtn.SetAvailable(!isOn);
+        TutorialManager.instance.mVirtual_ZoomFireBtn.SetAvailable(isOn);
 
-        if (isBool) // 줌 상태면
+        if (isOn) // 줌 상태면
 
         {
             // 즐 상테면 사운드 음장감 제거 
