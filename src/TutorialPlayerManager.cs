@@ -1306,19 +1306,19 @@ public class TutorialPlayerManager : MonoBehaviour
         if (isOwn)
         {
             // 3종              
-            int _temp = UnityEngine.Random.Range(0, 3);
+            int motion = UnityEngine.Random.Range(0, 3);
 
-            if (_temp == 0)
+            if (motion == 0)
             {
                 anim_top.SetMeleeAttack1();
                 anim_bottom.SetBreathe_Bottom();
             }
-            else if (_temp == 1)
+            else if (motion == 1)
             {
                 anim_top.SetMeleeAttack2();
                 anim_bottom.SetBreathe_Bottom();
             }
-            else if (_temp == 2)
+            else if (motion == 2)
             {
                 anim_top.SetMeleeAttack3();
                 anim_bottom.SetBreathe_Bottom();
