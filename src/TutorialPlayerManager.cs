@@ -1177,8 +1177,8 @@ public class TutorialPlayerManager : MonoBehaviour
     {
         // The skin asset path is formed by appending the gun's skin name under
         // character_resource/asset/.
-        EquipAssetExample _temp3 = Resources.Load<EquipAssetExample>("character_resource/asset/" + _gunname);
-        EquipSystemExample.instance.Equip(equipSystem, _temp3);
+        EquipAssetExample equip = Resources.Load<EquipAssetExample>("character_resource/asset/" + _gunname);
+        EquipSystemExample.instance.Equip(equipSystem, equip);
     }
 
     // 무기에 따른 총 발사 포즈
@@ -1194,8 +1194,8 @@ public class TutorialPlayerManager : MonoBehaviour
 
     public void ChangeMyMelee(string _name)
     {
-        EquipAssetExample _temp3 = Resources.Load<EquipAssetExample>("character_resource/knife_asset/" + _name);
-        EquipSystemExample.instance.Equip(equipSystem_bottom, _temp3);
+        EquipAssetExample equip = Resources.Load<EquipAssetExample>("character_resource/knife_asset/" + _name);
+        EquipSystemExample.instance.Equip(equipSystem_bottom, equip);
     }
 
     // 발사버튼 액션
