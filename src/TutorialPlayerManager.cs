@@ -862,8 +862,8 @@ public class TutorialPlayerManager : MonoBehaviour
             // 벽 or 좀비에 맞으면 true
             if (mEquipGun.Shoot(shootpos,m_LocalSightAngle, ShootAction) == true)
             {
-                Gun_Fire_Effect setEffect = Instantiate(m_effect, m_effect_parent);
-                setEffect.delay = 0.03f;
+                Gun_Fire_Effect fireEffect = Instantiate(m_effect, m_effect_parent);
+                fireEffect.delay = 0.03f;
 
                 anim_top.SetAttack(20f, mEquipGun.mGunType);
             }
