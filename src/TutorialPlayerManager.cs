@@ -852,8 +852,7 @@ public class TutorialPlayerManager : MonoBehaviour
         //----------------------------------------------------------------
         // 클라이언트 캐릭터가 공격을 했어요. 구분해서 해당 무기 App_ 객체를 호출한다.
         //----------------------------------------------------------------
-        Vector2 shootpos = m_bullet_pos.position;
-        shootpos = new Vector2(m_bullet_pos.position.x, m_bullet_pos.position.y);
+        Vector2 shootpos = new Vector2(m_bullet_pos.position.x, m_bullet_pos.position.y);
        
         // true면 앞에 누구에게 맞줬음.
         // false은 벽 or 땅에 맞췄음
@@ -901,11 +900,10 @@ public class TutorialPlayerManager : MonoBehaviour
 
     Vector2 Vector2FromAngle(float a)
     {
-        a = (a) * Mathf.Deg2Rad;
+        a = a * Mathf.Deg2Rad;
         // Sin goes to x and cos goes to y, so 0 degrees points up (+y) and 90 points right. Angles
         // run clockwise, which is why rotation uses -m_LocalSightAngle.
-        Vector2 temp = new Vector2(Mathf.Sin(a), Mathf.Cos(a));
-        return temp.normalized;
+        return new Vector2(Mathf.Sin(a), Mathf.Cos(a)).normalized;
     }
 
     /// <summary>
