@@ -157,7 +157,7 @@ public class TutorialManager : MonoBehaviour
                     }
                     else
                     {
-                        zombie = (Instantiate(mZombie_D, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero)));
+                        zombie = Instantiate(mZombie_D, mZombiePosParent[i].position, Quaternion.Euler(Vector3.zero));
                     }
                     zombie.name = i.ToString();
                     zombie.mMyName = i.ToString();
