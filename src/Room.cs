@@ -338,7 +338,7 @@ public class Room : MonoBehaviour
                                     Red_Team[i].mBG.sprite = Resources.Load<Sprite>("ui/lobby/대기실/멤버배경_레드");
                                     Red_Team[i].mSocketID = key;
                                     Red_Team[i].SetReady(LobbyManager.instance.userdata[key].isReady);
-                                    Red_Team[i].SetHot(LobbyManager.instance.userdata[key].isHost);
+                                    Red_Team[i].SetHost(LobbyManager.instance.userdata[key].isHost);
                                     break;
                                 }
                             }
@@ -360,7 +360,7 @@ public class Room : MonoBehaviour
                                     Blue_Team[i].mBG.sprite = Resources.Load<Sprite>("ui/lobby/대기실/멤버배경_블루");
                                     Blue_Team[i].mSocketID = key;
                                     Blue_Team[i].SetReady(LobbyManager.instance.userdata[key].isReady);
-                                    Blue_Team[i].SetHot(LobbyManager.instance.userdata[key].isHost);
+                                    Blue_Team[i].SetHost(LobbyManager.instance.userdata[key].isHost);
                                     break;
                                 }
                             }
@@ -399,7 +399,7 @@ public class Room : MonoBehaviour
                 Red_Team[i].mBG.sprite = Resources.Load<Sprite>("ui/lobby/대기실/멤버배경_공백");
                 Red_Team[i].mSocketID = null;
                 Red_Team[i].SetReady(false);
-                Red_Team[i].SetHot(false);
+                Red_Team[i].SetHost(false);
 
                 Red_Team[i].GetComponent<Button>().onClick.RemoveAllListeners();
                 Red_Team[i].GetComponent<Button>().onClick.AddListener(delegate {
@@ -420,7 +420,7 @@ public class Room : MonoBehaviour
                 Blue_Team[i].mBG.sprite = Resources.Load<Sprite>("ui/lobby/대기실/멤버배경_공백");
                 Blue_Team[i].mSocketID = null;
                 Blue_Team[i].SetReady(false);
-                Blue_Team[i].SetHot(false);
+                Blue_Team[i].SetHost(false);
 
                 Blue_Team[i].GetComponent<Button>().onClick.RemoveAllListeners();
                 Blue_Team[i].GetComponent<Button>().onClick.AddListener(delegate {
@@ -649,7 +649,7 @@ public class Room : MonoBehaviour
             {
                 if ((Red_Team[i].GetSocketID() != null) && Red_Team[i].GetSocketID().CompareTo(_socketid) == 0)
                 {
-                    Red_Team[i].SetHot(_host);
+                    Red_Team[i].SetHost(_host);
                     break;
                 }
             }
@@ -661,7 +661,7 @@ public class Room : MonoBehaviour
             {
                 if ((Blue_Team[i].GetSocketID() != null) && Blue_Team[i].GetSocketID().CompareTo(_socketid) == 0)
                 {
-                    Blue_Team[i].SetHot(_host);
+                    Blue_Team[i].SetHost(_host);
                     break;
                 }
             }

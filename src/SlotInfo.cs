@@ -29,7 +29,7 @@ public class SlotInfo : MonoBehaviour
 	    
 	}
 
-    public void SetHot(bool _isHost)
+    public void SetHost(bool _isHost)
     {
         isHost.gameObject.SetActive(_isHost);
     }
