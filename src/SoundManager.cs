@@ -35,8 +35,8 @@ public class SoundManager : MonoBehaviour
             instance = this;
             DontDestroyOnLoad(gameObject);
 
-            mAudio = gameObject.AddComponent<AudioSource>() as AudioSource;
-            mFxAudio = gameObject.AddComponent<AudioSource>() as AudioSource;
+            mAudio = gameObject.AddComponent<AudioSource>();
+            mFxAudio = gameObject.AddComponent<AudioSource>();
         }
         else
         {
