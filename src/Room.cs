@@ -468,7 +468,7 @@ public class Room : MonoBehaviour
     public void AddChat(string _content)
     {
         Text txtInstantiated;
-        txtInstantiated = Instantiate(content, content_parent) as Text;
+        txtInstantiated = Instantiate(content, content_parent);
         txtInstantiated.text = _content;
 
         // 0 is the bottom of the scroll view, so the newest line stays in view.
