@@ -258,13 +258,13 @@ public class Room : MonoBehaviour
         // contents, not the str argument.
         if (!str.Trim().Equals(string.Empty))
         {
-            JObject mJson = new JObject();
-            mJson.Add("name", TorusNetworkManager.instance.mUserInfo.userNickname);
-            mJson.Add("content", m_ChatInputField.text);
+            JObject json = new JObject();
+            json.Add("name", TorusNetworkManager.instance.mUserInfo.userNickname);
+            json.Add("content", m_ChatInputField.text);
             // The two Replace calls strip the indented line breaks JObject.ToString writes, giving
             // one-line JSON such as {"name": "a","content": "b"}. They match only "\r\n", so line
             // breaks written as plain "\n" would stay.
-            string chatstr = mJson.ToString().Replace("\r\n  ", string.Empty);
+            string chatstr = json.ToString().Replace("\r\n  ", string.Empty);
             chatstr = chatstr.Replace("\r\n}", "}");
             TorusNetworkManager.instance.socket.EmitJson("sendtext", chatstr);
 
@@ -503,21 +503,21 @@ public class Room : MonoBehaviour
             mode = 1;
         }
 
-        JObject mJson = new JObject();
-        mJson.Add("mode", mode);
+        JObject json = new JObject();
+        json.Add("mode", mode);
 
         if (mode == 0)
         {
-            mJson.Add("map", Map.GetCurrentText());
+            json.Add("map", Map.GetCurrentText());
             // int.Parse throws if the goal text is not a whole number, and nothing is sent then.
-            mJson.Add("goal", int.Parse(Target.GetCurrentText()));
+            json.Add("goal", int.Parse(Target.GetCurrentText()));
         }
         else if (mode == 1)
         {
-            mJson.Add("map", Map2.GetCurrentText());
-            mJson.Add("goal", int.Parse(Target_round.GetCurrentText()));
+            json.Add("map", Map2.GetCurrentText());
+            json.Add("goal", int.Parse(Target_round.GetCurrentText()));
         }
-        string str = mJson.ToString().Replace("\r\n  ", string.Empty);
+        string str = json.ToString().Replace("\r\n  ", string.Empty);
         str = str.Replace("\r\n}", "}");
         TorusNetworkManager.instance.EmitJson("ingame.start", str);
     }
@@ -580,10 +580,10 @@ public class Room : MonoBehaviour
             }
         }
 
-        JObject mJson = new JObject();
-        mJson.Add("mode", mode);
-        mJson.Add("map", map);
-        string str = mJson.ToString().Replace("\r\n  ", string.Empty);
+        JObject json = new JObject();
+        json.Add("mode", mode);
+        json.Add("map", map);
+        string str = json.ToString().Replace("\r\n  ", string.Empty);
         str = str.Replace("\r\n}", "}");
 
         TorusNetworkManager.instance.EmitJson("SendRoomInfo", str);
