@@ -54,7 +54,7 @@ public class Room : MonoBehaviour
     public Button mEquipChangeBtn;
     public Transform mEquipNShopParent;
 
-    UnityEngine.UI.SpriteState st;
+    UnityEngine.UI.SpriteState mEquipChangeSpriteState;
 
     void Start()
     {
@@ -117,8 +117,8 @@ public class Room : MonoBehaviour
                 // Closing the equipment panel restores the inventory icon; opening it swaps in the
                 // lobby icon, so the sprite always shows where the button leads.
                 mEquipChangeBtn.gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_0");
-                st.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_1");
-                mEquipChangeBtn.spriteState = st;
+                mEquipChangeSpriteState.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_1");
+                mEquipChangeBtn.spriteState = mEquipChangeSpriteState;
             }
             else
             {
@@ -129,7 +129,7 @@ public class Room : MonoBehaviour
                     this.mEquipUIObj.isWaitRoom = false;
                     mShopUIObj.gameObject.SetActive(false);
                     mEquipChangeBtn.gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_0");
-                    st.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_1");
+                    mEquipChangeSpriteState.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_inventory_1");
                 }
                 else
                 {
@@ -138,9 +138,9 @@ public class Room : MonoBehaviour
                     mEquipUIObj.transform.SetParent(mEquipNShopParent);
                     mEquipUIObj.gameObject.SetActive(true);
                     mEquipChangeBtn.gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_lobby_0");
-                    st.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_lobby_1");
+                    mEquipChangeSpriteState.pressedSprite = Resources.Load<Sprite>("ui/lobby/대기실/lobby_button_lobby_1");
                 }
-                mEquipChangeBtn.spriteState = st;
+                mEquipChangeBtn.spriteState = mEquipChangeSpriteState;
             }
         });
 
