@@ -42,7 +42,7 @@ public class WebViewScript : MonoBehaviour
             webViewObject = null;  
         }
         
-        string token = SaveDataManager.getInstance().BaseProviderUrl;
+        string baseUrl = SaveDataManager.getInstance().BaseProviderUrl;
         
         webViewObject = new GameObject("WebViewObject").AddComponent<WebViewObject>();
         webViewObject.Init(
@@ -51,7 +51,7 @@ public class WebViewScript : MonoBehaviour
                 Debug.Log(string.Format("CallFromJS[{0}]", msg));
             },
             enableWKWebView: false);
-        webViewObject.LoadURL(string.Format("{0}/notification", token));
+        webViewObject.LoadURL(string.Format("{0}/notification", baseUrl));
         webViewObject.SetVisibility(true);
         // Margins are screen pixels kept clear on each side.
         webViewObject.SetMargins(left, top, right, bottom);
