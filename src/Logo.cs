@@ -328,16 +328,16 @@ public class Logo : MonoBehaviour
                         string currentVersion = versionStore["current_version"].Value<string>();
 
                         string appVersion = Application.version;
-                        Version intMinVersion = Version.Parse(minVersion);
-                        Version intCurrVersion = Version.Parse(currentVersion);
-                        Version intAppVersion = Version.Parse(appVersion);
+                        Version parsedMinVersion = Version.Parse(minVersion);
+                        Version parsedCurrentVersion = Version.Parse(currentVersion);
+                        Version parsedAppVersion = Version.Parse(appVersion);
 
-                        if (intAppVersion < intMinVersion)
+                        if (parsedAppVersion < parsedMinVersion)
                         {
                             //강제 업데이트
                             result(1);
                         }
-                        else if (intAppVersion < intCurrVersion)
+                        else if (parsedAppVersion < parsedCurrentVersion)
                         {
                             //권유 업데이트
                             result(2);
