@@ -124,9 +124,9 @@ public class Logo : MonoBehaviour
         if (mState == 0)
         {
             //구글 로그인
-            TorusGoogleManager.instance.SignIn((b) =>
+            TorusGoogleManager.instance.SignIn((success) =>
             {
-                if (b)
+                if (success)
                 {
                     Debug.Log("userID : " + TorusGoogleManager.instance.GetUserGUID());
                     mState = 1;
