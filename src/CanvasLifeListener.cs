@@ -35,9 +35,9 @@ public class CanvasLifeListener : MonoBehaviour
 
     }
 
-    public void BlockTouch(bool _b)
+    public void BlockTouch(bool _blocksRaycasts)
     {
-        m_CanvasGroup.blocksRaycasts = _b;
+        m_CanvasGroup.blocksRaycasts = _blocksRaycasts;
     }
 
     void OnEnable()
