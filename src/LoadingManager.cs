@@ -30,9 +30,9 @@ public class LoadingManager : MonoBehaviour
 
 	}
 
-	public void mShowLoadingImage(bool _ischeck)
+	public void mShowLoadingImage(bool _isShow)
 	{
-		mImage.gameObject.SetActive(_ischeck);
+		mImage.gameObject.SetActive(_isShow);
 		// Range with integer bounds excludes the upper one, so only the first two sprites are ever
 		// picked.
 		mImage.sprite = mSprImage[UnityEngine.Random.Range(0,2)];
