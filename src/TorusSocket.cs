@@ -43,11 +43,11 @@ namespace TorusNetworkLibrary
                     var message = new List<byte>();
                     while (socket.State == WebSocketState.Open)
                     {
-                        WebSocketReceiveResult r = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
-                        if (r.MessageType == WebSocketMessageType.Close)
+                        WebSocketReceiveResult receiveResult = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                        if (receiveResult.MessageType == WebSocketMessageType.Close)
                             break;
-                        message.AddRange(new ArraySegment<byte>(buffer, 0, r.Count));
-                        if (!r.EndOfMessage)
+                        message.AddRange(new ArraySegment<byte>(buffer, 0, receiveResult.Count));
+                        if (!receiveResult.EndOfMessage)
                             continue;
                         JObject frame = JObject.Parse(Encoding.UTF8.GetString(message.ToArray()));
                         message.Clear();
