@@ -124,7 +124,7 @@ namespace Torus
                         // mAllBundleJsonArr is set only through this callback. If it is never
                         // invoked, DownloadAndCache reports success with nothing downloaded.
                         AssetsBundleManager.getInstance()
-                            .ManageBundleManifest(delegate(JSONObject j) { mAllBundleJsonArr = j; }, www.assetBundle);
+                            .ManageBundleManifest(delegate(JSONObject bundleNames) { mAllBundleJsonArr = bundleNames; }, www.assetBundle);
 
                         if (progress != null)
                             progress[0] = 1;
