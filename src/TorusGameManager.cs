@@ -358,7 +358,7 @@ public class TorusGameManager : MonoBehaviour {
             BulletPoolManager.instance.ReleaseBulletPool();
         }
       
-        HashSet<string> temp = TorusNetworkManager.instance.mRoomSocketIDDic; ;
+        HashSet<string> temp = TorusNetworkManager.instance.mRoomSocketIDs; ;
 
         foreach (string key in temp)
         {

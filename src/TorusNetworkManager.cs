@@ -46,7 +46,7 @@ public class TorusNetworkManager : MonoBehaviour
 
     public int lobby_target;
 
-    public HashSet<string> mRoomSocketIDDic = new HashSet<string>();
+    public HashSet<string> mRoomSocketIDs = new HashSet<string>();
 
     /// <summary>
     /// 1 when the room's match is already running and can be joined.
@@ -251,7 +251,7 @@ public class TorusNetworkManager : MonoBehaviour
         }
         if (reseat)
             room.RefreshUser();
-        mRoomSocketIDDic = new HashSet<string>(users.Keys);
+        mRoomSocketIDs = new HashSet<string>(users.Keys);
 
         mMyHost = users[mMySocketID].isHost;
         isReady = users[mMySocketID].isReady;
@@ -348,9 +348,9 @@ public class TorusNetworkManager : MonoBehaviour
     {
         JObject jobj = JObject.Parse(str);
         JObject players = jobj["players"].Value<JObject>();
-        mRoomSocketIDDic = new HashSet<string>();
+        mRoomSocketIDs = new HashSet<string>();
         foreach (JProperty player in players.Properties())
-            mRoomSocketIDDic.Add(player.Name);
+            mRoomSocketIDs.Add(player.Name);
         IsIntrudeble = intrude;
         ShowLoadingIndicator(false);
 
@@ -381,7 +381,7 @@ public class TorusNetworkManager : MonoBehaviour
         socket.Emit("room.leave");
         LobbyManager.instance.LeaveGameRoom();
         LobbyManager.instance.userdata.Clear();
-        mRoomSocketIDDic.Clear();
+        mRoomSocketIDs.Clear();
         mMyHost = false;
         isReady = false;
     }
