@@ -67,7 +67,7 @@ public class LobbyManager : MonoBehaviour
     /// </summary>
     public bool isNext;
 
-    private int CUSOR;
+    private int CURSOR;
     private int LIMIT;
     public Button Prev;
     public Button Next;
@@ -81,7 +81,7 @@ public class LobbyManager : MonoBehaviour
 
     private void Awake()
     {
-        CUSOR               = 0;
+        CURSOR              = 0;
         LIMIT               = 20;
         isNext              = false;
         instance            = this;
@@ -628,7 +628,7 @@ public class LobbyManager : MonoBehaviour
             if (TorusNetworkManager.instance.isConnected)
             {
                 TorusNetworkManager.instance.socket.Emit("room.list");
-                CUSOR = 0;
+                CURSOR = 0;
             }
         }
 
@@ -767,7 +767,7 @@ public class LobbyManager : MonoBehaviour
             SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
             // Moves forward one page, for example cursor 0 with limit 20 becomes 20. Nothing here
             // caps it. The server reply sets the Next lock through SetNext.
-            CUSOR += LIMIT;
+            CURSOR += LIMIT;
 
             // emit
             // { "c" : "커서", "l" : "리미트" }
@@ -793,9 +793,9 @@ public class LobbyManager : MonoBehaviour
             SoundManager.instance.PlayFXMakeSound(SoundManager.instance.Click);
             // Clamped at zero, so Prev on the first page requests page 0 again: 0 - 20 = -20
             // becomes 0.
-            CUSOR -= LIMIT;
-            if (CUSOR < 0)
-                CUSOR = 0;
+            CURSOR -= LIMIT;
+            if (CURSOR < 0)
+                CURSOR = 0;
 
             // emit
             // { "c" : "커서", "l" : "리미트" }
@@ -841,7 +841,7 @@ public class LobbyManager : MonoBehaviour
     /// The paging requests read these, so the cursor and limit reach the server only through these
     /// getters.
     /// </summary>
-    public int GetCursor() { return CUSOR; }
+    public int GetCursor() { return CURSOR; }
     public int GetLimit() { return LIMIT; }
 
     /// <summary>
