@@ -48,7 +48,7 @@ public class CreateRoom2 : MonoBehaviour
         Complete.onClick.RemoveAllListeners();
         Complete.onClick.AddListener(()=> {
             SoundManager.instance.PlayFXMakeSound (SoundManager.instance.Click);
-            if (CheckBlink() )
+            if (CheckBlank() )
             {
                 tempemit.Add("title", Title.text );
                 // The password is sent only when it has visible characters. It is sent as typed,
@@ -323,7 +323,7 @@ public class CreateRoom2 : MonoBehaviour
     /// False when the title is empty or whitespace only. In that case Complete sends nothing and
     /// leaves the panel open.
     /// </summary>
-    public bool CheckBlink()
+    public bool CheckBlank()
     {
         if (Title.text.Trim().Length <= 0)
         {

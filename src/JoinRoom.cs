@@ -35,7 +35,7 @@ public class JoinRoom : MonoBehaviour
       // stays open.
       if (roomData.pwd)
       {
-        if (CheckBlink())
+        if (CheckBlank())
         {
           if (isPlaying == 0)
           {
@@ -122,7 +122,7 @@ public class JoinRoom : MonoBehaviour
 
   }
 
-  public bool CheckBlink()
+  public bool CheckBlank()
   {
     // Whitespace-only input counts as blank.
     if (Pwd.text.Trim().Length > 0)
