@@ -30,13 +30,13 @@ public class Gun_VECTOR : BaseGun
 			SoundManager.instance.PlayOneShotFXSound(mAudio, mSupressorSound);
 		}
 
-		Vector2 nomalize = Vector2FromAngleRandom(angle);
-		RaycastHit2D raycastHit2D = Physics2D.Raycast (startTransform.position, nomalize, ShootLen, mRayhitMask);
+		Vector2 direction = Vector2FromAngleRandom(angle);
+		RaycastHit2D raycastHit2D = Physics2D.Raycast (startTransform.position, direction, ShootLen, mRayhitMask);
 		// On a miss, the callback gets the absolute end point at full ShootLen and an empty socket
 		// id.
 		if (raycastHit2D.transform == null) {
 			Vector2 pos = startTransform.position;
-			pos += nomalize * ShootLen;
+			pos += direction * ShootLen;
 			DrawShootLine (count, startTransform.position, pos);
 			shootAction (pos, string.Empty);		
 		} else {
