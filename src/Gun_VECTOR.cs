@@ -31,21 +31,21 @@ public class Gun_VECTOR : BaseGun
 		}
 
 		Vector2 direction = Vector2FromAngleRandom(angle);
-		RaycastHit2D raycastHit2D = Physics2D.Raycast (startTransform.position, direction, ShootLen, mRayhitMask);
+		RaycastHit2D hit = Physics2D.Raycast (startTransform.position, direction, ShootLen, mRayhitMask);
 		// On a miss, the callback gets the absolute end point at full ShootLen and an empty socket
 		// id.
-		if (raycastHit2D.transform == null) {
+		if (hit.transform == null) {
 			Vector2 pos = startTransform.position;
 			pos += direction * ShootLen;
 			DrawShootLine (count, startTransform.position, pos);
 			shootAction (pos, string.Empty);		
 		} else {
-			Debug.Log ("Hit Target : " + raycastHit2D.transform.name);
+			Debug.Log ("Hit Target : " + hit.transform.name);
 			string socketId = string.Empty;
-			Vector2 tempPos = raycastHit2D.point;
+			Vector2 tempPos = hit.point;
 			// The hitbox collider must be a child of the object holding PlayerManager.
-			if (raycastHit2D.transform.gameObject.layer == 9) { //총 hitbox 는 Gun_HitBox layer 를 사용하므로 
-				PlayerManager player = raycastHit2D.transform.parent.GetComponent<PlayerManager> ();
+			if (hit.transform.gameObject.layer == 9) { //총 hitbox 는 Gun_HitBox layer 를 사용하므로 
+				PlayerManager player = hit.transform.parent.GetComponent<PlayerManager> ();
 				if (player != null) {
 					Vector2 shootPos = player.transform.position;
 					// Makes the hit point relative to the hitbox centre. For example, a hit at
@@ -54,7 +54,7 @@ public class Gun_VECTOR : BaseGun
 					socketId = player.m_SocketID;
 				}
 			}
-			DrawShootLine (count, startTransform.position, raycastHit2D.point);
+			DrawShootLine (count, startTransform.position, hit.point);
 			shootAction (tempPos, socketId);
 		}
 
