@@ -42,7 +42,7 @@ public class Gun_SCAR : BaseGun
 		} else {
 			Debug.Log ("Hit Target : " + hit.transform.name);
 			string socketId = string.Empty;
-			Vector2 tempPos = hit.point;
+			Vector2 hitPos = hit.point;
 			// The hitbox collider must be a child of the object holding PlayerManager.
 			if (hit.transform.gameObject.layer == 9) { //총 hitbox 는 Gun_HitBox layer 를 사용하므로 
 				PlayerManager player = hit.transform.parent.GetComponent<PlayerManager> ();
@@ -50,12 +50,12 @@ public class Gun_SCAR : BaseGun
 					Vector2 shootPos = player.transform.position;
 					// Makes the hit point relative to the hitbox centre. For example, a hit at
 					// (5,3), player at (4,2) and offset (0,0.5) gives (1,0.5).
-					tempPos -= (shootPos + player.mColliderHitbox.offset);
+					hitPos -= (shootPos + player.mColliderHitbox.offset);
 					socketId = player.m_SocketID;
 				}
 			}
 			DrawShootLine (count, startTransform.position, hit.point);
-			shootAction (tempPos, socketId);
+			shootAction (hitPos, socketId);
 		}
 
 		// Runs after a miss or a hit, so every accepted shot uses one round.
