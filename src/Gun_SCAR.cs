@@ -47,10 +47,10 @@ public class Gun_SCAR : BaseGun
 			if (hit.transform.gameObject.layer == 9) { //총 hitbox 는 Gun_HitBox layer 를 사용하므로 
 				PlayerManager player = hit.transform.parent.GetComponent<PlayerManager> ();
 				if (player != null) {
-					Vector2 shootPos = player.transform.position;
+					Vector2 playerPos = player.transform.position;
 					// Makes the hit point relative to the hitbox centre. For example, a hit at
 					// (5,3), player at (4,2) and offset (0,0.5) gives (1,0.5).
-					hitPos -= (shootPos + player.mColliderHitbox.offset);
+					hitPos -= (playerPos + player.mColliderHitbox.offset);
 					socketId = player.m_SocketID;
 				}
 			}
