@@ -89,11 +89,11 @@ public class Gun_M249 : BaseGun
 	}
 
 	override
-	protected Vector2 Vector2FromAngleRandom (float a)
+	protected Vector2 Vector2FromAngleRandom (float angle)
 	{
 		// Spread is uniform within plus or minus ShootAngle degrees.
-		a += UnityEngine.Random.Range (-ShootAngle, ShootAngle);
-		float degree = a * Mathf.Deg2Rad;
+		angle += UnityEngine.Random.Range (-ShootAngle, ShootAngle);
+		float degree = angle * Mathf.Deg2Rad;
 		// Angles are measured clockwise from +y: 0 gives (0,1) and 90 gives (1,0).
 		Vector2 v = new Vector2 (Mathf.Sin (degree), Mathf.Cos (degree));
 		return v.normalized;
