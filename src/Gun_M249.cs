@@ -95,7 +95,6 @@ public class Gun_M249 : BaseGun
 		angle += UnityEngine.Random.Range (-ShootAngle, ShootAngle);
 		float degree = angle * Mathf.Deg2Rad;
 		// Angles are measured clockwise from +y: 0 gives (0,1) and 90 gives (1,0).
-		Vector2 v = new Vector2 (Mathf.Sin (degree), Mathf.Cos (degree));
-		return v.normalized;
+		return new Vector2 (Mathf.Sin (degree), Mathf.Cos (degree)).normalized;
 	}
 }
