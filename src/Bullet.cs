@@ -52,11 +52,11 @@ public class Bullet : MonoBehaviour
     }
 
 
-    Vector2 Vector2FromAngle(float a)
+    Vector2 Vector2FromAngle(float angle)
     {
         // convert from degrees to radians
-        float r = a * 0.0174532924F;
-        Vector2 v = new Vector2(Mathf.Sin(r), Mathf.Cos(r));
+        float radian = angle * 0.0174532924F;
+        Vector2 v = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
 
         // normalize 
         return v.normalized;
