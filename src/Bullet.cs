@@ -55,7 +55,7 @@ public class Bullet : MonoBehaviour
     Vector2 Vector2FromAngle(float angle)
     {
         // convert from degrees to radians
-        float radian = angle * 0.0174532924F;
+        float radian = angle * Mathf.Deg2Rad;
         Vector2 v = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
 
         // normalize 
