@@ -56,10 +56,9 @@ public class Bullet : MonoBehaviour
     {
         // convert from degrees to radians
         float radian = angle * Mathf.Deg2Rad;
-        Vector2 v = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
 
         // normalize 
-        return v.normalized;
+        return new Vector2(Mathf.Sin(radian), Mathf.Cos(radian)).normalized;
     }
 
 
