@@ -61,9 +61,9 @@ public class BaseGrenade : MonoBehaviour
     /// <summary>
     /// 각도를 2차원 단위백터로 변환
     /// </summary>
-    protected virtual Vector2 Vector2FromAngle(float a)
+    protected virtual Vector2 Vector2FromAngle(float angle)
     {
-        float radian = a * Mathf.Deg2Rad;
+        float radian = angle * Mathf.Deg2Rad;
         Vector2 v = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
         return v.normalized;
     }
