@@ -64,8 +64,7 @@ public class BaseGrenade : MonoBehaviour
     protected virtual Vector2 Vector2FromAngle(float angle)
     {
         float radian = angle * Mathf.Deg2Rad;
-        Vector2 v = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
-        return v.normalized;
+        return new Vector2(Mathf.Sin(radian), Mathf.Cos(radian)).normalized;
     }
 
     /// <summary>
