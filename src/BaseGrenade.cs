@@ -19,7 +19,7 @@ public class BaseGrenade : MonoBehaviour
 
     public GameObject Effect;
     public float zRotation;
-    private float value;
+    private float zAngle;
 
     #region 슈팅 관련 변수
     public float ShootLen;
@@ -72,7 +72,7 @@ public class BaseGrenade : MonoBehaviour
     /// </summary>
     public virtual void Rotate()
     {
-        value += zRotation * Time.deltaTime;
-        transform.eulerAngles = new Vector3(0, 0, value);
+        zAngle += zRotation * Time.deltaTime;
+        transform.eulerAngles = new Vector3(0, 0, zAngle);
     }
 }
