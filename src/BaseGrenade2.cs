@@ -44,7 +44,7 @@ public class BaseGrenade2 : MonoBehaviour
     public Vector2 mHitPoint;
     public Vector2 mWallNormal;
 
-    int isShootFirst;       //최초에 샷을 한 이후에는..
+    int mThrowState;       //최초에 샷을 한 이후에는..
 
     float mTotalMoveLen;
     float mCurrentMoveLen;
@@ -81,8 +81,8 @@ public class BaseGrenade2 : MonoBehaviour
 
     public void StartThrow()
     {
-        // isShootFirst: 0 idle, 1 needs the first raycast, 2 moving.
-        isShootFirst = 1;
+        // mThrowState: 0 idle, 1 needs the first raycast, 2 moving.
+        mThrowState = 1;
     }
 
     protected virtual void Update()
@@ -113,13 +113,13 @@ public class BaseGrenade2 : MonoBehaviour
 
     public virtual void ThrowGrenade()
     {
-        if (isShootFirst == 1)
+        if (mThrowState == 1)
         {
             SetRay(mMoveDirection);
-            isShootFirst = 2;
+            mThrowState = 2;
         }
 
-        if (isShootFirst == 2)
+        if (mThrowState == 2)
         {
             // Speed is mShootRange times the curve value at elapsed/mMaxCurveTime times CurveRate.
             // The curve time is capped, so the last curve value is held.
