@@ -56,11 +56,11 @@ public class BaseGrenade2 : MonoBehaviour
     public float CurveRate;
 
     #region virtual 영역
-    bool isFlag;
+    bool isStopSoundPlayed;
     protected virtual void Start()
     {
         isHit = false;
-        isFlag = false;
+        isStopSoundPlayed = false;
         mAudio = GetComponent<AudioSource>();
         // It starts inactive and waits for something else to enable it and call StartThrow.
         gameObject.SetActive(false);
@@ -98,10 +98,10 @@ public class BaseGrenade2 : MonoBehaviour
         else ThrowGrenade();
 
         // The stop sound plays once, 1.5 s before detonation.
-        if (mDelay <= 1.5f && !isFlag)
+        if (mDelay <= 1.5f && !isStopSoundPlayed)
         {
             SetStopSound();
-            isFlag = true;
+            isStopSoundPlayed = true;
         }
 
     }
