@@ -169,16 +169,16 @@ public class BaseGrenade2 : MonoBehaviour
         Vector2 startpos = transform.position;
         // The ray starts 0.3 units ahead so it does not hit the wall just left. The distance is
         // still measured from the real position.
-        Vector2 newStartPot = startpos + (_move.normalized * 0.3f) ;
+        Vector2 rayStartPos = startpos + (_move.normalized * 0.3f) ;
       
 
         // If nothing is hit within 100 units, the leg ends at the ray's end and goes on straight.
-        RaycastHit2D hit = Physics2D.Raycast(newStartPot, _move.normalized, 100f, mMask);
+        RaycastHit2D hit = Physics2D.Raycast(rayStartPos, _move.normalized, 100f, mMask);
         Debug.Log("start : " + startpos);
         Debug.Log("mdve : " + _move);
 
         mCurrentMoveLen = 0;
-        mHitPoint = hit.transform != null ? hit.point : newStartPot + _move.normalized * 100f;
+        mHitPoint = hit.transform != null ? hit.point : rayStartPos + _move.normalized * 100f;
         mWallNormal = hit.normal;
         mReverseDirection = Vector2.Reflect(_move.normalized, mWallNormal).normalized;
 
