@@ -26,15 +26,15 @@ public class Grenade : BaseGrenade2
             // The ray is cast from the grenade's centre toward the contact with mMask. The
             // direction is reflected only if that short ray hits something.
             Vector2 pos = contactpos - currentLocation;
-            Vector2 mArrow = pos.normalized;
+            Vector2 direction = pos.normalized;
             float dist = Vector2.Distance(currentLocation, contactpos);
-            RaycastHit2D hit = Physics2D.Raycast(currentLocation, mArrow, dist, mMask);
+            RaycastHit2D hit = Physics2D.Raycast(currentLocation, direction, dist, mMask);
 
             if (hit.transform != null)
             {
                 mHitPoint = hit.point;
                 mWallNormal = hit.normal;
-                mMoveDirection = Vector2.Reflect(mArrow, mWallNormal).normalized;
+                mMoveDirection = Vector2.Reflect(direction, mWallNormal).normalized;
             }
         }
     }
