@@ -42,8 +42,8 @@ public class Grenade : BaseGrenade2
     public float GetCollisionAngle(Transform hitobjectTransform, Vector2 contactPoint)
     {
         Vector2 objectPoint = new Vector2(hitobjectTransform.position.x, hitobjectTransform.position.y);
-        Vector2 vector = contactPoint - objectPoint;
-        float radian = Mathf.Atan2(vector.x, vector.y);
+        Vector2 toContact = contactPoint - objectPoint;
+        float radian = Mathf.Atan2(toContact.x, toContact.y);
 
         float angle = (360 - (radian * 180 / Mathf.PI)) % 360;
 
