@@ -25,8 +25,7 @@ public class Grenade : BaseGrenade2
             Debug.Log("angle : " + GetCollisionAngle(collision.transform, contactpos));
             // The ray is cast from the grenade's centre toward the contact with mMask. The
             // direction is reflected only if that short ray hits something.
-            Vector2 pos = contactpos - currentLocation;
-            Vector2 direction = pos.normalized;
+            Vector2 direction = (contactpos - currentLocation).normalized;
             float dist = Vector2.Distance(currentLocation, contactpos);
             RaycastHit2D hit = Physics2D.Raycast(currentLocation, direction, dist, mMask);
 
@@ -45,8 +44,6 @@ public class Grenade : BaseGrenade2
         Vector2 toContact = contactPoint - objectPoint;
         float radian = Mathf.Atan2(toContact.x, toContact.y);
 
-        float angle = (360 - (radian * 180 / Mathf.PI)) % 360;
-
-        return angle;
+        return (360 - (radian * 180 / Mathf.PI)) % 360;
     }
 }
