@@ -39,11 +39,11 @@ public class FlashGrenade : BaseGrenade
                 }
             }
 
-            Vector2 pos1 = move * power * Time.deltaTime;
+            Vector2 displacement = move * power * Time.deltaTime;
 
             Vector3 pos = transform.position;
-            pos.x += pos1.x;
-            pos.y += pos1.y;
+            pos.x += displacement.x;
+            pos.y += displacement.y;
 
             transform.position = pos;
         }
