@@ -14,17 +14,17 @@ public class FlashBang : MonoBehaviour
 
     public float Delay = 0;
     float temp_delay;
-    float maximumValue;
-    float minimumValue;
+    float fadeInAlpha;
+    float fadeOutAlpha;
     public Camera mCamera;
     // Use this for initialization
     void Start ()
     {
         temp_delay = Delay;
-        // The names are swapped in meaning: maximumValue is the rising fade-in alpha from 0,
-        // minimumValue the falling fade-out alpha from 1.
-        maximumValue = 0f;
-        minimumValue = 1f;
+        // fadeInAlpha rises from 0 while the flash fades in, fadeOutAlpha falls from 1 while it
+        // fades out.
+        fadeInAlpha = 0f;
+        fadeOutAlpha = 1f;
         mFlashbang.color = new Color(1, 1, 1, 0);
     }
 	
@@ -37,11 +37,11 @@ public class FlashBang : MonoBehaviour
 
             // Alpha climbs at StartSpeed per second; with StartSpeed 0 it never passes 1 and the
             // flash stays in fade-in.
-            if (maximumValue <= 1)
+            if (fadeInAlpha <= 1)
             {
                 
-                maximumValue += Time.deltaTime * StartSpeed;
-                tempColor.a = maximumValue;
+                fadeInAlpha += Time.deltaTime * StartSpeed;
+                tempColor.a = fadeInAlpha;
 
                 mFlashbang.color = tempColor;
             }
@@ -54,10 +54,10 @@ public class FlashBang : MonoBehaviour
 
                 if (temp_delay <= 0)
                 {
-                    if (minimumValue >= 0)
+                    if (fadeOutAlpha >= 0)
                     {
-                        minimumValue -= Time.deltaTime * EndSpeed;
-                        tempColor.a = minimumValue;
+                        fadeOutAlpha -= Time.deltaTime * EndSpeed;
+                        tempColor.a = fadeOutAlpha;
 
                         mFlashbang.color = tempColor;
                     }
@@ -68,8 +68,8 @@ public class FlashBang : MonoBehaviour
                         mFlashbang.color = tempColor;
                         temp_delay = Delay;
 
-                        maximumValue = 0f;
-                        minimumValue = 1f;
+                        fadeInAlpha = 0f;
+                        fadeOutAlpha = 1f;
 
                         AudioListener.volume = 1;
                     }
@@ -87,8 +87,8 @@ public class FlashBang : MonoBehaviour
         if(isPlaying)
         {
             temp_delay = Delay;
-            maximumValue = 0.9f;
-            minimumValue = 1f;
+            fadeInAlpha = 0.9f;
+            fadeOutAlpha = 1f;
         }
 
         isPlaying = true;
