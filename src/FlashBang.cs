@@ -13,14 +13,14 @@ public class FlashBang : MonoBehaviour
     public float EndSpeed;
 
     public float Delay = 0;
-    float temp_delay;
+    float remainingDelay;
     float fadeInAlpha;
     float fadeOutAlpha;
     public Camera mCamera;
     // Use this for initialization
     void Start ()
     {
-        temp_delay = Delay;
+        remainingDelay = Delay;
         // fadeInAlpha rises from 0 while the flash fades in, fadeOutAlpha falls from 1 while it
         // fades out.
         fadeInAlpha = 0f;
@@ -50,9 +50,9 @@ public class FlashBang : MonoBehaviour
                 // AudioListener.volume is global, so every sound in the game is muted until the
                 // fade-out finishes.
                 AudioListener.volume = 0;
-                temp_delay -= Time.deltaTime;
+                remainingDelay -= Time.deltaTime;
 
-                if (temp_delay <= 0)
+                if (remainingDelay <= 0)
                 {
                     if (fadeOutAlpha >= 0)
                     {
@@ -66,7 +66,7 @@ public class FlashBang : MonoBehaviour
                         isPlaying = false;
                         tempColor.a = 0f;
                         mFlashbang.color = tempColor;
-                        temp_delay = Delay;
+                        remainingDelay = Delay;
 
                         fadeInAlpha = 0f;
                         fadeOutAlpha = 1f;
@@ -86,7 +86,7 @@ public class FlashBang : MonoBehaviour
         // nearly white, and the hold time starts over.
         if(isPlaying)
         {
-            temp_delay = Delay;
+            remainingDelay = Delay;
             fadeInAlpha = 0.9f;
             fadeOutAlpha = 1f;
         }
