@@ -67,13 +67,13 @@ public class BulletPoolManager : MonoBehaviour
         mBulletIndexDic.Add(id, new Vector2Int(0, mMaxBullet));
 
         //SocketID 이름으로 게임오브젝트 만들기
-        GameObject tObj = new GameObject(id);
-        tObj.transform.SetParent(transform);
+        GameObject holder = new GameObject(id);
+        holder.transform.SetParent(transform);
         
         //Pool 만들기
         for (int i = 0; i < mMaxBullet; i++)
         {
-            Bullet t = Instantiate(mBulletPrefab, tObj.transform);
+            Bullet t = Instantiate(mBulletPrefab, holder.transform);
             t.m_SocketID = id;
 
             if (ownHitAction != null)
