@@ -73,15 +73,15 @@ public class BulletPoolManager : MonoBehaviour
         //Pool 만들기
         for (int i = 0; i < mMaxBullet; i++)
         {
-            Bullet t = Instantiate(mBulletPrefab, holder.transform);
-            t.m_SocketID = id;
+            Bullet bullet = Instantiate(mBulletPrefab, holder.transform);
+            bullet.m_SocketID = id;
 
             if (ownHitAction != null)
             {
-                t.ownHitAction = ownHitAction;
+                bullet.ownHitAction = ownHitAction;
             }
             
-            mBulletPoolDic[id].Add(t);
+            mBulletPoolDic[id].Add(bullet);
         }
     }
 
