@@ -92,8 +92,7 @@ public class BulletPoolManager : MonoBehaviour
     public Bullet ShootBullet(string id)
     {
         //원형배열 LoopIndex
-        var tList = mBulletPoolDic[id];
-        var bullet = tList[mBulletIndexDic[id].x];
+        var bullet = mBulletPoolDic[id][mBulletIndexDic[id].x];
         var index = mBulletIndexDic[id];
         index.x++;
         if (index.x >= index.y)
