@@ -9,32 +9,32 @@ public class HitPointEffect : MonoBehaviour
 	public Sprite[] Effects;
 	public float mTotalElapsedTime;
 
-	private float mElapsedTime;
+	private float mRemainingTime;
 	private float mAlpha;
 
 	void Start ()
 	{
 		mAlpha = 1;
-		mElapsedTime = mTotalElapsedTime;
+		mRemainingTime = mTotalElapsedTime;
 		mRenderer.sprite = Effects [0];
 	}
 
 	void FixedUpdate ()
 	{ 
-		mElapsedTime -= Time.fixedDeltaTime;
+		mRemainingTime -= Time.fixedDeltaTime;
 		// Fades linearly. With a total of 0.5s, alpha is 0.5 after 0.25s, which is also when the
 		// sprite changes.
-		mAlpha = mElapsedTime / mTotalElapsedTime;
+		mAlpha = mRemainingTime / mTotalElapsedTime;
 		if (mAlpha < 0) {
 			mAlpha = 0;
 		}
 		mRenderer.color = new Color (1, 1, 1, mAlpha);
-		if (mElapsedTime <= mTotalElapsedTime / 2.0f) {
+		if (mRemainingTime <= mTotalElapsedTime / 2.0f) {
 			mRenderer.sprite = Effects [1];
 		}
 		// Destroys itself once time runs out, so each marker lives about mTotalElapsedTime
 		// seconds.
-		if (mElapsedTime <= 0) {
+		if (mRemainingTime <= 0) {
 			Destroy (gameObject);
 		}
 	}
