@@ -12,7 +12,7 @@ public class DropItem : MonoBehaviour
     bool isFollow = false;
     Button GetItem;
     Transform PlayerPos;
-    string[] strArr;
+    string[] nameParts;
 
     public int mMainTotalMagazineCount = 0;
     public int mSubTotalMagazineCount = 0;
@@ -22,7 +22,7 @@ public class DropItem : MonoBehaviour
     {
         isFollow = false;
         GetItem = TorusGameManager.instance.GetItem;
-        strArr = base.gameObject.name.Split('~');
+        nameParts = base.gameObject.name.Split('~');
         PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
 
         // Removes the drop after 10 s if nobody picks it up.
@@ -62,7 +62,7 @@ public class DropItem : MonoBehaviour
                 GetItem.gameObject.SetActive(true);
                 // The button is shared, so old listeners are removed and the drop stepped onto
                 // owns the label and the click.
-                GetItem.GetComponentInChildren<Text>(true).text = strArr[1];
+                GetItem.GetComponentInChildren<Text>(true).text = nameParts[1];
                 GetItem.onClick.RemoveAllListeners();
                 GetItem.onClick.AddListener(() =>
                 {
