@@ -26,7 +26,7 @@ public class DropItem : MonoBehaviour
         PlayerPos = TorusGameManager.instance.GetOwnPlayer().transform;
 
         // Removes the drop after 10 s if nobody picks it up.
-        StartCoroutine(isDestroy());
+        StartCoroutine(SelfDestroy());
     }
 
     // Update is called once per frame
@@ -90,7 +90,7 @@ public class DropItem : MonoBehaviour
         // counts are passed along.
         TorusGameManager.instance.GetOwnPlayer().PickUpGunfromFloor(TorusGameManager.instance.GetOwnPlayer().GetCurrentBaseGun(this.gameObject.GetComponent<BaseGun2>().uuid), true, gameObject.name, mMainTotalMagazineCount, mSubTotalMagazineCount, false);
     }
-    IEnumerator isDestroy()
+    IEnumerator SelfDestroy()
     {
         yield return new WaitForSeconds(10.0f);
 
