@@ -29,14 +29,14 @@ public class BaseMelee : MonoBehaviour
     /// <summary>
     /// True while an attack runs or cools down.
     /// </summary>
-    public bool isFlag;
+    public bool isBusy;
 
     private bool isOwn;
 
     void OnDisable()
     {
         // Deactivation stops the attack coroutine.
-        isFlag = false;
+        isBusy = false;
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public class BaseMelee : MonoBehaviour
     /// </summary>
     public void StartAttack()
     {
-        if (isFlag)
+        if (isBusy)
         {
             return;
         }
@@ -62,7 +62,7 @@ public class BaseMelee : MonoBehaviour
 
     IEnumerator Attack()
     {
-        isFlag = true;
+        isBusy = true;
         float elapsed = 0f;
 
         if (isOwn)
@@ -81,7 +81,7 @@ public class BaseMelee : MonoBehaviour
         {
             yield return new WaitForSeconds(mDelay - elapsed);
         }
-        isFlag = false;
+        isBusy = false;
     }
 
     /// <summary>

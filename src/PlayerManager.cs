@@ -451,7 +451,7 @@ public class PlayerManager : MonoBehaviour
 
         if (isOwn)
         {
-            if (mEquipMelee.isFlag)
+            if (mEquipMelee.isBusy)
             {
                 return;
             }
@@ -477,7 +477,7 @@ public class PlayerManager : MonoBehaviour
         SetRandomMeleeMotion();
 
         yield return new WaitForSeconds(0.2f);
-        if (!mEquipMelee.isFlag)
+        if (!mEquipMelee.isBusy)
         {
             mEquipMelee.StartAttack();         
         }
@@ -494,7 +494,7 @@ public class PlayerManager : MonoBehaviour
         SetRandomMeleeMotion();
 
         yield return new WaitForSeconds(0.2f);
-        if (!mEquipMelee.isFlag)
+        if (!mEquipMelee.isBusy)
         {
             mEquipMelee.StartAttack();
         }

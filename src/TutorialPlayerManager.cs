@@ -1258,7 +1258,7 @@ public class TutorialPlayerManager : MonoBehaviour
         if (isOwn)
         {
             // 나의 쿨 다운이 종료되지 않은 상테라면
-            if (mEquipMelee.isFlag == true)
+            if (mEquipMelee.isBusy == true)
             {
                 return;
             }
@@ -1285,7 +1285,7 @@ public class TutorialPlayerManager : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
 
         // 쿨타임 체크
-        if (!mEquipMelee.isFlag)
+        if (!mEquipMelee.isBusy)
         {
             // 갑 주입하고 에니메이션 켬
             mEquipMelee.StartAttack();
