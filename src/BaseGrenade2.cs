@@ -9,7 +9,7 @@ public class BaseGrenade2 : MonoBehaviour
     public string uuid;
 
     public AnimationCurve mSpeedCurve;
-    public string mGrenageName;      //상점에 표시되는 표창 이름
+    public string mGrenadeName;      //상점에 표시되는 표창 이름
     public Sprite mShopImage;       //상점에 표시되는 표창 이미지.
     public Sprite mKillLogIcon;       //킬로그에 표시되는 표창 이미지.
     public string mShopDescription;      //상점에 표시되는 무기 설명

@@ -231,12 +231,12 @@ public class Equipment2 : MonoBehaviour
         if (ShopManager.instance.GetisPurchased(allGrenade[index]))
         {
           BaseGrenade2 grenade = GrenadeManager.getInstance().GetGrenade(allGrenade[index]);
-          mCurrentEquip_Grenade.SetData(grenade.mGrenageName, grenade.mShopImage, allGrenade[index]);
+          mCurrentEquip_Grenade.SetData(grenade.mGrenadeName, grenade.mShopImage, allGrenade[index]);
         }
         else
         {
           BaseGrenade2 grenade = GrenadeManager.getInstance().GetGrenade(ShopManager.instance.Default_Grenade);
-          mCurrentEquip_Grenade.SetData(grenade.mGrenageName, grenade.mShopImage, ShopManager.instance.Default_Grenade);
+          mCurrentEquip_Grenade.SetData(grenade.mGrenadeName, grenade.mShopImage, ShopManager.instance.Default_Grenade);
           SaveDataManager.getInstance().SetGrenadeEquipment(ShopManager.instance.Default_Grenade);
         }
 
@@ -521,7 +521,7 @@ public class Equipment2 : MonoBehaviour
 
       Equipt.SetActive(true);
 
-      mName.text = grenade.mGrenageName;
+      mName.text = grenade.mGrenadeName;
       mDiscription.text = grenade.mShopDescription;
       mShopImg.sprite = grenade.mShopImage;
       mShopImg.GetComponent<RectTransform>().sizeDelta = new Vector2(117, 168);

@@ -46,7 +46,7 @@ public class GrenadeManager
 
             BaseGrenade2 grenade = (BaseGrenade2)Resources.Load("Prefabs/Grenade/" + name, script);
             grenade.uuid = uuid;
-            grenade.mGrenageName = name;
+            grenade.mGrenadeName = name;
             grenade.mShopDescription = item["description"].Value<string>();
             grenade.mShopImage = Resources.Load<Sprite>(item["shop_image"].Value<string>());
             grenade.mKillLogIcon = Resources.Load<Sprite>(item["killlog_icon"].Value<string>());
@@ -153,7 +153,7 @@ public class GrenadeManager
             BaseGrenade2 grenade = mGrenadeDic[uuid];
             ScriptableGrenadeData scriptable = mScriptableDic[uuid];
 
-            grenade.mGrenageName = scriptable.grenadename;
+            grenade.mGrenadeName = scriptable.grenadename;
             grenade.mShootRange = scriptable.range;
             grenade.mUsableCount = scriptable.usablecount;
             grenade.mDelay = scriptable.delay;
