@@ -3126,15 +3126,15 @@ public class PlayerManager : MonoBehaviour
         }
     }
 
-    public void ZoomOn(bool isBool)
+    public void ZoomOn(bool isOn)
     {
         if (isOwn == false)
         {
             return;
         }
 
-        isZoom = isBool;
-        TorusGameManager.instance.SetGPSOnOff(!isBool);
+        isZoom = isOn;
+        TorusGameManager.instance.SetGPSOnOff(!isOn);
         if (isZoom)
         {
             if (mMainGun.mGunType == GUNTYPE.SR)
@@ -3156,13 +3156,13 @@ public class PlayerManager : MonoBehaviour
                 }
             }
         }
-        m_cross.gameObject.SetActive(!isBool);
-        TorusGameManager.instance.mVirtual_GrenadeBtn.SetAvailable(!isBool);
-        TorusGameManager.instance.mVirtual_MeleeBtn.SetAvailable(!isBool);
-        TorusGameManager.instance.mVirtual_ZoomFireBtn.SetAvailable(isBool);
-        TorusGameManager.instance.mVirtual_BombPlantBtn.SetSecondAvailable(!isBool);
-        TorusGameManager.instance.mVirtual_BombDefuseBtn.SetSecondAvailable(!isBool);
-        if (isBool)
+        m_cross.gameObject.SetActive(!isOn);
+        TorusGameManager.instance.mVirtual_GrenadeBtn.SetAvailable(!isOn);
+        TorusGameManager.instance.mVirtual_MeleeBtn.SetAvailable(!isOn);
+        TorusGameManager.instance.mVirtual_ZoomFireBtn.SetAvailable(isOn);
+        TorusGameManager.instance.mVirtual_BombPlantBtn.SetSecondAvailable(!isOn);
+        TorusGameManager.instance.mVirtual_BombDefuseBtn.SetSecondAvailable(!isOn);
+        if (isOn)
         {
             mEquipGun.mAudio.spatialBlend = 0f;
             anim_top.SetBreathe(mEquipGun.mGunType);
