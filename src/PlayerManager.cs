@@ -506,19 +506,19 @@ public class PlayerManager : MonoBehaviour
 
     void SetRandomMeleeMotion()
     {
-        int num = UnityEngine.Random.Range(0, 3);
+        int motion = UnityEngine.Random.Range(0, 3);
 
-        if (num == 0)
+        if (motion == 0)
         {
             anim_top.SetMeleeAttack1();
             anim_bottom.SetBreathe_Bottom();
         }
-        else if (num == 1)
+        else if (motion == 1)
         {
             anim_top.SetMeleeAttack2();
             anim_bottom.SetBreathe_Bottom();
         }
-        else if (num == 2)
+        else if (motion == 2)
         {
             anim_top.SetMeleeAttack3();
             anim_bottom.SetBreathe_Bottom();
