@@ -1879,36 +1879,36 @@ public class PlayerManager : MonoBehaviour
 
                     if (LobbyManager.instance.userdata.ContainsKey(socket) && LobbyManager.instance.userdata.ContainsKey(gameObject.name))
                     {
-                        KillLogData temp = new KillLogData();
-                        temp.attacker = LobbyManager.instance.userdata[socket].nickname;
-                        temp.hitter = LobbyManager.instance.userdata[gameObject.name].nickname;
+                        KillLogData killLog = new KillLogData();
+                        killLog.attacker = LobbyManager.instance.userdata[socket].nickname;
+                        killLog.hitter = LobbyManager.instance.userdata[gameObject.name].nickname;
 
-                        if (temp.attacker.Length > 6)
+                        if (killLog.attacker.Length > 6)
                         {
-                            temp.attacker = temp.attacker.Substring(0, 6);
+                            killLog.attacker = killLog.attacker.Substring(0, 6);
                         }
 
-                        if (temp.hitter.Length > 6)
+                        if (killLog.hitter.Length > 6)
                         {
-                            temp.hitter = temp.hitter.Substring(0, 6);
+                            killLog.hitter = killLog.hitter.Substring(0, 6);
                         }
 
-                        temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[socket].isMyTeamNum;
-                        temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[gameObject.name].isMyTeamNum;
+                        killLog.attacker_team = TorusGameManager.instance.mPlayerManagerDic[socket].isMyTeamNum;
+                        killLog.hitter_team = TorusGameManager.instance.mPlayerManagerDic[gameObject.name].isMyTeamNum;
 
 
                         if (data["damage"].Value<float>() >= 1000f)
                         {
-                            temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.uuid;
-                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.mWeaponType;
+                            killLog.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.uuid;
+                            killLog.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGrenade.mWeaponType;
                         }
                         else
                         {
-                            temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.uuid;
-                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.mWeaponType;
+                            killLog.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.uuid;
+                            killLog.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipGun.mWeaponType;
                         }
-                        KillLogPoolManager.instance.SetSkillInfo(temp);
-                        temp = null;
+                        KillLogPoolManager.instance.SetSkillInfo(killLog);
+                        killLog = null;
                     }
 
 
@@ -1945,27 +1945,27 @@ public class PlayerManager : MonoBehaviour
 
                         if (LobbyManager.instance.userdata.ContainsKey(socket) && LobbyManager.instance.userdata.ContainsKey(gameObject.name))
                         {
-                            KillLogData temp = new KillLogData();
-                            temp.attacker = LobbyManager.instance.userdata[socket].nickname;
-                            temp.hitter = LobbyManager.instance.userdata[gameObject.name].nickname;
+                            KillLogData killLog = new KillLogData();
+                            killLog.attacker = LobbyManager.instance.userdata[socket].nickname;
+                            killLog.hitter = LobbyManager.instance.userdata[gameObject.name].nickname;
 
-                            if (temp.attacker.Length > 6)
+                            if (killLog.attacker.Length > 6)
                             {
-                                temp.attacker = temp.attacker.Substring(0, 6);
+                                killLog.attacker = killLog.attacker.Substring(0, 6);
                             }
 
-                            if (temp.hitter.Length > 6)
+                            if (killLog.hitter.Length > 6)
                             {
-                                temp.hitter = temp.hitter.Substring(0, 6);
+                                killLog.hitter = killLog.hitter.Substring(0, 6);
                             }
 
-                            temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[socket].isMyTeamNum;
-                            temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[gameObject.name].isMyTeamNum;
-                            temp.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.uuid;
-                            temp.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.mWeaponType;
+                            killLog.attacker_team = TorusGameManager.instance.mPlayerManagerDic[socket].isMyTeamNum;
+                            killLog.hitter_team = TorusGameManager.instance.mPlayerManagerDic[gameObject.name].isMyTeamNum;
+                            killLog.weaponuuid = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.uuid;
+                            killLog.type = TorusGameManager.instance.mPlayerManagerDic[socket].mEquipMelee.mWeaponType;
 
-                            KillLogPoolManager.instance.SetSkillInfo(temp);
-                            temp = null;
+                            KillLogPoolManager.instance.SetSkillInfo(killLog);
+                            killLog = null;
                         }
 
 
@@ -2403,27 +2403,27 @@ public class PlayerManager : MonoBehaviour
                     if (LobbyManager.instance.userdata.ContainsKey(m_SocketID) && LobbyManager.instance.userdata.ContainsKey(hitsocketID))
                     {
 
-                        KillLogData temp = new KillLogData();
-                        temp.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
-                        temp.hitter = LobbyManager.instance.userdata[hitsocketID].nickname;
+                        KillLogData killLog = new KillLogData();
+                        killLog.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
+                        killLog.hitter = LobbyManager.instance.userdata[hitsocketID].nickname;
 
-                        if (temp.attacker.Length > 6)
+                        if (killLog.attacker.Length > 6)
                         {
-                            temp.attacker = temp.attacker.Substring(0, 6);
+                            killLog.attacker = killLog.attacker.Substring(0, 6);
                         }
 
-                        if (temp.hitter.Length > 6)
+                        if (killLog.hitter.Length > 6)
                         {
-                            temp.hitter = temp.hitter.Substring(0, 6);
+                            killLog.hitter = killLog.hitter.Substring(0, 6);
                         }
 
-                        temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
-                        temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[hitsocketID].isMyTeamNum;
-                        temp.weaponuuid = mEquipGun.uuid;
-                        temp.type = mEquipGun.mWeaponType;
+                        killLog.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
+                        killLog.hitter_team = TorusGameManager.instance.mPlayerManagerDic[hitsocketID].isMyTeamNum;
+                        killLog.weaponuuid = mEquipGun.uuid;
+                        killLog.type = mEquipGun.mWeaponType;
 
-                        TorusGameManager.instance.GetPlayer(hitsocketID).ReceiveHitDamageOwn(damage, mEquipGun.mArmorPierce, TorusNetworkManager.instance.mMySocketID, temp);
-                        temp = null;
+                        TorusGameManager.instance.GetPlayer(hitsocketID).ReceiveHitDamageOwn(damage, mEquipGun.mArmorPierce, TorusNetworkManager.instance.mMySocketID, killLog);
+                        killLog = null;
                     }
                 }
             }
@@ -2475,27 +2475,27 @@ public class PlayerManager : MonoBehaviour
                         if (LobbyManager.instance.userdata.ContainsKey(m_SocketID) && LobbyManager.instance.userdata.ContainsKey(hitsocketID))
                         {
 
-                            KillLogData temp = new KillLogData();
-                            temp.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
-                            temp.hitter = LobbyManager.instance.userdata[hitsocketID].nickname;
+                            KillLogData killLog = new KillLogData();
+                            killLog.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
+                            killLog.hitter = LobbyManager.instance.userdata[hitsocketID].nickname;
 
-                            if (temp.attacker.Length > 6)
+                            if (killLog.attacker.Length > 6)
                             {
-                                temp.attacker = temp.attacker.Substring(0, 6);
+                                killLog.attacker = killLog.attacker.Substring(0, 6);
                             }
 
-                            if (temp.hitter.Length > 6)
+                            if (killLog.hitter.Length > 6)
                             {
-                                temp.hitter = temp.hitter.Substring(0, 6);
+                                killLog.hitter = killLog.hitter.Substring(0, 6);
                             }
 
-                            temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
-                            temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[hitsocketID].isMyTeamNum;
-                            temp.weaponuuid = mEquipGrenade.uuid;
-                            temp.type = mEquipGrenade.mWeaponType;
+                            killLog.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
+                            killLog.hitter_team = TorusGameManager.instance.mPlayerManagerDic[hitsocketID].isMyTeamNum;
+                            killLog.weaponuuid = mEquipGrenade.uuid;
+                            killLog.type = mEquipGrenade.mWeaponType;
 
-                            TorusGameManager.instance.GetPlayer(hitsocketID).ReceiveHitDamageOwn(damage, 0, TorusNetworkManager.instance.mMySocketID, temp);
-                            temp = null;
+                            TorusGameManager.instance.GetPlayer(hitsocketID).ReceiveHitDamageOwn(damage, 0, TorusNetworkManager.instance.mMySocketID, killLog);
+                            killLog = null;
                         }
                     }
                 }
@@ -2525,27 +2525,27 @@ public class PlayerManager : MonoBehaviour
 
         if (LobbyManager.instance.userdata.ContainsKey(m_SocketID) && LobbyManager.instance.userdata.ContainsKey(_socketID))
         {
-            KillLogData temp = new KillLogData();
-            temp.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
-            temp.hitter = LobbyManager.instance.userdata[_socketID].nickname;
+            KillLogData killLog = new KillLogData();
+            killLog.attacker = LobbyManager.instance.userdata[m_SocketID].nickname;
+            killLog.hitter = LobbyManager.instance.userdata[_socketID].nickname;
 
-            if (temp.attacker.Length > 6)
+            if (killLog.attacker.Length > 6)
             {
-                temp.attacker = temp.attacker.Substring(0, 6);
+                killLog.attacker = killLog.attacker.Substring(0, 6);
             }
 
-            if (temp.hitter.Length > 6)
+            if (killLog.hitter.Length > 6)
             {
-                temp.hitter = temp.hitter.Substring(0, 6);
+                killLog.hitter = killLog.hitter.Substring(0, 6);
             }
 
-            temp.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
-            temp.hitter_team = TorusGameManager.instance.mPlayerManagerDic[_socketID].isMyTeamNum;
-            temp.weaponuuid = mEquipMelee.uuid;
-            temp.type = mEquipMelee.mWeaponType;
+            killLog.attacker_team = TorusGameManager.instance.mPlayerManagerDic[m_SocketID].isMyTeamNum;
+            killLog.hitter_team = TorusGameManager.instance.mPlayerManagerDic[_socketID].isMyTeamNum;
+            killLog.weaponuuid = mEquipMelee.uuid;
+            killLog.type = mEquipMelee.mWeaponType;
 
-            TorusGameManager.instance.GetPlayer(_socketID).ReceiveHitDamageOwn(_damage, 0, TorusNetworkManager.instance.mMySocketID, temp);
-            temp = null;
+            TorusGameManager.instance.GetPlayer(_socketID).ReceiveHitDamageOwn(_damage, 0, TorusNetworkManager.instance.mMySocketID, killLog);
+            killLog = null;
         }
     }
 
