@@ -2259,8 +2259,8 @@ public class PlayerManager : MonoBehaviour
         {
             if (mEquipGun.Shoot(start_pos, m_LocalSightAngle, ShootAction))
             {
-                Gun_Fire_Effect temp = Instantiate(m_effect, m_effect_parent);
-                temp.delay = 0.03f;
+                Gun_Fire_Effect fireEffect = Instantiate(m_effect, m_effect_parent);
+                fireEffect.delay = 0.03f;
                 anim_top.SetAttack(20f, mEquipGun.mGunType);
             }
         }
@@ -2324,8 +2324,8 @@ public class PlayerManager : MonoBehaviour
 
         m_Fire = false;
 
-        Gun_Fire_Effect temp = Instantiate(m_effect, m_effect_parent);
-        temp.delay = 0.03f;
+        Gun_Fire_Effect fireEffect = Instantiate(m_effect, m_effect_parent);
+        fireEffect.delay = 0.03f;
 
         anim_top.SetAttack(20f, mEquipGun.mGunType);
         
@@ -2350,8 +2350,8 @@ public class PlayerManager : MonoBehaviour
 
         m_Fire = false;
 
-        Gun_Fire_Effect temp = Instantiate(m_effect, m_effect_parent);
-        temp.delay = 0.03f;
+        Gun_Fire_Effect fireEffect = Instantiate(m_effect, m_effect_parent);
+        fireEffect.delay = 0.03f;
 
         anim_top.SetAttack(20f, mEquipGun.mGunType);
 
