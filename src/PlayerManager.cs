@@ -1775,7 +1775,7 @@ public class PlayerManager : MonoBehaviour
 
             for (int i = 0; i < arrayX.Count; i++)
             {
-                Vector2 temp = new Vector2(arrayX[i].Value<float>(), arrayY[i].Value<float>());
+                Vector2 receivedHit = new Vector2(arrayX[i].Value<float>(), arrayY[i].Value<float>());
 
                 if (arrayTarget != null)
                 {
@@ -1783,16 +1783,16 @@ public class PlayerManager : MonoBehaviour
                     {
                         Vector2 barrelPos = (Vector2)transform.localPosition;
 
-                        float angle = Vector2.Angle(temp - barrelPos, Vector2.up);
+                        float angle = Vector2.Angle(receivedHit - barrelPos, Vector2.up);
 
-                        if (temp.x < barrelPos.x)
+                        if (receivedHit.x < barrelPos.x)
                         {
                             angle = -angle;
                         }
 
                         transform.rotation = Quaternion.Euler(0f, 0f, -angle);
                         bulletPos[i] = m_bullet_pos.position;
-                        hitPos[i] = temp;
+                        hitPos[i] = receivedHit;
                     }
                     else
                     {
@@ -1800,20 +1800,20 @@ public class PlayerManager : MonoBehaviour
 
                         if (player != null)
                         {
-                            Vector2 temp2 = (Vector2)player.mColliderHitbox.bounds.center;
-                            temp2.x += temp.x;
-                            temp2.y += temp.y;
+                            Vector2 targetHit = (Vector2)player.mColliderHitbox.bounds.center;
+                            targetHit.x += receivedHit.x;
+                            targetHit.y += receivedHit.y;
 
                             bulletPos[i] = m_bullet_pos.position;
-                            hitPos[i] = temp2;
+                            hitPos[i] = targetHit;
 
                             if (isAngle == false)
                             {
                                 Vector2 barrelPos = (Vector2)mColliderHitbox.bounds.center;
 
-                                float angle = Vector2.Angle(temp2 - barrelPos, Vector2.up);
+                                float angle = Vector2.Angle(targetHit - barrelPos, Vector2.up);
 
-                                if (temp2.x < barrelPos.x)
+                                if (targetHit.x < barrelPos.x)
                                 {
                                     angle = -angle;
                                 }
@@ -1828,16 +1828,16 @@ public class PlayerManager : MonoBehaviour
                 {
                     Vector2 barrelPos = (Vector2)transform.localPosition;
 
-                    float angle = Vector2.Angle(temp - barrelPos, Vector2.up);
+                    float angle = Vector2.Angle(receivedHit - barrelPos, Vector2.up);
 
-                    if (temp.x < barrelPos.x)
+                    if (receivedHit.x < barrelPos.x)
                     {
                         angle = -angle;
                     }
 
                     transform.rotation = Quaternion.Euler(0f, 0f, -angle);
                     bulletPos[i] = m_bullet_pos.position;
-                    hitPos[i] = temp;
+                    hitPos[i] = receivedHit;
                 }
             }
 
