@@ -2913,19 +2913,19 @@ public class PlayerManager : MonoBehaviour
         {
             Destroy(GameObject.Find(gameObject.name + "~" + mMainGun.mGunName).gameObject);
         }
-        BaseGun2 Value = Instantiate(mMainGun, gameObject.transform);
-        Value.gameObject.layer = 20;
-        Value.gameObject.name = gameObject.name + "~" + Value.mGunName;
-        Value.gameObject.transform.parent = DropItems.transform;
-        Value.gameObject.AddComponent<BoxCollider2D>();
-        Value.gameObject.AddComponent<SpriteRenderer>();
-        Value.gameObject.AddComponent<DropItem>();
-        Value.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("bullet");
-        Value.gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.3f);
-        Value.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "effect1";
-        Value.gameObject.GetComponent<SpriteRenderer>().sortingOrder = -1;
-        Value.gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
-        Value.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        BaseGun2 droppedGun = Instantiate(mMainGun, gameObject.transform);
+        droppedGun.gameObject.layer = 20;
+        droppedGun.gameObject.name = gameObject.name + "~" + droppedGun.mGunName;
+        droppedGun.gameObject.transform.parent = DropItems.transform;
+        droppedGun.gameObject.AddComponent<BoxCollider2D>();
+        droppedGun.gameObject.AddComponent<SpriteRenderer>();
+        droppedGun.gameObject.AddComponent<DropItem>();
+        droppedGun.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("bullet");
+        droppedGun.gameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.3f);
+        droppedGun.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "effect1";
+        droppedGun.gameObject.GetComponent<SpriteRenderer>().sortingOrder = -1;
+        droppedGun.gameObject.GetComponent<BoxCollider2D>().isTrigger = true;
+        droppedGun.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
 
         int main_mag = mMainGun.mCurrentTotalMagazineCount + mMainGun.mCurrentMagazineCount;
 
@@ -2933,7 +2933,7 @@ public class PlayerManager : MonoBehaviour
         {
             main_mag = 0;
         }
-        Value.gameObject.GetComponent<DropItem>().mMainTotalMagazineCount = main_mag;
+        droppedGun.gameObject.GetComponent<DropItem>().mMainTotalMagazineCount = main_mag;
 
         if (mMainGun.mSubGun != null)
         {
@@ -2943,7 +2943,7 @@ public class PlayerManager : MonoBehaviour
             {
                 sub_mag = 0;
             }
-            Value.gameObject.GetComponent<DropItem>().mSubTotalMagazineCount = sub_mag;
+            droppedGun.gameObject.GetComponent<DropItem>().mSubTotalMagazineCount = sub_mag;
         }
     }
 
