@@ -3068,10 +3068,10 @@ public class PlayerManager : MonoBehaviour
 
     public void DestroyPickItem(string name)
     {
-        GameObject gameObject = GameObject.Find(name);
-        if (gameObject != null && name != null)
+        GameObject pickItem = GameObject.Find(name);
+        if (pickItem != null && name != null)
         {
-            Destroy(gameObject);
+            Destroy(pickItem);
         }
     }
 
