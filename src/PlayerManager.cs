@@ -3436,7 +3436,7 @@ public class PlayerManager : MonoBehaviour
 
     IEnumerator ChangeClotheAsync(string _name)
     {
-        string[] prev =
+        string[] partNames =
         {
             "망토",
             "머리",
@@ -3469,9 +3469,9 @@ public class PlayerManager : MonoBehaviour
 
         if(isMyTeamNum == 2)
         {
-            while (index < prev.Length)
+            while (index < partNames.Length)
             {
-                ResourceRequest request = Resources.LoadAsync(string.Format("character_resource/clothe_asset/{0}/1/{1}", _name, prev[index]), typeof(EquipAssetExample));
+                ResourceRequest request = Resources.LoadAsync(string.Format("character_resource/clothe_asset/{0}/1/{1}", _name, partNames[index]), typeof(EquipAssetExample));
 
                 // 혹시 다 불러오지 못했을 경우 대기
                 yield return request;
@@ -3496,9 +3496,9 @@ public class PlayerManager : MonoBehaviour
         }
         else
         {
-            while (index < prev.Length)
+            while (index < partNames.Length)
             {
-                ResourceRequest request = Resources.LoadAsync(string.Format("character_resource/clothe_asset/{0}/0/{1}", _name, prev[index]), typeof(EquipAssetExample));
+                ResourceRequest request = Resources.LoadAsync(string.Format("character_resource/clothe_asset/{0}/0/{1}", _name, partNames[index]), typeof(EquipAssetExample));
 
                 // 혹시 다 불러오지 못했을 경우 대기
                 yield return request;
