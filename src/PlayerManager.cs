@@ -2040,14 +2040,14 @@ public class PlayerManager : MonoBehaviour
         }
     }
 
-    public void SendEmitScore(int _num)
+    public void SendEmitScore(int _scoringTeam)
     {
         if(isOwn == false)
         {
             return;
         }
 
-        if (_num == 1)
+        if (_scoringTeam == 1)
         {
             Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
             json.Add("target", "red_team");
@@ -2056,7 +2056,7 @@ public class PlayerManager : MonoBehaviour
 
             TorusNetworkManager.instance.socket.EmitJson("ingame.score", data);
         }
-        else if (_num == 2)
+        else if (_scoringTeam == 2)
         {
             Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
             json.Add("target", "blue_team");
@@ -2065,7 +2065,7 @@ public class PlayerManager : MonoBehaviour
 
             TorusNetworkManager.instance.socket.EmitJson("ingame.score", data);
         }
-        else if( _num == 3)
+        else if( _scoringTeam == 3)
         {
             if(TorusGameManager.instance.GetOwnPlayer().isMyTeamNum == 1)
             {
