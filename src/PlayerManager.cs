@@ -2191,7 +2191,7 @@ public class PlayerManager : MonoBehaviour
 
     Vector2 Vector2FromAngle(float a)
     {
-        float r = (float)(a) * Mathf.Deg2Rad;
+        float r = a * Mathf.Deg2Rad;
 
         Vector2 angle_vec = new Vector2(Mathf.Sin(r), Mathf.Cos(r));
 
@@ -2252,8 +2252,7 @@ public class PlayerManager : MonoBehaviour
         }
 
         Vector2 start_pos;
-        Vector3 temp_pos = m_bullet_pos.position;
-        start_pos = new Vector2(temp_pos.x, m_bullet_pos.position.y);
+        start_pos = new Vector2(m_bullet_pos.position.x, m_bullet_pos.position.y);
 
         if (mEquipGun.isMagazineAvailable())
         {
