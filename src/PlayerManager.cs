@@ -203,11 +203,11 @@ public class PlayerManager : MonoBehaviour
 
         Score = 0;
 
-        this.m_MoveAngle = 0x0;
-        this.m_PrevMoveAngle = 0x0;
+        this.m_MoveAngle = 0;
+        this.m_PrevMoveAngle = 0;
         this.m_LocalSightAngle = 0f;
-        this.m_EmitSightAngle = 0x0;
-        this.m_PrevEmitSightAngle = 0x0;
+        this.m_EmitSightAngle = 0;
+        this.m_PrevEmitSightAngle = 0;
 
         m_PlayerTransform = GetComponent<Transform>();
         m_Controller = GetComponent<CharacterController2D>();
