@@ -3317,7 +3317,7 @@ public class PlayerManager : MonoBehaviour
         InitData();
         SwitchingGrenadeToCross_Joystick();
         TorusGameManager.instance.SetPlantTimerOff();
-        TorusGameManager.instance.RoundToTimer = 90f;
+        TorusGameManager.instance.RoundToTimer = TorusGameManager.BOMBMISSIONTIME;
         RevivePlayer();
         AllSceneManager.instance.isGameResulting = false;
     }
