@@ -262,21 +262,21 @@ public class TorusGameManager : MonoBehaviour {
     {
         if (mPlayerManagerDic.ContainsKey(id))
         {
-            PlayerManager temp = mPlayerManagerDic[id];
-            if (temp != null)
+            PlayerManager player = mPlayerManagerDic[id];
+            if (player != null)
             {
 
-                RemoveMyTeamList(temp);
-                RemoveOtherTeamList(temp);
+                RemoveMyTeamList(player);
+                RemoveOtherTeamList(player);
 
-                temp.isDead = true;
+                player.isDead = true;
 
-                if (temp.isMode == 1)
+                if (player.isMode == 1)
                 {
                     BombMissionAllDieChecker();
                 }
 
-                Destroy(temp.gameObject);
+                Destroy(player.gameObject);
             }
             mPlayerManagerDic.Remove(id);
         }
@@ -532,15 +532,15 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
                     if (jsonObj["gun"] != null)
-                        temp.ChangeEnemyGun(jsonObj["gun"].Value<string>());
+                        player.ChangeEnemyGun(jsonObj["gun"].Value<string>());
                     if (jsonObj["suppressor"] != null)
-                        temp.ChanageSuppressor(jsonObj["suppressor"].Value<bool>());
+                        player.ChanageSuppressor(jsonObj["suppressor"].Value<bool>());
                     if (jsonObj["pick"] != null)
-                        temp.DestroyPickItem(jsonObj["pick"].Value<string>());
+                        player.DestroyPickItem(jsonObj["pick"].Value<string>());
                 }
             }
         });
@@ -555,10 +555,10 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.ChangeEnemyGrenade(grenadeclasstype);
+                    player.ChangeEnemyGrenade(grenadeclasstype);
                 }
             }
         });
@@ -573,10 +573,10 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.ChangeEnemyMelee(meleeclasstype);
+                    player.ChangeEnemyMelee(meleeclasstype);
                 }
             }
         });
@@ -591,8 +591,8 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                temp.m_CurrentSkin = skinName;
+                PlayerManager player = mPlayerManagerDic[id];
+                player.m_CurrentSkin = skinName;
             }
         });
 
@@ -608,10 +608,10 @@ public class TorusGameManager : MonoBehaviour {
             bool ready = jsonObj["ready"].Value<bool>();
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.ReadyOtherPlayerGrenade(new Vector2(x, y), ready);
+                    player.ReadyOtherPlayerGrenade(new Vector2(x, y), ready);
                 }
             }
         });
@@ -632,10 +632,10 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.ThrowOtherPlayerGrenade(new Vector2(posx, posy),new Vector2(x, y), isThrow, time, range);
+                    player.ThrowOtherPlayerGrenade(new Vector2(posx, posy),new Vector2(x, y), isThrow, time, range);
                 }
             }
         });
@@ -651,10 +651,10 @@ public class TorusGameManager : MonoBehaviour {
             bool isPlantingBomb = jsonObj["status"].Value<bool>();
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.PlantingBomb(new Vector2(x, y), isPlantingBomb);
+                    player.PlantingBomb(new Vector2(x, y), isPlantingBomb);
                 }
             }
         });
@@ -670,10 +670,10 @@ public class TorusGameManager : MonoBehaviour {
             bool isPlantedBomb = jsonObj["status"].Value<bool>();
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.PlantedBomb(new Vector2(x, y), isPlantedBomb);
+                    player.PlantedBomb(new Vector2(x, y), isPlantedBomb);
                 }
             }
         });
@@ -690,10 +690,10 @@ public class TorusGameManager : MonoBehaviour {
             bool isDefusingBomb = jsonObj["status"].Value<bool>();
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.DefusingBomb(new Vector2(x, y), isDefusingBomb);
+                    player.DefusingBomb(new Vector2(x, y), isDefusingBomb);
                 }
             }
         });
@@ -709,10 +709,10 @@ public class TorusGameManager : MonoBehaviour {
             bool isDefusedBomb = jsonObj["status"].Value<bool>();
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.DefusedBomb(new Vector2(x, y), isDefusedBomb);
+                    player.DefusedBomb(new Vector2(x, y), isDefusedBomb);
                 }
             }
         });
@@ -730,11 +730,11 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.gameObject.SetActive(true);
-                    temp.isDead = false;
+                    player.gameObject.SetActive(true);
+                    player.isDead = false;
                 }
             }
         });
@@ -748,10 +748,10 @@ public class TorusGameManager : MonoBehaviour {
             // 자신이 아닌 다른 적의 근접공격처리
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.MeleeAttackAnimStart();
+                    player.MeleeAttackAnimStart();
                 }
             }
         });
@@ -783,10 +783,10 @@ public class TorusGameManager : MonoBehaviour {
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
-                PlayerManager temp = mPlayerManagerDic[id];
-                if (temp != null)
+                PlayerManager player = mPlayerManagerDic[id];
+                if (player != null)
                 {
-                    temp.ReceiveSwapWeapon(swap);
+                    player.ReceiveSwapWeapon(swap);
                 }
             }
         });
