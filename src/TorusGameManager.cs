@@ -1160,18 +1160,18 @@ public class TorusGameManager : MonoBehaviour {
         RoundTimeOver = true;
     }
 
-    private bool isTeamAliveCheck(List<PlayerManager> temp)
+    private bool isTeamAliveCheck(List<PlayerManager> team)
     {
         // 한팀이라도 1명 이상이 살아있을때만
         // true를 리턴하여 게임이 후에 진행되게 한다.
 
-        if (temp.Count <= 0)
+        if (team.Count <= 0)
             return false;
 
 
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < team.Count; i++)
         {
-            if (!temp[i].isDead)
+            if (!team[i].isDead)
             {
                 return true;
             }
