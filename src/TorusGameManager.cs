@@ -1579,16 +1579,16 @@ public class TorusGameManager : MonoBehaviour {
         if(_team == 1)
         {
             instance.mGameRoundResult.gameObject.SetActive(true);
-            Sprite temp = Resources.Load<Sprite>("RemainImg/win_A");
+            Sprite winSprite = Resources.Load<Sprite>("RemainImg/win_A");
 
-            instance.mGameRoundResult.gameObject.transform.GetChild(1).GetComponent<Image>().sprite = temp;
+            instance.mGameRoundResult.gameObject.transform.GetChild(1).GetComponent<Image>().sprite = winSprite;
         }
         else if(_team == 2)
         {
             instance.mGameRoundResult.gameObject.SetActive(true);
-            Sprite temp = Resources.Load<Sprite>("RemainImg/win_B");
+            Sprite winSprite = Resources.Load<Sprite>("RemainImg/win_B");
 
-            instance.mGameRoundResult.gameObject.transform.GetChild(1).GetComponent<Image>().sprite = temp;
+            instance.mGameRoundResult.gameObject.transform.GetChild(1).GetComponent<Image>().sprite = winSprite;
         }
     }
 
