@@ -36,14 +36,14 @@ public class KillAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Announces _num kills in a row. Counts past the last picture use the last one.
+    /// Announces _killCount kills in a row. Counts past the last picture use the last one.
     /// </summary>
-    public void SetPlayKillAnim(int _num)
+    public void SetPlayKillAnim(int _killCount)
     {
         if (mKillSprites.Length == 0)
             return;
 
-        int index = Mathf.Clamp(_num, 1, mKillSprites.Length) - 1;
+        int index = Mathf.Clamp(_killCount, 1, mKillSprites.Length) - 1;
         ShowImage(mKillSprites[index]);
         if (index < mKillSounds.Length)
         {

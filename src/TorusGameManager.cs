@@ -1455,11 +1455,11 @@ public class TorusGameManager : MonoBehaviour {
         Gauge.fillAmount = temp;
     }
 
-    public void SetPlayKillAnim(int _num)
+    public void SetPlayKillAnim(int _killCount)
     {
         if (mKillAnim != null)
         {
-            mKillAnim.SetPlayKillAnim(_num);
+            mKillAnim.SetPlayKillAnim(_killCount);
         }
     }
 
