@@ -286,8 +286,7 @@ public class TorusGameManager : MonoBehaviour {
     {
         if (mPlayerManagerDic.ContainsKey(id))
         {
-            PlayerManager temp = mPlayerManagerDic[id];
-            return temp;
+            return mPlayerManagerDic[id];
         }
         return null;
     }
@@ -358,9 +357,7 @@ public class TorusGameManager : MonoBehaviour {
             BulletPoolManager.instance.ReleaseBulletPool();
         }
       
-        HashSet<string> temp = TorusNetworkManager.instance.mRoomSocketIDs; ;
-
-        foreach (string key in temp)
+        foreach (string key in TorusNetworkManager.instance.mRoomSocketIDs)
         {
             if (mPlayerManagerDic.ContainsKey(key) == false)
             {
@@ -1451,8 +1448,7 @@ public class TorusGameManager : MonoBehaviour {
 
     public void UpdateProgressbar(float max, float value)
     {
-        float temp = value / max;
-        Gauge.fillAmount = temp;
+        Gauge.fillAmount = value / max;
     }
 
     public void SetPlayKillAnim(int _killCount)
@@ -1551,7 +1547,7 @@ public class TorusGameManager : MonoBehaviour {
                     }
 
                     mGPSArrowList[i].transform.position = mGPSRayList[i][0].point;
-                    GPS_dir = (Vector2)(GPS_temporigin) - GPS_myPos;
+                    GPS_dir = GPS_temporigin - GPS_myPos;
                     if (MyTeamList[i].isDead)
                     {
                         mGPSArrowList[i].SetDeath();
