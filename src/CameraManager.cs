@@ -4,7 +4,7 @@ using Random = System.Random;
 public class CameraManager : MonoBehaviour
 {
     public static CameraManager instance;
-    public PlayerManager m_playerPos;
+    public PlayerManager m_target;
     public Zoom m_zoom;
     public Camera mUICamera;
     public Camera mMainCamera;
@@ -18,7 +18,7 @@ public class CameraManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_playerPos = null;
+        m_target = null;
     }
 
     // Update is called once per frame
@@ -29,14 +29,14 @@ public class CameraManager : MonoBehaviour
     /// <summary>
     /// Until a target is set, LateUpdate moves neither the camera nor the listener.
     /// </summary>
-    public void SetTarget(PlayerManager trans)
+    public void SetTarget(PlayerManager target)
     {
-        m_playerPos = trans;
+        m_target = target;
     }
 
     public PlayerManager GetTarget()
     {
-        return m_playerPos;
+        return m_target;
     }
 
     /// <summary>
@@ -45,23 +45,23 @@ public class CameraManager : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        if (m_playerPos != null)
+        if (m_target != null)
         {
-            if (m_playerPos.isZoom)
+            if (m_target.isZoom)
             {
                 gameObject.transform.position = new Vector3(m_zoom.transform.position.x, m_zoom.transform.position.y,
                     -10);
             }
             else
             {
-                gameObject.transform.position = new Vector3(m_playerPos.transform.position.x,
-                    m_playerPos.transform.position.y, -10);
+                gameObject.transform.position = new Vector3(m_target.transform.position.x,
+                    m_target.transform.position.y, -10);
             }
 
-            if (m_playerPos.isDead == false)
+            if (m_target.isDead == false)
             {
                 mAudioListener.transform.position =
-                    new Vector3(m_playerPos.transform.position.x, m_playerPos.transform.position.y, -10);
+                    new Vector3(m_target.transform.position.x, m_target.transform.position.y, -10);
             }
             else
             {
