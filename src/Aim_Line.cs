@@ -32,7 +32,7 @@ public class Aim_Line : MonoBehaviour
         mRenderer.enabled = false;
     }
     
-    float fa;
+    float mRadian;
 
     /// <summary>
     /// The angle is measured clockwise from +Y: 0 points up, 90 points right, as sin gives x and
@@ -41,8 +41,8 @@ public class Aim_Line : MonoBehaviour
     public void SetAngleNDistance(float angle, float distance)
     {
 
-        fa = angle * Mathf.Deg2Rad;
-        mDirection = new Vector2(Mathf.Sin(fa), Mathf.Cos(fa)).normalized;
+        mRadian = angle * Mathf.Deg2Rad;
+        mDirection = new Vector2(Mathf.Sin(mRadian), Mathf.Cos(mRadian)).normalized;
         mDistance = distance;
     }
 
