@@ -91,10 +91,10 @@ public class TestAngle : MonoBehaviour
     public float GetCollisionAngle(Transform hitobjectTransform, Vector2 contactPoint)
     {
         Vector2 objectPoint = new Vector2(hitobjectTransform.position.x, hitobjectTransform.position.y);
-        Vector2 vector = contactPoint - objectPoint;
+        Vector2 toContact = contactPoint - objectPoint;
         // Atan2(x, y) measures the angle from +Y. Subtracting from 360 makes it run clockwise, for
         // example a contact directly right of the object gives 270.
-        float radian = Mathf.Atan2(vector.x, vector.y);
+        float radian = Mathf.Atan2(toContact.x, toContact.y);
 
         float angle = (360 - (radian * 180 / Mathf.PI)) % 360;
 
