@@ -2189,11 +2189,11 @@ public class PlayerManager : MonoBehaviour
 
     }
 
-    Vector2 Vector2FromAngle(float a)
+    Vector2 Vector2FromAngle(float angle)
     {
-        float r = a * Mathf.Deg2Rad;
+        float radian = angle * Mathf.Deg2Rad;
 
-        Vector2 angle_vec = new Vector2(Mathf.Sin(r), Mathf.Cos(r));
+        Vector2 angle_vec = new Vector2(Mathf.Sin(radian), Mathf.Cos(radian));
 
         return angle_vec.normalized;
     }
