@@ -3,7 +3,6 @@ using Spine.Unity;
 using System;
 using UnityEngine;
 
-// Token: 0x02000110 RID: 272
 public class PlayerAnimationChanger : MonoBehaviour
 {
 	public AnimationReferenceAsset CHA_attack;
@@ -74,7 +73,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 
 	public AnimationReferenceAsset CHA_walking_pistol;
 
-	// Token: 0x060006C0 RID: 1728 RVA: 0x00014D80 File Offset: 0x00012180
 	private void Start()
 	{
 		// Every Set method dereferences this without a null check, so the GameObject must carry a
@@ -177,12 +175,10 @@ public class PlayerAnimationChanger : MonoBehaviour
 		};
 	}
 
-	// Token: 0x060006C1 RID: 1729 RVA: 0x00002050 File Offset: 0x00000250
 	private void Update()
 	{
 	}
 
-	// Token: 0x060006C2 RID: 1730 RVA: 0x00014FA7 File Offset: 0x000131A7
 	public void SetAttack(float _scale, GUNTYPE _type)
 	{
 		// GUNTYPE.HG selects the pistol set; every other gun type uses the default animations.
@@ -210,7 +206,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C3 RID: 1731 RVA: 0x00014FEE File Offset: 0x000131EE
 	public void SetBreathe(GUNTYPE _type)
 	{
 		// Every other Set method resets TimeScale to 1 so a leftover attack speed does not carry
@@ -231,7 +226,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C4 RID: 1732 RVA: 0x0001502E File Offset: 0x0001322E
 	public void SetBreathe_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_breathe(B)") != 0)
@@ -241,7 +235,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C5 RID: 1733 RVA: 0x00014FEE File Offset: 0x000131EE
 	public void SetReload(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -260,7 +253,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C6 RID: 1734 RVA: 0x00014FEE File Offset: 0x000131EE
 	public void SetWalking(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -279,7 +271,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C7 RID: 1735 RVA: 0x00015080 File Offset: 0x00013280
 	public void SetWalking_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_walking+back(B)") != 0)
@@ -289,7 +280,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C8 RID: 1736 RVA: 0x00014FEE File Offset: 0x000131EE
 	public void SetRunning(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -308,7 +298,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006C9 RID: 1737 RVA: 0x000150C6 File Offset: 0x000132C6
 	public void SetRunning_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_running(B)") != 0)
@@ -318,7 +307,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CA RID: 1738 RVA: 0x00015106 File Offset: 0x00013306
 	public void SetWalking_Side_Left()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_walking_side_L") != 0)
@@ -328,7 +316,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CB RID: 1739 RVA: 0x00015145 File Offset: 0x00013345
 	public void SetWalking_Side_Right()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_walking_side_R") != 0)
@@ -338,7 +325,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CC RID: 1740 RVA: 0x00015184 File Offset: 0x00013384
 	public void SetWalking_Side_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_walking_side_L+R(B)") != 0)
@@ -348,7 +334,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CD RID: 1741 RVA: 0x000151C3 File Offset: 0x000133C3
 	public void SetDeath()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_death") != 0)
@@ -358,7 +343,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CE RID: 1742 RVA: 0x000151FB File Offset: 0x000133FB
 	public void SetPlantBomb(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -381,7 +365,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006CF RID: 1743 RVA: 0x00015250 File Offset: 0x00013450
 	public void SetPlantBomb_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_Bomb_1(start)(B)") != 0)
@@ -393,7 +376,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D0 RID: 1744 RVA: 0x000151FB File Offset: 0x000133FB
 	public void SetPlantBomb_End(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -412,7 +394,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D1 RID: 1745 RVA: 0x0001528F File Offset: 0x0001348F
 	public void SetPlantBomb_End_Botton()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_Bomb_3(end)(B)") != 0)
@@ -422,7 +403,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D2 RID: 1746 RVA: 0x000152CE File Offset: 0x000134CE
 	public void SetThrow_Start(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -443,7 +423,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D3 RID: 1747 RVA: 0x0001530B File Offset: 0x0001350B
 	public void SetThrow_End(GUNTYPE _type)
 	{
 		if (_type == GUNTYPE.HG)
@@ -462,7 +441,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D4 RID: 1748 RVA: 0x0001534F File Offset: 0x0001354F
 	public void SetThrow_End_Bottom()
 	{
 		if (this.mySkeletonAnim.AnimationName.CompareTo("CHA_Bomb_shot_3(end)(B)") != 0)
@@ -472,7 +450,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060006D5 RID: 1749 RVA: 0x0001538E File Offset: 0x0001358E
 	public void SetMeleeAttack1()
 	{
 		this.mySkeletonAnim.AnimationState.TimeScale = 1f;
@@ -482,7 +459,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		this.mySkeletonAnim.AnimationState.SetAnimation(0, this.CHA_Melee_Attack1, false);
 	}
 
-	// Token: 0x060006D6 RID: 1750 RVA: 0x000153C8 File Offset: 0x000135C8
 	public void SetMeleeAttack2()
 	{
 		this.mySkeletonAnim.AnimationState.TimeScale = 1f;
@@ -490,7 +466,6 @@ public class PlayerAnimationChanger : MonoBehaviour
 		this.mySkeletonAnim.AnimationState.SetAnimation(0, this.CHA_Melee_Attack2, false);
 	}
 
-	// Token: 0x060006D7 RID: 1751 RVA: 0x00015402 File Offset: 0x00013602
 	public void SetMeleeAttack3()
 	{
 		this.mySkeletonAnim.AnimationState.TimeScale = 1f;
@@ -498,57 +473,39 @@ public class PlayerAnimationChanger : MonoBehaviour
 		this.mySkeletonAnim.AnimationState.SetAnimation(0, this.CHA_Melee_Attack3, false);
 	}
 
-	// Token: 0x040004B9 RID: 1209
 	private SkeletonAnimation mySkeletonAnim;
 
-	// Token: 0x040004BA RID: 1210
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimBreathe;
 
-	// Token: 0x040004BB RID: 1211
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimBreathe_Pistol;
 
-	// Token: 0x040004BC RID: 1212
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimSetUp;
 
-	// Token: 0x040004BD RID: 1213
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimSetUp_B;
 
-	// Token: 0x040004BE RID: 1214
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimThrow_Breathe;
 
-	// Token: 0x040004BF RID: 1215
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimThrow_Death;
 
-	// Token: 0x040004C0 RID: 1216
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimThrow_End;
 
-	// Token: 0x040004C1 RID: 1217
 	private Spine.AnimationState.TrackEntryDelegate ForcedAnimThrow_End_B;
 
-	// Token: 0x040004C2 RID: 1218
 	private Action AfterRemoveBreathe;
 
-	// Token: 0x040004C3 RID: 1219
 	private Action AfterRemoveBreathe_pistol;
 
-	// Token: 0x040004C4 RID: 1220
 	private Action AfterRemoveSetUp;
 
-	// Token: 0x040004C5 RID: 1221
 	private Action AfterRemoveSetUp_B;
 
-	// Token: 0x040004C6 RID: 1222
 	private Action AfterRemoveThrow_Breathe;
 
-	// Token: 0x040004C7 RID: 1223
 	private Action AfterRemoveThrow_Death;
 
-	// Token: 0x040004C8 RID: 1224
 	private Action AfterRemoveThrow_End;
 
-	// Token: 0x040004C9 RID: 1225
 	private Action AfterRemoveThrow_End_B;
 
-	// Token: 0x040004CA RID: 1226
 	public PlayerManager UserInfo;
 }

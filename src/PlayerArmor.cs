@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x0200010F RID: 271
 public class PlayerArmor : MonoBehaviour
 {
-	// Token: 0x06000676 RID: 1654 RVA: 0x00002050 File Offset: 0x00000250
 	private void Start()
 	{
 		// Assumes PlayerManager sits on the same GameObject; Damage dereferences it without a null
@@ -12,17 +10,14 @@ public class PlayerArmor : MonoBehaviour
 		this.ResetArmor();
 	}
 
-	// Token: 0x06000677 RID: 1655 RVA: 0x00002050 File Offset: 0x00000250
 	private void Update()
 	{
 	}
 
-	// Token: 0x06000678 RID: 1656 RVA: 0x00002050 File Offset: 0x00000250
 	public void SetIsOwn(bool isOwn)
 	{
 	}
 
-	// Token: 0x06000679 RID: 1657 RVA: 0x00014A00 File Offset: 0x00012C00
 	public float Damage(float _damge, float _pierce)
 	{
 		// Tiers by current durability: 1 to under 101 uses DamageReduce100, 101 to under 201 uses
@@ -83,7 +78,6 @@ public class PlayerArmor : MonoBehaviour
 		return _damge;
 	}
 
-	// Token: 0x0600067A RID: 1658 RVA: 0x00014B9A File Offset: 0x00012D9A
 	public void ResetArmor()
 	{
 		this.Durability = 100f;
@@ -95,27 +89,19 @@ public class PlayerArmor : MonoBehaviour
 		}
 	}
 
-	// Token: 0x040004B2 RID: 1202
 	public float DamageReduce300;
 
-	// Token: 0x040004B3 RID: 1203
 	public float DamageReduce200;
 
-	// Token: 0x040004B4 RID: 1204
 	public float DamageReduce100;
 
-	// Token: 0x040004B5 RID: 1205
 	public float Durability;
 
-	// Token: 0x040004B6 RID: 1206
 	private float ReduceUsable;
 
-	// Token: 0x040004B7 RID: 1207
 	public SpriteToNumberChange ArmorImage;
 
-	// Token: 0x040004B8 RID: 1208
 	public CustomFontText mArmorText;
 
-	// Token: 0x040004B9 RID: 1209
 	private PlayerManager isOwnChecker;
 }
