@@ -758,14 +758,14 @@ public class TorusGameManager : MonoBehaviour {
             JObject jsonObj = JObject.Parse(str);
 
             string id = jsonObj["id"].ToString();
-            int num = jsonObj["num"].Value<int>();
+            int voice = jsonObj["num"].Value<int>();
 
             if (mPlayerManagerDic.ContainsKey(id))
             {
                 PlayerManager player = mPlayerManagerDic[id];
                 if(player != null && player.isMyTeamNum == GetOwnPlayer().isMyTeamNum)
                 {
-                    mVirtual_Radio.PlaySound(num);
+                    mVirtual_Radio.PlaySound(voice);
                 }
             }
         });
