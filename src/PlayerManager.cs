@@ -1298,8 +1298,7 @@ public class PlayerManager : MonoBehaviour
 
     public bool EmitFlagCheck(PLAYEREMITFLAG flag)
     {
-        bool isCheck = (mEmitFlag & flag) == 0 ? false : true;
-        return isCheck;
+        return (mEmitFlag & flag) == 0 ? false : true;
     }
 
     public void EmitToJoinUser(string joinid)
