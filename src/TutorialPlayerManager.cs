@@ -898,12 +898,12 @@ public class TutorialPlayerManager : MonoBehaviour
         isReload = false;
     }
 
-    Vector2 Vector2FromAngle(float a)
+    Vector2 Vector2FromAngle(float angle)
     {
-        a = a * Mathf.Deg2Rad;
+        float radian = angle * Mathf.Deg2Rad;
         // Sin goes to x and cos goes to y, so 0 degrees points up (+y) and 90 points right. Angles
         // run clockwise, which is why rotation uses -m_LocalSightAngle.
-        return new Vector2(Mathf.Sin(a), Mathf.Cos(a)).normalized;
+        return new Vector2(Mathf.Sin(radian), Mathf.Cos(radian)).normalized;
     }
 
     /// <summary>
